@@ -1,0 +1,34 @@
+using PelbeLor.Library;
+using PelbeLor.Library.Unity;
+using PelbeLor.Library.UI;
+
+
+public class BuffHelper
+{
+    // ====================================
+    // function/public
+    // ====================================
+    public static SpawnType BuffTypeToSpawnType(BuffType type)
+    {
+        switch (type)
+        {
+            case BuffType.kSlow:
+                {
+                    return SpawnType.kSlow;
+                }
+            case BuffType.kDouble:
+                {
+                    return SpawnType.kDouble;
+                }
+            case BuffType.kFever:
+                {
+                    return SpawnType.kFever;
+                }
+           
+            default:
+                {
+                    return SpawnType.kInvalid;
+                }
+        }
+    }
+}

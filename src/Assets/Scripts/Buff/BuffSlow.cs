@@ -1,0 +1,21 @@
+using PelbeLor.Library;
+using PelbeLor.Library.Unity;
+using PelbeLor.Library.UI;
+
+public class BuffSlow : TimeBasedBuff
+{
+    // ====================================
+    // Constructure/Destructure
+    // ====================================
+    public BuffSlow(float t) : base(t)
+    {
+    }
+
+    // ====================================
+    // public method
+    // ====================================
+    override public BuffType GetType()
+    {
+        return BuffType.kSlow;
+    }
+}

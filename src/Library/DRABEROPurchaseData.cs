@@ -1,0 +1,19 @@
+using UnityEngine;
+
+using PelbeLor.Library;
+using PelbeLor.Library.ReadOnly;
+
+using System;
+
+namespace PelbeLor.Library
+{
+	[Serializable]
+	public class DRABEROPurchaseData
+	{
+		public string UnityId;
+		public string GoogleId;
+		public string IOSId;
+		
+		public bool IsConsumable;
+	}
+}
