@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using PelbeLor.Library;
-using PelbeLor.Library.ReadOnly;
 
 using System;
 

@@ -82,7 +82,7 @@ public class UserBossManager : PelbeLor.Library.Unity.TMonoSingleton<UserBossMan
         m_dieTexture = new Texture2D(m_dieTextureWidth,m_dieTextureWidth, TextureFormat.RGB24, false);
         m_shareTexture = new Texture2D(Screen.width,Screen.height, TextureFormat.RGB24, false);
 
-        m_currentUserBossType = PlayerPrefs.HasKey(m_kCurrentUserBossKey) ? (EditBossType)PlayerPrefs.GetInt(m_kCurrentUserBossKey):EditBossType.kBP;
+        m_currentUserBossType = PlayerPrefs.HasKey(m_kCurrentUserBossKey) ? (EditBossType)PlayerPrefs.GetInt(m_kCurrentUserBossKey):EditBossType.None;
 
 		if(PlayerPrefs.HasKey(m_kUserBossNameKey+kBossStartIndex))
 		{

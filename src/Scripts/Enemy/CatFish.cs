@@ -51,7 +51,7 @@ public class CatFish : EnemyBase, IEffect
 
 		float addPlayTime = DataManager.Instance.gameDataStorage.GetGameData(1).CatfishAddDoubleScoreTime + GameStatManager.Instance.DoubleTime;
 		GameManager.Instance.gameWorld.GetFishEffectTimer.SetFishEffect(EffectState.kDouble, addPlayTime);
-		BuffManager.Instance.AddBuff<BuffDouble>(new BuffDouble(addPlayTime));
+		BuffManager.Instance.AddBuff(new BuffDouble(addPlayTime));
 
 		GameManager.Instance.gameWorld.AddScore(score);
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using STSFramework;
 using System.Collections.Generic;
 
 

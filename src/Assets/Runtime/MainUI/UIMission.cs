@@ -101,7 +101,7 @@ public class UIMission : UIBase
             m_unlockLevel = TMonoSingleton<DataManager>.Instance.OutfitDataStorage.OutfitDataPack[(int)type].unlockLevel;
             unlockType = type;
 
-            if (unlockType == OutfitType.NONE)
+            if (unlockType == OutfitType.Invaild)
             {
                 continue;
             }

@@ -1,6 +1,5 @@
 using PelbeLor.Library;
 using PelbeLor.Library.Unity;
-using PelbeLor.Library.UI;
 
 public class BuffDouble : TimeBasedBuff
 {

@@ -1,7 +1,6 @@
 using System;
 using PelbeLor.Library;
 using PelbeLor.Library.Unity;
-using PelbeLor.Library.UI;
 
 public abstract class TimeBasedBuff : IDisposable, IBuff
 {

@@ -112,7 +112,7 @@ public class UIReady : UIBase
 
 		m_outfitOption.text += getEffectValueString( outfitData.effectType, outfitData.effectValue );
 
-		if (UserBossManager.Instance.CurrentUserBossType == EditBossType.Invaild) {
+		if (UserBossManager.Instance.CurrentUserBossType == EditBossType.None) {
 			m_imgCurrentUserBoss.sprite = CostumeManager.Instance.GetItemIconSprite(0);
 			m_userBossName.text = "None";
 		}else{

@@ -68,7 +68,7 @@ public class UITimer : UIBase
 	}
 	public void InitIcon()
 	{
-		if (CostumeManager.Instance.CurrentOutfitType == OutfitType.None) {
+		if (CostumeManager.Instance.CurrentOutfitType == OutfitType.Invaild) {
 			m_imageClockSet[0] = ImgClockSet[0];
 			m_imageClockSet[1] = ImgClockSet[1];
 		} else {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PelbeLor.Library.Unity;
-using PelbeLor.Library.UI;
 
 public class Ball : MonoBehaviour
 {

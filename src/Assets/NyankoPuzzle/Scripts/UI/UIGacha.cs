@@ -21,7 +21,7 @@ public class UIGacha : UIBase {
         m_btBack = transform.FindChild("BtBack").gameObject;
         m_btReGacha = transform.FindChild("BtReGacha").gameObject;
         m_textGachaGold = m_btReGacha.transform.FindChild("TextGold").GetComponent<Text>();
-        m_textGachaGold.text = TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData(GameDataType.kGacha).blindGiftCoin.ToString();
+        m_textGachaGold.text = TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData(1).blindGiftCoin.ToString();
     }
 
     public override void Open()
@@ -93,7 +93,7 @@ public class UIGacha : UIBase {
     public void OnClickReGacha()
     {
         TMonoSingleton<SoundManager>.Instance.PlaySound(SoundType.kFxButton, false);
-        if (TMonoSingleton<UserManager>.Instance.ChangeCoin(-TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData(GameDataType.kGacha).blindGiftCoin))
+        if (TMonoSingleton<UserManager>.Instance.ChangeCoin(-TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData(1).blindGiftCoin))
         {
             TMonoSingleton<UIManager>.Instance.uiNotice.UpdateCoin(endGachaCoinAni, 0.6f, true);
             TMonoSingleton<GachaManager>.Instance.getGacha(0);

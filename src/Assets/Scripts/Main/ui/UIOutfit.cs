@@ -1,4 +1,3 @@
-using TinyJSON;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;

@@ -95,7 +95,7 @@ public class UIPurchase : UIBase
 				
 				if (didSucceed) {
 					TMonoSingleton<UserManager>.Instance.ChangeCoin (TMonoSingleton<DataManager>.Instance.purchaseDataStorage.GetPurchaseData (index).value);
-					TMonoSingleton<UIManager>.Instance.uiNotice.UpdateCoin (onEnd: null, typingSpeed: 0.6f ,isPlaySound:true);
+					TMonoSingleton<UIManager>.Instance.uiNotice.UpdateCoin (null, 0.6f, true);
 					Close();
 				}
 			});

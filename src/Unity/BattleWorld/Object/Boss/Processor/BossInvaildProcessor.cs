@@ -1,4 +1,5 @@
 using UnityEngine;
+using PelbeLor.Library;
 
 public class BossInvaildProcessor: IStateProcessor {
 

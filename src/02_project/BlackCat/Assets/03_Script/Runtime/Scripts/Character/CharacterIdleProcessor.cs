@@ -21,7 +21,7 @@ public class CharacterIdleProcessor : PelbeLor.Library.IStateProcessor
 	
 	public void Update(float dt)
 	{
-		if(TMonoSingleton<GameManager>.Instance.gameWorld.GetInputSystem.currentDirection != KeyState.kNone)
+		if(TMonoSingleton<GameManager>.Instance.gameWorld.GetInputSystem.currentDirection != ClawDirection.kInvalid)
 		{
 			if(TMonoSingleton<GameManager>.Instance.GetCurrentBoss() != null && TMonoSingleton<GameManager>.Instance.GetCurrentBoss().StateController.CurrentState != BossState.kIdle)
 			{

@@ -169,7 +169,7 @@ public class UIGame : UIBase
             m_facebookUserAni.gameObject.SetActive(true);
             m_facebookUserAni.Play(m_kStrFBDisAppear);
             Debug.Log("m_facebookUserAni.Play(m_kSTrFBDisAppear);");
-            StartCoroutine(RALRANORUtility.SleepEndEvent(() => playFBUserAni(faceTexture, score), 0.5f));
+            StartCoroutine(STSUtility.SleepEndEvent(() => playFBUserAni(faceTexture, score), 0.5f));
         }
         else
         {

@@ -1,0 +1,165 @@
+// The start: plays the scene loader's part. It creates the first scene's starting objects, runs frames at 60 per
+// second of game time (paced to the wall clock, as some of the game's waits read it), and hands in the commands
+// read from standard input: wait S, tap X Y, swipe X1 Y1 X2 Y2, click PATH METHOD [ARG], screen, quit.
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class GameHost
+{
+    public const float kFrameTime = 1f / 60f;
+    const int kSwipeFrames = 6;
+
+    static Stopwatch s_clock;
+    static long s_frames;
+
+    /// <summary>Paces frames to the wall clock (the host does; tests step unpaced).</summary>
+    public static bool Paced;
+
+    /// <summary>A fresh engine with the first scene's starting objects.</summary>
+    public static void Start()
+    {
+        PlayerLoop.Reset();
+
+        GameObject logo = new GameObject("LogoScene");
+        GUITexture splash = logo.AddComponent<GUITexture>();
+        splash.texture = Resources.Load<Texture2D>("logo");
+        splash.pixelInset = new Rect(-splash.texture.width / 2f, -splash.texture.height / 2f, splash.texture.width, splash.texture.height);
+        logo.AddComponent<PelbeLor.Library.SceneSplash>();
+    }
+
+    public static void Frame()
+    {
+        if (Paced)
+        {
+            if (s_clock == null) s_clock = Stopwatch.StartNew();
+            double due = s_frames * kFrameTime - s_clock.Elapsed.TotalSeconds;
+            if (due > 0) Thread.Sleep(TimeSpan.FromSeconds(due));
+            s_frames++;
+        }
+        PlayerLoop.Frame(kFrameTime);
+    }
+
+    public static void Wait(float seconds)
+    {
+        int frames = (int)Math.Round(seconds / kFrameTime);
+        for (int i = 0; i < frames && !Application.quitRequested; i++) Frame();
+    }
+
+    public static void Tap(float x, float y)
+    {
+        Vector2 p = new Vector2(x, y);
+        Input.SetPointer(true, p, TouchPhase.Began);
+        Frame();
+        Input.SetPointer(false, p, TouchPhase.Ended);
+        Frame();
+    }
+
+    public static void Swipe(float x1, float y1, float x2, float y2)
+    {
+        Input.SetPointer(true, new Vector2(x1, y1), TouchPhase.Began);
+        Frame();
+        for (int i = 1; i <= kSwipeFrames; i++)
+        {
+            float t = (float)i / kSwipeFrames;
+            Input.SetPointer(true, new Vector2(x1 + (x2 - x1) * t, y1 + (y2 - y1) * t), TouchPhase.Moved);
+            Frame();
+        }
+        Input.SetPointer(false, new Vector2(x2, y2), TouchPhase.Ended);
+        Frame();
+    }
+
+    /// <summary>What a wired button does: SendMessage to the object at path.</summary>
+    public static void Click(string path, string method, string arg)
+    {
+        GameObject target = GameObject.Find(path);
+        if (arg == null) target.SendMessage(method);
+        else target.SendMessage(method, arg);
+        Frame();
+    }
+
+    /// <summary>One line for each active Text, Image, RawImage, SpriteRenderer or GUITexture: its path, then its text or picture.</summary>
+    public static string Screen()
+    {
+        StringBuilder sb = new StringBuilder();
+        foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
+            Describe(root.transform, root.name, sb);
+        return sb.ToString();
+    }
+
+    static void Describe(Transform t, string path, StringBuilder sb)
+    {
+        if (!t.gameObject.activeInHierarchy) return;
+        foreach (Component c in t.GetComponents<Component>())
+        {
+            string shown = null;
+            if (c is Text && ((Text)c).enabled) shown = "\"" + ((Text)c).text.Replace("\n", "\\n") + "\"";
+            else if (c is Image && ((Image)c).enabled) shown = "[" + Name(((Image)c).sprite) + "]";
+            else if (c is RawImage && ((RawImage)c).enabled) shown = "[" + Name(((RawImage)c).texture) + "]";
+            else if (c is SpriteRenderer && ((SpriteRenderer)c).enabled) shown = "[" + Name(((SpriteRenderer)c).sprite) + "]";
+            else if (c is GUITexture && ((GUITexture)c).enabled) shown = "[" + Name(((GUITexture)c).texture) + "]";
+            if (shown != null) sb.Append(path).Append(' ').Append(shown).Append('\n');
+        }
+        foreach (Transform child in t) Describe(child, path + "/" + child.name, sb);
+    }
+
+    static string Name(UnityEngine.Object o) { return o == null ? "none" : o.name; }
+
+    /// <summary>Runs the commands; between them, and while no input comes, frames go on until quit or the end of input.</summary>
+    public static void Run(TextReader input, TextWriter output)
+    {
+        BlockingCollection<string> lines = new BlockingCollection<string>();
+        Thread reader = new Thread(() =>
+        {
+            string l;
+            while ((l = input.ReadLine()) != null) lines.Add(l);
+            lines.CompleteAdding();
+        });
+        reader.IsBackground = true;
+        reader.Start();
+        while (!Application.quitRequested && !lines.IsCompleted)
+        {
+            string line;
+            if (lines.TryTake(out line)) Execute(line, output);
+            else Frame();
+        }
+        if (!Application.quitRequested) Application.Quit();
+    }
+
+    public static void Execute(string line, TextWriter output)
+    {
+        string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0) return;
+        try
+        {
+            switch (w[0])
+            {
+                case "wait": Wait(F(w[1])); break;
+                case "tap": Tap(F(w[1]), F(w[2])); break;
+                case "swipe": Swipe(F(w[1]), F(w[2]), F(w[3]), F(w[4])); break;
+                case "click": Click(w[1], w[2], w.Length > 3 ? string.Join(" ", w, 3, w.Length - 3) : null); break;
+                case "screen": output.Write(Screen()); output.WriteLine("--"); break;
+                case "quit": Application.Quit(); break;
+                default: output.WriteLine("unknown command: " + w[0]); break;
+            }
+        }
+        catch (IndexOutOfRangeException) { output.WriteLine("missing argument: " + line); }
+        catch (FormatException) { output.WriteLine("bad number: " + line); }
+    }
+
+    static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+    public static void Main()
+    {
+        Paced = true;
+        Start();
+        Run(Console.In, Console.Out);
+    }
+}

@@ -1,0 +1,6 @@
+public enum CharacterEffectState
+{
+    kSuprise,
+    kShine,
+    kFever,
+}

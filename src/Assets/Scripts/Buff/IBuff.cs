@@ -1,0 +1,12 @@
+public enum BuffType
+{
+    kDouble,
+    kFever,
+    kSlow,
+}
+
+public interface IBuff
+{
+    bool IsFinish();
+    BuffType GetType();
+}

@@ -1,0 +1,6 @@
+public enum BoostType
+{
+    kScore,
+    kStamina,
+    kShield,
+}

@@ -1,0 +1,6 @@
+public enum MessagePopUpType
+{
+    Invaild,
+    Ok,
+    OkAndCanCel,
+}

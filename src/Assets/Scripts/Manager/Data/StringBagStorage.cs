@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 문자열 테이블 파일(StringBag.json)의 모양.
+/// fonts: 언어 코드 -> 폰트 이름, strings: 키 -> (언어 코드 -> 텍스트)
+/// </summary>
+public class StringBag
+{
+    public Dictionary<string, string> fonts;
+    public Dictionary<string, Dictionary<string, string>> strings;
+}
+
+/// <summary>
+/// 언어별 문자열과 폰트. 현재 언어는 PlayerPrefs 에 저장한다.
+/// </summary>
+public class StringBagStorage
+{
+    public const string kEnglish = "en";
+    public const string kKorean = "ko";
+
+    const string m_kLanguageKey = "Language";
+    const string m_kFontPath = "Fonts/";
+
+    Dictionary<string, string> m_fontNames;
+    Dictionary<string, Dictionary<string, string>> m_strings;
+    Dictionary<string, Font> m_fontCache = new Dictionary<string, Font>();
+
+    string m_language;
+
+    /// <summary>
+    /// 현재 언어 코드 ("en" 또는 "ko")
+    /// </summary>
+    public string Language
+    {
+        get { return m_language; }
+    }
+
+    public StringBagStorage(StringBag bag)
+    {
+        m_fontNames = bag.fonts ?? new Dictionary<string, string>();
+        m_strings = bag.strings ?? new Dictionary<string, Dictionary<string, string>>();
+
+        // 저장된 언어가 없으면 기기 언어를 따른다.
+        if (PlayerPrefs.HasKey(m_kLanguageKey))
+        {
+            m_language = toCode(PlayerPrefs.GetString(m_kLanguageKey));
+        }
+        else
+        {
+            m_language = (Application.systemLanguage == SystemLanguage.Korean) ? kKorean : kEnglish;
+        }
+    }
+
+    /// <summary>
+    /// 언어 변경 (언어 선택 화면). "ko" 외에는 영어.
+    /// </summary>
+    public void SetLanguage(string code)
+    {
+        m_language = toCode(code);
+        PlayerPrefs.SetString(m_kLanguageKey, m_language);
+    }
+
+    /// <summary>
+    /// 현재 언어의 텍스트. 없는 키는 키 그대로 돌려준다.
+    /// </summary>
+    public string GetString(string key)
+    {
+        if (string.IsNullOrEmpty(key))
+        {
+            return string.Empty;
+        }
+
+        Dictionary<string, string> texts;
+        if (!m_strings.TryGetValue(key, out texts) || texts == null)
+        {
+            return key;
+        }
+
+        string text;
+        if (texts.TryGetValue(m_language, out text) || texts.TryGetValue(kEnglish, out text))
+        {
+            return text;
+        }
+        return key;
+    }
+
+    /// <summary>
+    /// 현재 언어의 폰트. 폰트는 이름별로 한 번만 읽는다.
+    /// </summary>
+    public Font GetFont(string key)
+    {
+        string fontName;
+        if (!m_fontNames.TryGetValue(m_language, out fontName) && !m_fontNames.TryGetValue(kEnglish, out fontName))
+        {
+            return null;
+        }
+
+        Font font;
+        if (!m_fontCache.TryGetValue(fontName, out font) || font == null)
+        {
+            font = Resources.Load<Font>(m_kFontPath + fontName);
+            m_fontCache[fontName] = font;
+        }
+        return font;
+    }
+
+    static string toCode(string code)
+    {
+        return (code == kKorean) ? kKorean : kEnglish;
+    }
+}

@@ -1,0 +1,13 @@
+public enum EffectState
+{
+    kHit,
+    kCount,
+    kDanger,
+    kJudgement,
+    kResult,
+    kFever,
+    kSlow,
+    kDouble,
+    kGameOver,
+    kIce,
+}

@@ -1,0 +1,7 @@
+public enum GachaState
+{
+    kInvalid,
+    kTap,
+    kGetItem,
+    kBingo,
+}

@@ -1,0 +1,6 @@
+public enum ClawDirection
+{
+    kInvalid,
+    kLeft,
+    kRight,
+}

@@ -1,0 +1,42 @@
+// Stand-in for Google Play Games' multiplayer types: an invitation with its kind, and a turn-based match.
+// The game only compares an invitation's kind and prints a match.
+namespace GooglePlayGames.BasicApi.Multiplayer
+{
+    public class Invitation
+    {
+        public enum InvType
+        {
+            RealTime,
+            TurnBased,
+        }
+
+        public Invitation(InvType invitationType, string invitationId)
+        {
+            InvitationType = invitationType;
+            InvitationId = invitationId;
+        }
+
+        public InvType InvitationType { get; private set; }
+        public string InvitationId { get; private set; }
+
+        public override string ToString()
+        {
+            return "Invitation " + InvitationId + " (" + InvitationType + ")";
+        }
+    }
+
+    public class TurnBasedMatch
+    {
+        public TurnBasedMatch(string matchId)
+        {
+            MatchId = matchId;
+        }
+
+        public string MatchId { get; private set; }
+
+        public override string ToString()
+        {
+            return "TurnBasedMatch " + MatchId;
+        }
+    }
+}

@@ -1,0 +1,161 @@
+// Stand-in for the Unity engine: UnityEngine.UI and UnityEngine.EventSystems. The widgets hold their values;
+// nothing is drawn.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace UnityEngine.EventSystems
+{
+    public class UIBehaviour : MonoBehaviour { }
+
+    public class EventSystem : UIBehaviour
+    {
+        static EventSystem s_current;
+
+        public static EventSystem current
+        {
+            get
+            {
+                if (s_current == null) s_current = new GameObject("EventSystem").AddComponent<EventSystem>();
+                return s_current;
+            }
+            set { s_current = value; }
+        }
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public class UnityEvent
+    {
+        List<Action> m_listeners = new List<Action>();
+        public void AddListener(Action a) { m_listeners.Add(a); }
+        public void RemoveListener(Action a) { m_listeners.Remove(a); }
+        public void RemoveAllListeners() { m_listeners.Clear(); }
+        public void Invoke() { foreach (Action a in m_listeners.ToArray()) a(); }
+    }
+
+    public class UnityEvent<T0>
+    {
+        List<Action<T0>> m_listeners = new List<Action<T0>>();
+        public void AddListener(Action<T0> a) { m_listeners.Add(a); }
+        public void RemoveListener(Action<T0> a) { m_listeners.Remove(a); }
+        public void RemoveAllListeners() { m_listeners.Clear(); }
+        public void Invoke(T0 v) { foreach (Action<T0> a in m_listeners.ToArray()) a(v); }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    using UnityEngine.EventSystems;
+
+    public interface ICanvasRaycastFilter
+    {
+        bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
+    }
+
+    public class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+        public Material material;
+        public bool raycastTarget = true;
+        public RectTransform rectTransform { get { return (RectTransform)transform; } }
+        public virtual void SetNativeSize() { }
+    }
+
+    public class MaskableGraphic : Graphic { }
+
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = "";
+        public Font font;
+        public int fontSize = 14;
+        public TextAnchor alignment;
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public Sprite sprite;
+        public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
+        public Type type;
+        public float fillAmount = 1;
+        public bool preserveAspect;
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        public Texture texture;
+        public Rect uvRect = new Rect(0, 0, 1, 1);
+
+        public override void SetNativeSize()
+        {
+            if (texture != null) rectTransform.sizeDelta = new Vector2(texture.width * uvRect.width, texture.height * uvRect.height);
+        }
+    }
+
+    public struct SpriteState
+    {
+        public Sprite highlightedSprite { get; set; }
+        public Sprite pressedSprite { get; set; }
+        public Sprite disabledSprite { get; set; }
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+        public SpriteState spriteState;
+        Image m_image;
+        public Image image
+        {
+            get { if (m_image == null) m_image = GetComponent<Image>(); return m_image; }
+            set { m_image = value; }
+        }
+        public Graphic targetGraphic { get { return image; } set { m_image = value as Image; } }
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEngine.Events.UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+
+    public class Toggle : Selectable
+    {
+        public bool isOn;
+    }
+
+    public class InputField : Selectable
+    {
+        string m_text = "";
+        public Text textComponent;
+        public int characterLimit;
+        public string text
+        {
+            get { return m_text; }
+            set { m_text = value ?? ""; if (textComponent != null) textComponent.text = m_text; }
+        }
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        public class ScrollRectEvent : UnityEngine.Events.UnityEvent<Vector2> { }
+        public RectTransform content;
+        public bool horizontal = true, vertical = true;
+        public float horizontalNormalizedPosition;
+        public float verticalNormalizedPosition;
+        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+    }
+
+    public class Mask : UIBehaviour { }
+
+    public class GridLayoutGroup : UIBehaviour
+    {
+        public Vector2 cellSize = new Vector2(100, 100);
+        public Vector2 spacing;
+    }
+
+    public class CanvasScaler : UIBehaviour { }
+}
