@@ -23,16 +23,54 @@ public static class GameHost
     /// <summary>Paces frames to the wall clock (the host does; tests step unpaced).</summary>
     public static bool Paced;
 
-    /// <summary>A fresh engine with the first scene's starting objects.</summary>
+    const int kPointCount = 10;
+    const float kPointRadius = 2f;
+
+    /// <summary>A fresh engine with the first scene's starting objects, and the part of the scene the code
+    /// relies on and never looks up: the counted children and the ball's collider.</summary>
     public static void Start()
     {
         PlayerLoop.Reset();
+        GameLoader.Boot();
 
         GameObject logo = new GameObject("LogoScene");
         GUITexture splash = logo.AddComponent<GUITexture>();
         splash.texture = Resources.Load<Texture2D>("logo");
         splash.pixelInset = new Rect(-splash.texture.width / 2f, -splash.texture.height / 2f, splash.texture.width, splash.texture.height);
         logo.AddComponent<PelbeLor.Library.SceneSplash>();
+
+        Inactive("IntroScene/opening").AddComponent<Opening>();
+        Inactive("LoadingScene/LoadingSet").AddComponent<GameLoader>();
+        Inactive("LoadingScene/Canvas");
+
+        // the character's dodge points 0-9 around it, each with its trigger collider
+        GameObject point = GameObject.Find("GameWorld/Character/Point");
+        for (int i = 0; i < kPointCount; i++)
+        {
+            float angle = i * 2 * Mathf.PI / kPointCount;
+            Child(point, i.ToString(), new Vector3(Mathf.Cos(angle) * kPointRadius, Mathf.Sin(angle) * kPointRadius, 0)).AddComponent<CircleCollider2D>();
+        }
+        point.complete = true;
+        GameObject.Find("GameWorld/Character/Ball/Ball").AddComponent<CircleCollider2D>();
+
+        GameObject count = GameObject.Find("Main UI/UIEffect/Count/fx_count");
+        foreach (string name in new[] { "count_bg", "count_1", "count_2", "count_3" }) Child(count, name, Vector3.zero);
+        count.complete = true;
+    }
+
+    static GameObject Inactive(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        go.SetActive(false);
+        return go;
+    }
+
+    static GameObject Child(GameObject parent, string name, Vector3 localPosition)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        go.transform.localPosition = localPosition;
+        return go;
     }
 
     public static void Frame()

@@ -3,7 +3,8 @@
 // events as time + "Class.Method" with an optional argument) and a flag for unscaled time. Play/CrossFade set the
 // state at once; it advances by dt × speed; at an event's time the Animator calls that method on that component of
 // its own GameObject, adding the component first where it lacks it ("GameObject.SetActive" acts on the object
-// itself, as a clip that animates the active flag). A state no controller lists lasts 1 s with no events.
+// itself, as a clip that animates the active flag). An Animator whose object has no controller listed has an
+// empty one; a state no controller lists lasts 1 s with no events.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -132,7 +133,7 @@ namespace UnityEngine
     {
         internal static List<Animator> s_animators = new List<Animator>();
 
-        RuntimeAnimatorController m_controller;
+        RuntimeAnimatorController m_controller = new RuntimeAnimatorController(null);
         string m_state;
         ClipData m_clip;
         float m_time;
@@ -143,7 +144,7 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController
         {
             get { return m_controller; }
-            set { m_controller = value; }
+            set { m_controller = value ?? new RuntimeAnimatorController(null); }
         }
 
         internal void SetController(ControllerData data)
@@ -151,14 +152,14 @@ namespace UnityEngine
             if (data != null) m_controller = new RuntimeAnimatorController(data);
         }
 
-        bool Unscaled { get { return m_controller != null && m_controller.m_data.unscaled; } }
+        bool Unscaled { get { return m_controller.m_data.unscaled; } }
 
         /// <summary>Stand-in only: the current state's name (null before anything plays).</summary>
         public string currentState { get { return m_state; } }
 
         internal void OnBecameActive()
         {
-            if (m_controller != null && m_controller.m_data.clips.Count > 0) Play(m_controller.m_data.clips[0].name);
+            if (m_controller.m_data.clips.Count > 0) Play(m_controller.m_data.clips[0].name);
         }
 
         public void Play(string stateName) { Play(stateName, 0, 0); }
@@ -168,7 +169,7 @@ namespace UnityEngine
         {
             m_state = stateName;
             m_clip = null;
-            if (m_controller != null) m_clip = m_controller.m_data.clips.Find(c => c.name == stateName);
+            m_clip = m_controller.m_data.clips.Find(c => c.name == stateName);
             m_time = Math.Max(0, normalizedTime) * Length;
         }
 

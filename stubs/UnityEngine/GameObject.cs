@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: GameObject, Component, Behaviour, MonoBehaviour and the scene they live in.
 // There is no scene file: lookups create what the code asks for (see Transform.Find), and GetComponent adds a
-// concrete component that is missing. An object marked `complete` creates nothing beneath it.
+// concrete component that is missing. An object marked `complete` gets no new children from lookups.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,7 +15,7 @@ namespace UnityEngine
         internal bool m_sceneRoot;
         internal Transform m_transform;
 
-        /// <summary>Stand-in only: lookups beneath this object find only what is there and create nothing.</summary>
+        /// <summary>Stand-in only: lookups on this object find only the children that are there and create none.</summary>
         public bool complete;
 
         public GameObject() : this("New Game Object") { }
@@ -69,13 +69,6 @@ namespace UnityEngine
             bool was = activeInHierarchy;
             m_activeSelf = value;
             Scene.RefreshActivation(this, was);
-        }
-
-        internal bool IsUnderComplete()
-        {
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-                if (t.gameObject.complete) return true;
-            return false;
         }
 
         internal Component FindComponent(Type type)
@@ -391,7 +384,8 @@ namespace UnityEngine
     }
 
     /// <summary>Inspector fields: a null public or [SerializeField] field of an engine object type gets a blank placeholder
-    /// named after the field when its component is added.</summary>
+    /// named after the field when its component is added: a GameObject field gets a prefab outside the scene, a component
+    /// field a child object with that component, an asset field a blank asset; arrays and lists get 40.</summary>
     internal static class Placeholders
     {
         const int kArrayCount = 40;
@@ -444,9 +438,8 @@ namespace UnityEngine
         {
             if (type == typeof(GameObject) || type == typeof(Object))
             {
-                GameObject prefab = new GameObject(name, false);
-                prefab.m_activeSelf = false;
-                return prefab;
+                // an active prefab (it is not in the scene): its copies wake as Unity's do
+                return new GameObject(name, false);
             }
             if (typeof(Component).IsAssignableFrom(type))
             {

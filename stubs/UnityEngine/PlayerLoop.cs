@@ -166,7 +166,7 @@ namespace UnityEngine
             {
                 if (!s_invokes.Contains(e) || Time.time < e.time) continue;
                 if (e.target.m_destroyed) { s_invokes.Remove(e); continue; }
-                if (e.rate > 0) e.time += e.rate; else s_invokes.Remove(e);
+                if (e.rate >= 0) e.time += e.rate; else s_invokes.Remove(e);
                 Messages.Send(e.target, e.method);
             }
         }

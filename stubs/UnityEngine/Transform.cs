@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Transform and RectTransform (hierarchy, "a/b" paths, positions, rotation, scale).
-// Find/FindChild create each missing object on the path (active), unless it lies beneath a complete object.
+// Find/FindChild create each missing object on the path (active); a complete object gets no new children.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -75,7 +75,7 @@ namespace UnityEngine
                     if (c.name == seg && !c.m_destroyed && (!activeOnly || c.gameObject.m_activeSelf)) { next = c; break; }
                 if (next == null)
                 {
-                    if (!create || cur.gameObject.IsUnderComplete()) return null;
+                    if (!create || cur.gameObject.complete) return null;
                     next = GameObject.CreateChild(seg, cur).transform;
                 }
                 cur = next;

@@ -20,6 +20,7 @@ public class GameData
 
     // 부스트
     public float timeUpValue;           // 시간 부스트로 늘어나는 초
+    public float scoreUpValue;          // 점수 부스트의 점수 배율 증가
     public int scoreUpCoin;
     public int timeUpCoin;
     public int shieldCoin;
