@@ -1,8 +1,10 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -31,19 +33,36 @@ public abstract class Play : IDisposable
         for (float t = 0; t < seconds; t += GameHost.kFrameTime) GameHost.Frame();
     }
 
-    /// <summary>Runs frames until the condition holds; fails after the limit.</summary>
+    /// <summary>Runs frames until the condition holds; fails after the limit in game time and on the wall clock
+    /// (some of the game's waits read the wall clock).</summary>
     protected static void Until(Func<bool> condition, float limitSeconds = 10)
     {
+        Stopwatch clock = Stopwatch.StartNew();
         for (float t = 0; !condition(); t += GameHost.kFrameTime)
         {
-            Assert.True(t < limitSeconds, "timed out waiting");
+            Assert.True(t < limitSeconds || clock.Elapsed.TotalSeconds < limitSeconds, "timed out waiting");
             GameHost.Frame();
         }
+    }
+
+    /// <summary>The start as the host does it: logo, a tap on the intro, loading, until the menu is open.</summary>
+    protected static UIManager StartToMenu()
+    {
+        GameHost.Start();
+        Frames(2.2f);
+        GameHost.Tap(320, 568);
+        Until(() => UIManager.Instance != null && UIManager.Instance.uiMenu != null && UIManager.Instance.uiMenu.gameObject.activeSelf);
+        return UIManager.Instance;
     }
 
     /// <summary>A root object by name, without the lookup creating it.</summary>
     protected static GameObject Root(string name)
     {
         return SceneManager.GetActiveScene().GetRootGameObjects().FirstOrDefault(g => g.name == name);
+    }
+
+    protected static string TextAt(string path)
+    {
+        return GameObject.Find(path).GetComponent<Text>().text;
     }
 }

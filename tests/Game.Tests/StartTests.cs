@@ -37,4 +37,32 @@ public class StartTests : Play
         Frames(2f);
         Assert.Equal(StateControllerExample.State.kWalk, sample.StateController.CurrentState);
     }
+
+    [Fact]
+    public void StartReachesTheMenuWithTheNoticeBar()
+    {
+        UIManager ui = StartToMenu();
+        Assert.Null(Root("IntroScene"));
+        Assert.False(GameObject.Find("LoadingScene").transform.FindChild("LoadingSet").gameObject.activeSelf);
+        Assert.True(ui.uiNotice.gameObject.activeSelf);
+        Assert.Equal("0", TextAt("PopUp UI/UINotice/Coin/LbCoin"));
+        Assert.Equal("0", TextAt("PopUp UI/UINotice/ImgBest/TextScore"));
+        Assert.True(ui.UiSorryMessage.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void BackKeyOnTheMenuOpensTheExitPopupAndNoClosesIt()
+    {
+        UIManager ui = StartToMenu();
+        ui.UiSorryMessage.OnClickOk();
+        Until(() => TextAt("PopUp UI/UINotice/Coin/LbCoin") == "3000" && !GameObject.Find("PopUp UI").transform.FindChild("TouchDisabled").gameObject.activeSelf);
+
+        Input.PressKey(KeyCode.Escape);
+        GameHost.Frame();
+        Assert.True(ui.uiPopUpExit.gameObject.activeSelf);
+
+        ui.uiPopUpExit.OnClickNo();
+        Assert.False(ui.uiPopUpExit.gameObject.activeSelf);
+        Assert.True(ui.uiMenu.gameObject.activeSelf);
+    }
 }

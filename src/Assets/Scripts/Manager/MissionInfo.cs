@@ -53,16 +53,9 @@ public class MissionInfo
     /// </summary>
     public bool ClearCheck()
     {
-        if (!m_missionClear)
+        if (TMonoSingleton<GameManager>.Instance.gameWorld.MissionCountDict[m_missionData.missionType] >= m_missionData.goal)
         {
-            GameWorld gameWorld = TMonoSingleton<GameManager>.Instance.gameWorld;
-            int count;
-            if (gameWorld != null && gameWorld.MissionCountDict != null
-                && gameWorld.MissionCountDict.TryGetValue(m_missionData.missionType, out count)
-                && count >= m_missionData.goal)
-            {
-                m_missionClear = true;
-            }
+            m_missionClear = true;
         }
         return m_missionClear;
     }
