@@ -27,7 +27,7 @@ public static class GameHost
     const float kPointRadius = 2f;
 
     /// <summary>A fresh engine with the first scene's starting objects, and the part of the scene the code
-    /// relies on and never looks up: the counted children and the ball's collider.</summary>
+    /// relies on and never looks up: the counted children, the ball's collider and the boost toggles.</summary>
     public static void Start()
     {
         PlayerLoop.Reset();
@@ -52,6 +52,15 @@ public static class GameHost
         }
         point.complete = true;
         GameObject.Find("GameWorld/Character/Ball/Ball").AddComponent<CircleCollider2D>();
+
+        // the boost toggles, off: a click shows or hides the boost's "on" picture
+        foreach (string boost in new[] { "ScoreSet", "TimeSet", "ShieldSet" })
+        {
+            GameObject toggle = GameObject.Find("PopUp UI/UIBoost/BackPanel/BoostPanel/" + boost + "/Toggle");
+            GameObject on = Child(toggle, "BtClicked", Vector3.zero);
+            on.SetActive(false);
+            toggle.AddComponent<Toggle>().onValueChanged.AddListener(on.SetActive);
+        }
 
         GameObject count = GameObject.Find("Main UI/UIEffect/Count/fx_count");
         foreach (string name in new[] { "count_bg", "count_1", "count_2", "count_3" }) Child(count, name, Vector3.zero);
@@ -114,16 +123,48 @@ public static class GameHost
         Frame();
     }
 
-    /// <summary>What a wired button does: SendMessage to the object at path.</summary>
+    /// <summary>What a wired button does: SendMessage to the active object at path (a path may hold spaces).</summary>
     public static void Click(string path, string method, string arg)
     {
-        GameObject target = GameObject.Find(path);
+        GameObject target = Existing(path);
+        if (target == null) throw new ArgumentException("no active object at " + path);
         if (arg == null) target.SendMessage(method);
         else target.SendMessage(method, arg);
         Frame();
     }
 
-    /// <summary>One line for each active Text, Image, RawImage, SpriteRenderer or GUITexture: its path, then its text or picture.</summary>
+    /// <summary>The active object at path, found without creating anything.</summary>
+    public static GameObject Existing(string path)
+    {
+        string[] names = path.Split('/');
+        Transform found = null;
+        foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
+            if (root.name == names[0] && root.activeInHierarchy) found = root.transform;
+        for (int i = 1; i < names.Length && found != null; i++)
+        {
+            Transform parent = found;
+            found = null;
+            foreach (Transform child in parent)
+                if (child.name == names[i] && child.gameObject.activeInHierarchy) found = child;
+        }
+        return found == null ? null : found.gameObject;
+    }
+
+    /// <summary>click PATH METHOD [ARG]: the longest leading words that name an active object make the path.</summary>
+    static void Click(string[] w)
+    {
+        for (int k = w.Length - 2; k >= 1; k--)
+        {
+            string path = string.Join(" ", w, 1, k);
+            if (Existing(path) == null) continue;
+            Click(path, w[k + 1], k + 2 < w.Length ? string.Join(" ", w, k + 2, w.Length - k - 2) : null);
+            return;
+        }
+        throw new ArgumentException("no active object at " + string.Join(" ", w, 1, w.Length - 1));
+    }
+
+    /// <summary>One line for each active Text, Image, RawImage, SpriteRenderer or GUITexture: its path, then its text or
+    /// picture (a sprite in the world also with its screen pixel, to aim a swipe at).</summary>
     public static string Screen()
     {
         StringBuilder sb = new StringBuilder();
@@ -141,11 +182,17 @@ public static class GameHost
             if (c is Text && ((Text)c).enabled) shown = "\"" + ((Text)c).text.Replace("\n", "\\n") + "\"";
             else if (c is Image && ((Image)c).enabled) shown = "[" + Name(((Image)c).sprite) + "]";
             else if (c is RawImage && ((RawImage)c).enabled) shown = "[" + Name(((RawImage)c).texture) + "]";
-            else if (c is SpriteRenderer && ((SpriteRenderer)c).enabled) shown = "[" + Name(((SpriteRenderer)c).sprite) + "]";
+            else if (c is SpriteRenderer && ((SpriteRenderer)c).enabled) shown = "[" + Name(((SpriteRenderer)c).sprite) + "] at " + Pixel(c.transform.position);
             else if (c is GUITexture && ((GUITexture)c).enabled) shown = "[" + Name(((GUITexture)c).texture) + "]";
             if (shown != null) sb.Append(path).Append(' ').Append(shown).Append('\n');
         }
         foreach (Transform child in t) Describe(child, path + "/" + child.name, sb);
+    }
+
+    static string Pixel(Vector3 world)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(world);
+        return Mathf.RoundToInt(p.x) + "," + Mathf.RoundToInt(p.y);
     }
 
     static string Name(UnityEngine.Object o) { return o == null ? "none" : o.name; }
@@ -182,7 +229,7 @@ public static class GameHost
                 case "wait": Wait(F(w[1])); break;
                 case "tap": Tap(F(w[1]), F(w[2])); break;
                 case "swipe": Swipe(F(w[1]), F(w[2]), F(w[3]), F(w[4])); break;
-                case "click": Click(w[1], w[2], w.Length > 3 ? string.Join(" ", w, 3, w.Length - 3) : null); break;
+                case "click": Click(w); break;
                 case "screen": output.Write(Screen()); output.WriteLine("--"); break;
                 case "quit": Application.Quit(); break;
                 default: output.WriteLine("unknown command: " + w[0]); break;
@@ -190,6 +237,7 @@ public static class GameHost
         }
         catch (IndexOutOfRangeException) { output.WriteLine("missing argument: " + line); }
         catch (FormatException) { output.WriteLine("bad number: " + line); }
+        catch (ArgumentException e) { output.WriteLine(e.Message); }
     }
 
     static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

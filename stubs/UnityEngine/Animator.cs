@@ -2,8 +2,8 @@
 // keyed by the name of the GameObject that carries the Animator, an ordered list of clips (name, length in seconds,
 // events as time + "Class.Method" with an optional argument) and a flag for unscaled time. Play/CrossFade set the
 // state at once; it advances by dt × speed; at an event's time the Animator calls that method on that component of
-// its own GameObject, adding the component first where it lacks it ("GameObject.SetActive" acts on the object
-// itself, as a clip that animates the active flag). An Animator whose object has no controller listed has an
+// its own GameObject, adding the component first where it lacks it. "GameObject.SetActive" is a clip animating an
+// active flag: of the object itself, or of the one at the event's "path" (a child path, or ".." for the parent). An Animator whose object has no controller listed has an
 // empty one; a state no controller lists lasts 1 s with no events.
 using System;
 using System.Collections.Generic;
@@ -32,6 +32,7 @@ namespace UnityEngine
         public float time;
         public string call;
         public string arg;
+        public string path;
     }
 
     internal static class AnimatorData
@@ -64,12 +65,13 @@ namespace UnityEngine
                         if (clip.TryGetProperty("events", out v))
                             foreach (JsonElement e in v.EnumerateArray())
                             {
-                                JsonElement arg;
+                                JsonElement arg, path;
                                 cd.events.Add(new EventData
                                 {
                                     time = e.GetProperty("time").GetSingle(),
                                     call = e.GetProperty("call").GetString(),
-                                    arg = e.TryGetProperty("arg", out arg) ? arg.ToString() : null,
+                                    arg = !e.TryGetProperty("arg", out arg) ? null : arg.ValueKind == JsonValueKind.String ? arg.GetString() : arg.GetRawText(),
+                                    path = e.TryGetProperty("path", out path) ? path.GetString() : null,
                                 });
                             }
                         c.clips.Add(cd);
@@ -214,7 +216,10 @@ namespace UnityEngine
             string cls = e.call.Substring(0, dot), method = e.call.Substring(dot + 1);
             if (cls == "GameObject" && method == "SetActive")
             {
-                gameObject.SetActive(e.arg == "true");
+                Transform animated = transform;
+                if (e.path == "..") animated = transform.parent;
+                else if (e.path != null) animated = transform.Lookup(e.path, false, false);
+                if (animated != null) animated.gameObject.SetActive(e.arg == "true");
                 return;
             }
             Component target = null;

@@ -439,7 +439,9 @@ namespace UnityEngine
             if (type == typeof(GameObject) || type == typeof(Object))
             {
                 // an active prefab (it is not in the scene): its copies wake as Unity's do
-                return new GameObject(name, false);
+                GameObject prefab = new GameObject(name, false);
+                AnimatorData.AttachIfListed(prefab);
+                return prefab;
             }
             if (typeof(Component).IsAssignableFrom(type))
             {

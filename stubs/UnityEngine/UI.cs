@@ -8,6 +8,13 @@ namespace UnityEngine.EventSystems
 {
     public class UIBehaviour : MonoBehaviour { }
 
+    public class PointerEventData { }
+
+    public interface IPointerClickHandler
+    {
+        void OnPointerClick(PointerEventData eventData);
+    }
+
     public class EventSystem : UIBehaviour
     {
         static EventSystem s_current;
@@ -122,9 +129,19 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
-    public class Toggle : Selectable
+    /// <summary>A click flips isOn and tells the listeners (the scene wires them).</summary>
+    public class Toggle : Selectable, IPointerClickHandler
     {
+        public class ToggleEvent : UnityEngine.Events.UnityEvent<bool> { }
         public bool isOn;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (!interactable) return;
+            isOn = !isOn;
+            onValueChanged.Invoke(isOn);
+        }
     }
 
     public class InputField : Selectable

@@ -652,13 +652,10 @@ public class GameWorld : MonoBehaviour
 
     void initSpecialFishCount()
     {
-        m_specialFishCountDict.Add(AchievementType.kTotalSalmon, 0);
-        m_specialFishCountDict.Add(AchievementType.kBomb, 0);
-        m_specialFishCountDict.Add(AchievementType.kCatFish, 0);
-        m_specialFishCountDict.Add(AchievementType.kBottle, 0);
-        m_specialFishCountDict.Add(AchievementType.kGoldSalmon, 0);
-        m_specialFishCountDict.Add(AchievementType.kUnagi, 0);
-        m_specialFishCountDict.Add(AchievementType.kTurtle, 0);
+        foreach (var item in System.Enum.GetValues(typeof(AchievementType)))
+        {
+            m_specialFishCountDict.Add((AchievementType)item, 0);
+        }
     }
 
     public void InitMissionCountDict()

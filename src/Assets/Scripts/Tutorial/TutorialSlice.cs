@@ -51,8 +51,8 @@ public class TutorialSlice : ITutorial
             return;
         }
 
-        // Hold it at the top of its leap and let the player slice it.
-        if (!m_isFishHold && !m_fish.GetSlached() && m_fish.CheckDrop())
+        // Hold it in the middle of the screen (or at the top of its leap) and let the player slice it.
+        if (!m_isFishHold && !m_fish.GetSlached() && (m_fish.transform.position.y >= 0f || m_fish.CheckDrop()))
         {
             m_isFishHold = true;
             m_fish.GetRigidbody.velocity = Vector2.zero;
