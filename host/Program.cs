@@ -62,6 +62,9 @@ public static class GameHost
             toggle.AddComponent<Toggle>().onValueChanged.AddListener(on.SetActive);
         }
 
+        // the continue price, found by its name alone
+        GameObject.Find("PopUp UI/UIPopUpContinue/BtContinueCoins/Price");
+
         GameObject count = GameObject.Find("Main UI/UIEffect/Count/fx_count");
         foreach (string name in new[] { "count_bg", "count_1", "count_2", "count_3" }) Child(count, name, Vector3.zero);
         count.complete = true;

@@ -13,6 +13,7 @@ namespace UnityEngine
         internal List<Component> m_components = new List<Component>();
         internal bool m_activeSelf = true;
         internal bool m_sceneRoot;
+        internal bool m_wasActive;
         internal Transform m_transform;
 
         /// <summary>Stand-in only: lookups on this object find only the children that are there and create none.</summary>
@@ -101,7 +102,16 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             Component c = FindComponent(type);
-            if (c == null && CanAdd(type)) c = AddComponent(type);
+            if (c == null && CanAdd(type)) c = AddFoundComponent(type);
+            return c;
+        }
+
+        /// <summary>A component a lookup finds missing was in the scene all along: on an object that has been
+        /// active it has already woken (Awake), as Unity's would have.</summary>
+        Component AddFoundComponent(Type type)
+        {
+            Component c = AddComponent(type);
+            if (m_wasActive && !activeInHierarchy) Scene.Awaken(c);
             return c;
         }
 
@@ -118,7 +128,7 @@ namespace UnityEngine
         {
             bool all = !activeInHierarchy;
             Component found = SearchChildren(this, type, all);
-            if (found == null && CanAdd(type)) found = AddComponent(type);
+            if (found == null && CanAdd(type)) found = AddFoundComponent(type);
             return found;
         }
 
@@ -290,6 +300,7 @@ namespace UnityEngine
 
         static void Activate(GameObject go)
         {
+            go.m_wasActive = true;
             foreach (Component c in go.m_components.ToArray())
             {
                 if (!go.activeInHierarchy) return;
@@ -305,13 +316,17 @@ namespace UnityEngine
             if (c is Animator) ((Animator)c).OnBecameActive();
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null) return;
-            if (!mb.m_awoken)
-            {
-                mb.m_awoken = true;
-                s_behaviours.Add(mb);
-                Messages.Send(mb, "Awake");
-            }
+            Awaken(mb);
             if (mb.m_enabled && mb.gameObject.activeInHierarchy && !mb.m_destroyed) Messages.Send(mb, "OnEnable");
+        }
+
+        internal static void Awaken(Component c)
+        {
+            MonoBehaviour mb = c as MonoBehaviour;
+            if (mb == null || mb.m_awoken) return;
+            mb.m_awoken = true;
+            s_behaviours.Add(mb);
+            Messages.Send(mb, "Awake");
         }
 
         static void Deactivate(GameObject go)

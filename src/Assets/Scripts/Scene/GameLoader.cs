@@ -27,15 +27,10 @@ public class GameLoader : MonoBehaviour
     const int m_kCoinProductCount = 6;
 
     /// <summary>
-    /// 로고보다 먼저: 인트로(Opening)가 배경음을 틀 수 있게 사운드 박스와 사운드 매니저를 만든다.
-    /// 사운드 플레이어 프리팹은 SoundPlayer 와 AudioSource 를 가진다
+    /// 로고보다 먼저: 인트로(Opening)가 배경음을 틀 수 있게 한다
     /// </summary>
     public static void Boot()
     {
-        SoundBox soundBox = new GameObject("SoundBox").AddComponent<SoundBox>();
-        soundBox.SoundAudioSource.AddComponent<AudioSource>();
-        soundBox.SoundAudioSource.AddComponent<SoundPlayer>();
-
         TMonoSingleton<OptionManager>.Create();
         TMonoSingleton<SoundManager>.Create();
     }
