@@ -55,6 +55,35 @@ public abstract class Play : IDisposable
         return UIManager.Instance;
     }
 
+    /// <summary>From the menu through the ready and boost screens into play, with the tutorials already done.</summary>
+    protected static GameWorld StartRun()
+    {
+        UIManager ui = StartToMenu();
+        ui.UiSorryMessage.OnClickOk();
+        Until(() => !GameObject.Find("PopUp UI").transform.FindChild("TouchDisabled").gameObject.activeSelf);
+        UserManager.Instance.ClearedTutorialPhase.Add(TutorialState.kSlice);
+        UserManager.Instance.ClearedTutorialPhase.Add(TutorialState.kBoss);
+        UserManager.Instance.SaveClearedTutorialPhase();
+        ui.uiMenu.OnClickStart();
+        Until(() => ui.UiReady.gameObject.activeSelf);
+        ui.UiReady.OnClickStart();
+        ui.UiBoost.OnClickStart();
+        GameWorld world = GameManager.Instance.gameWorld;
+        Until(() => world.IsGaming);
+        return world;
+    }
+
+    /// <summary>A fish of that kind held still at the screen centre, cut by a swipe through its middle, top to bottom.</summary>
+    protected static EnemyBase SliceFish(SpawnType type)
+    {
+        EnemyBase fish = GameManager.Instance.gameWorld.Spawn(type)[0];
+        fish.transform.position = Vector3.zero;
+        fish.GetRigidbody.velocity = Vector2.zero;
+        fish.GetRigidbody.gravityScale = 0;
+        GameHost.Swipe(320, 800, 320, 336);
+        return fish;
+    }
+
     /// <summary>A root object by name, without the lookup creating it.</summary>
     protected static GameObject Root(string name)
     {

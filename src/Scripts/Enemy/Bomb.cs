@@ -19,7 +19,7 @@ public class Bomb : EnemyBase, IEffect
         if (transform.position.y < this.DestroyPosY )
         {
             SoundManager.Instance.StopSound(SoundType.kFxBombBurning);
-            this.gameObject.SetActive(false);
+            GameManager.Instance.gameWorld.RemoveSpawnObject(this);
         }
     }
 

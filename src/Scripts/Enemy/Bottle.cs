@@ -72,7 +72,7 @@ public class Bottle : EnemyBase, IEffect
     {
         if (transform.position.y  < this.DestroyPosY)
         {
-            this.gameObject.SetActive(false);
+            GameManager.Instance.gameWorld.RemoveSpawnObject(this);
         }
     }
 

@@ -131,7 +131,7 @@ public class GameWorld : MonoBehaviour
         loadSet.AddProcess(new ResourceLoadProcess("Salmon04"));
         loadSet.AddProcess(new ResourceLoadProcess("GoldSalmon"));
         loadSet.AddProcess(new ResourceLoadProcess("Turtle"));
-        loadSet.AddProcess(new ResourceLoadProcess("CatFusg"));
+        loadSet.AddProcess(new ResourceLoadProcess("CatFish"));
         loadSet.AddProcess(new ResourceLoadProcess("Unagi"));
         loadSet.AddProcess(new ResourceLoadProcess("Bomb"));
         loadSet.AddProcess(new ResourceLoadProcess("Bottle"));
