@@ -25,6 +25,7 @@ public static class GameHost
 
     const int kPointCount = 10;
     const float kPointRadius = 2f;
+    const float kBallSide = 1.5f;
 
     /// <summary>A fresh engine with the first scene's starting objects, and the part of the scene the code
     /// relies on and never looks up: the counted children, the ball's collider and the boost toggles.</summary>
@@ -51,7 +52,10 @@ public static class GameHost
             Child(point, i.ToString(), new Vector3(Mathf.Cos(angle) * kPointRadius, Mathf.Sin(angle) * kPointRadius, 0)).AddComponent<CircleCollider2D>();
         }
         point.complete = true;
-        GameObject.Find("GameWorld/Character/Ball/Ball").AddComponent<CircleCollider2D>();
+        // the ball the character dodges one-hand attacks with, at its side, with its trigger collider
+        GameObject ball = GameObject.Find("GameWorld/Character/Ball/Ball");
+        ball.transform.localPosition = new Vector3(kBallSide, 0, 0);
+        ball.AddComponent<CircleCollider2D>();
 
         // the boost toggles, off: a click shows or hides the boost's "on" picture
         foreach (string boost in new[] { "ScoreSet", "TimeSet", "ShieldSet" })

@@ -180,7 +180,7 @@ public class GameWorld : MonoBehaviour
 
         if (GameManager.Instance.IsBossBattle())
         {
-            if (TutorialManager.Instance.CurrentTutorialState == TutorialState.kEnd)
+            if (TutorialManager.Instance.CurrentTutorialState == TutorialState.kInvalid)
             {
                 m_bossTimer += Time.deltaTime;
             }

@@ -255,7 +255,6 @@ public class Boss : MonoBehaviour, IEffect
         UIManager.Instance.uiGame.GetUIBossState.UpdateBossHP(0.0f); 
         m_hitObj.SetActive(false);
         m_HitCallback = null;
-        m_BossAppearState.Begin();
         m_stateController.ChangeState(BossState.kAppear);
         m_isInitialize = true;
         m_hitComboCount = 0;

@@ -5,4 +5,11 @@ using UnityEngine;
 /// </summary>
 public class AnimationEvent : MonoBehaviour
 {
+    /// <summary>
+    /// 사라지는 애니메이션이 끝나면 숫자를 묶은 부모를 끈다
+    /// </summary>
+    public void EndAnimation()
+    {
+        transform.parent.gameObject.SetActive(false);
+    }
 }
