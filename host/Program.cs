@@ -16,6 +16,7 @@ public static class GameHost
 {
     public const float kFrameTime = 1f / 60f;
     const int kSwipeFrames = 6;
+    const int kTapHoldFrames = 4;
 
     static Stopwatch s_clock;
     static long s_frames;
@@ -112,6 +113,11 @@ public static class GameHost
         Vector2 p = new Vector2(x, y);
         Input.SetPointer(true, p, TouchPhase.Began);
         Frame();
+        for (int i = 0; i < kTapHoldFrames; i++)
+        {
+            Input.SetPointer(true, p, TouchPhase.Stationary);
+            Frame();
+        }
         Input.SetPointer(false, p, TouchPhase.Ended);
         Frame();
     }
