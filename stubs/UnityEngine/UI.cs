@@ -144,15 +144,21 @@ namespace UnityEngine.UI
         }
     }
 
+    /// <summary>Its text component is the "Text" child, as Unity's input field is built.</summary>
     public class InputField : Selectable
     {
         string m_text = "";
-        public Text textComponent;
+        Text m_textComponent;
+        public Text textComponent
+        {
+            get { if (m_textComponent == null) m_textComponent = transform.Find("Text").GetComponent<Text>(); return m_textComponent; }
+            set { m_textComponent = value; }
+        }
         public int characterLimit;
         public string text
         {
             get { return m_text; }
-            set { m_text = value ?? ""; if (textComponent != null) textComponent.text = m_text; }
+            set { m_text = value ?? ""; textComponent.text = m_text; }
         }
     }
 
