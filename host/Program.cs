@@ -67,6 +67,13 @@ public static class GameHost
             toggle.AddComponent<Toggle>().onValueChanged.AddListener(on.SetActive);
         }
 
+        // the item, outfit and mask lists tell their screens where they are scrolled to
+        foreach (string list in new[] { "PopUp UI/UIItemPanel/PanelBack/PanelItem", "PopUp UI/UIOutfit/PanelBack/PanelModel", "PopUp UI/UIFriendBear/IconPanel/PanelModel" })
+        {
+            GameObject screen = GameObject.Find(list.Substring(0, list.IndexOf('/', "PopUp UI/".Length)));
+            GameObject.Find(list).AddComponent<ScrollRect>().onValueChanged.AddListener(v => screen.SendMessage("OnScrollValueChanged", v));
+        }
+
         // the continue price, found by its name alone
         GameObject.Find("PopUp UI/UIPopUpContinue/BtContinueCoins/Price");
 

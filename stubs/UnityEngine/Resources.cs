@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: Resources, read from the Resources folder beside the built game.
 // A prefab is <path>.json where the game needs its structure (name, component type names, children, local
-// position, a complete flag); any other prefab path gives an empty inactive GameObject named after the path.
+// position, a complete flag); any other prefab path gives an empty GameObject named after the path (active, as
+// prefabs are; being outside the scene it never wakes, its copies do).
 // Text assets are <path>.json/.txt/.bytes. Art and sound that do not exist are blank placeholders named after
 // their path; an empty name (a path ending in '/') is no asset at all.
 using System;
@@ -65,7 +66,7 @@ namespace UnityEngine
                         return ReadPrefab(doc.RootElement, null);
                 }
                 GameObject empty = new GameObject(name, false);
-                empty.m_activeSelf = false;
+                AnimatorData.AttachIfListed(empty);
                 return empty;
             }
             if (type == typeof(Texture2D) && File.Exists(file + ".png"))

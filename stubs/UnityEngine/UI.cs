@@ -162,6 +162,7 @@ namespace UnityEngine.UI
         }
     }
 
+    /// <summary>As Unity's, a changed position is told to onValueChanged in LateUpdate.</summary>
     public class ScrollRect : UIBehaviour
     {
         public class ScrollRectEvent : UnityEngine.Events.UnityEvent<Vector2> { }
@@ -170,6 +171,16 @@ namespace UnityEngine.UI
         public float horizontalNormalizedPosition;
         public float verticalNormalizedPosition;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+        Vector2 m_prevPosition;
+
+        public Vector2 normalizedPosition { get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); } }
+
+        void LateUpdate()
+        {
+            if (normalizedPosition == m_prevPosition) return;
+            m_prevPosition = normalizedPosition;
+            onValueChanged.Invoke(m_prevPosition);
+        }
     }
 
     public class Mask : UIBehaviour { }
