@@ -400,7 +400,7 @@ namespace UnityEngine
 
     /// <summary>Inspector fields: a null public or [SerializeField] field of an engine object type gets a blank placeholder
     /// named after the field when its component is added: a GameObject field gets a prefab outside the scene, a component
-    /// field a child object with that component, an asset field a blank asset; arrays and lists get 40.</summary>
+    /// field a child object with that component, an asset field a blank asset; arrays get 40, lists start empty.</summary>
     internal static class Placeholders
     {
         const int kArrayCount = 40;
@@ -436,14 +436,9 @@ namespace UnityEngine
                 for (int i = 0; i < kArrayCount; i++) a.SetValue(One(e, name + i, owner), i);
                 return a;
             }
+            // an unassigned list in the inspector is an empty list (the game fills its own lists)
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                Type e = type.GetGenericArguments()[0];
-                if (!IsEngineObject(e)) return null;
-                IList l = (IList)Activator.CreateInstance(type);
-                for (int i = 0; i < kArrayCount; i++) l.Add(One(e, name + i, owner));
-                return l;
-            }
+                return IsEngineObject(type.GetGenericArguments()[0]) ? Activator.CreateInstance(type) : null;
             return IsEngineObject(type) ? One(type, name, owner) : null;
         }
 

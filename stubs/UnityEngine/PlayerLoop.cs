@@ -62,6 +62,7 @@ namespace UnityEngine
             Physics2D.Reset();
             Resources.Reset();
             Camera.s_main = null;
+            Social.Reset();
             PlayerPrefs.Load();
             Application.s_quitRequested = false;
         }

@@ -58,6 +58,15 @@ namespace UnityEngine
 
         public static ILocalUser localUser { get { return s_user; } }
 
+        /// <summary>A new start of the program: signed out, nothing reported.</summary>
+        internal static void Reset()
+        {
+            s_user = new LocalUser();
+            reportedScores.Clear();
+            reportedProgress.Clear();
+            shownAchievementsUI = shownLeaderboardUI = 0;
+        }
+
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
             reportedProgress[achievementID] = progress;

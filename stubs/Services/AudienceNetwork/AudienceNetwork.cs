@@ -125,12 +125,17 @@ namespace AudienceNetwork
                 InterstitialAdDidLoad();
         }
 
+        /// <summary>Stand-in only: how many interstitials were shown.</summary>
+        public static int shownCount;
+
         /// <summary>Shows a loaded ad, which the player closes at once; an interstitial shows once per load.</summary>
         public bool Show()
         {
             if (!m_loaded || m_disposed)
                 return false;
             m_loaded = false;
+            shownCount++;
+            UnityEngine.Debug.Log("Audience Network interstitial shown");
             if (InterstitialAdWillLogImpression != null)
                 InterstitialAdWillLogImpression();
             if (interstitialAdDidClose != null)

@@ -127,12 +127,17 @@ namespace GoogleMobileAds.Api
             }
         }
 
+        /// <summary>Stand-in only: how many interstitials were shown.</summary>
+        public static int shownCount;
+
         /// <summary>Shows a loaded ad, which the player closes at once; an interstitial shows once per load.</summary>
         public void Show()
         {
             if (!IsLoaded)
                 return;
             IsLoaded = false;
+            shownCount++;
+            UnityEngine.Debug.Log("AdMob interstitial shown");
             if (AdClosed != null)
                 AdClosed(this, EventArgs.Empty);
         }

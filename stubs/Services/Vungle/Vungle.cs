@@ -12,9 +12,11 @@ public static class Vungle
     /// <summary>watched seconds, ad length in seconds.</summary>
     public static event Action<double, double> onAdViewedEvent;
 
+    /// <summary>Starts a session: listeners of an earlier one (an earlier start of the game) are dropped.</summary>
     public static void init(string androidAppId, string iosAppId)
     {
         s_initialized = true;
+        onAdViewedEvent = null;
     }
 
     public static bool isAdvertAvailable()
