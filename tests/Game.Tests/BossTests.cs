@@ -94,7 +94,7 @@ public class BossTests : Play
     }
 
     [Fact]
-    public void ABossThatWinsEndsTheRun()
+    public void ABossThatWinsEndsTheRunUnlessItIsContinued()
     {
         GameWorld world = StartRun();
         Boss boss = ReachBoss(world);
@@ -104,5 +104,12 @@ public class BossTests : Play
         Until(() => boss.StateController.CurrentState == BossState.kWin, 20);
         Until(() => UIManager.Instance.uiPopUpContinue.gameObject.activeSelf);
         Assert.Equal(DeadType.kBoss, world.character.GetDeadType);
+
+        // a continue goes on with the same boss and the bear still there
+        UIManager.Instance.UiSorryMessage.OnClickOk();
+        UIManager.Instance.uiPopUpContinue.OnClickContinueCoins();
+        Until(() => world.IsGaming && boss.StateController.CurrentState == BossState.kIdle);
+        Assert.True(world.character.gameObject.activeInHierarchy);
+        Assert.True(GameManager.Instance.IsBossBattle());
     }
 }

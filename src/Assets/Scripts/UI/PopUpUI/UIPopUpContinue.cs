@@ -164,7 +164,7 @@ public class UIPopUpContinue : UIBase
     private void playGameBossSetting()
     {
         TMonoSingleton<UIManager>.Instance.uiEffect.EffectSetActive(EffectState.kResult, false);
-        TMonoSingleton<GameManager>.Instance.gameWorld.character.Initialize();
+        TMonoSingleton<GameManager>.Instance.gameWorld.character.Initialize(1);
         Boss boss = TMonoSingleton<GameManager>.Instance.GetCurrentBoss();
         TMonoSingleton<UIManager>.Instance.uiGame.GetUIBossState.Open(boss.BossFaceIcon);
         TMonoSingleton<UIManager>.Instance.uiGame.GetUIBossState.UpdateBossHP(boss.GetBossHP);
