@@ -39,7 +39,7 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(name, false);
             AnimatorData.AttachIfListed(go);
-            go.transform.AttachTo(parent, false);
+            go.transform.AttachTo(parent);
             return go;
         }
 

@@ -107,7 +107,7 @@ namespace UnityEngine
             }
             s_lastMap = map;
             if (parent != null)
-                root.transform.AttachTo(parent, false);
+                root.transform.AttachTo(parent);
             else
                 Scene.AddRoot(root);
             Scene.RefreshActivation(root, false);

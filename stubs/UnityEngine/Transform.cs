@@ -32,7 +32,7 @@ namespace UnityEngine
             Vector3 pos = position;
             Quaternion rot = rotation;
             Vector3 scale = lossyScale;
-            AttachTo(p, false);
+            AttachTo(p);
             if (worldPositionStays)
             {
                 position = pos;
@@ -43,7 +43,7 @@ namespace UnityEngine
         }
 
         /// <summary>Moves this object under p (or to the scene root) keeping local values, and runs activation changes.</summary>
-        internal void AttachTo(Transform p, bool unused)
+        internal void AttachTo(Transform p)
         {
             GameObject go = gameObject;
             bool was = go.activeInHierarchy;

@@ -17,8 +17,6 @@ public class DataManager : TMonoSingleton<DataManager>
     static readonly JsonSerializerOptions m_kJsonOptions = new JsonSerializerOptions
     {
         IncludeFields = true,
-        ReadCommentHandling = JsonCommentHandling.Skip,
-        AllowTrailingCommas = true,
         Converters = { new JsonStringEnumConverter() }
     };
 

@@ -27,27 +27,24 @@ public class BossData
     public int redPointCount;
 }
 
-public class BossDataStorage
+public class BossDataStorage : DataStorage<BossData>
 {
-    Dictionary<int, BossData> m_bossDataPack;
-
-    public BossDataStorage(Dictionary<int, BossData> pack)
+    public BossDataStorage(Dictionary<int, BossData> pack) : base(pack)
     {
-        m_bossDataPack = pack;
     }
 
     public BossData GetBossData(int id)
     {
-        return m_bossDataPack[id];
+        return m_dataPack[id];
     }
 
     public int GetPointCount(int bossId)
     {
-        return m_bossDataPack[bossId].pointCount;
+        return m_dataPack[bossId].pointCount;
     }
 
     public int GetRedPointCount(int bossId)
     {
-        return m_bossDataPack[bossId].redPointCount;
+        return m_dataPack[bossId].redPointCount;
     }
 }

@@ -18,17 +18,14 @@ public class BossModelData
     public int Coin;                    // 클리어 코인
 }
 
-public class BossModelDataStorage
+public class BossModelDataStorage : DataStorage<BossModelData>
 {
-    Dictionary<int, BossModelData> m_bossModelDataPack;
+    public BossModelDataStorage(Dictionary<int, BossModelData> pack) : base(pack)
+    {
+    }
 
     public Dictionary<int, BossModelData> BossModelDataPack
     {
-        get { return m_bossModelDataPack; }
-    }
-
-    public BossModelDataStorage(Dictionary<int, BossModelData> pack)
-    {
-        m_bossModelDataPack = pack;
+        get { return m_dataPack; }
     }
 }

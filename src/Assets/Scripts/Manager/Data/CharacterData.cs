@@ -8,17 +8,14 @@ public class CharacterData
     public int characterPower;
 }
 
-public class CharacterDataStorage
+public class CharacterDataStorage : DataStorage<CharacterData>
 {
-    Dictionary<int, CharacterData> m_characterDataPack;
-
-    public CharacterDataStorage(Dictionary<int, CharacterData> pack)
+    public CharacterDataStorage(Dictionary<int, CharacterData> pack) : base(pack)
     {
-        m_characterDataPack = pack;
     }
 
     public CharacterData GetCharacterData(int id)
     {
-        return m_characterDataPack[id];
+        return m_dataPack[id];
     }
 }

@@ -12,17 +12,14 @@ public class CostumeData
     public float cashPrice;             // 달러
 }
 
-public class CostumeDataStorage
+public class CostumeDataStorage : DataStorage<CostumeData>
 {
-    Dictionary<int, CostumeData> m_costumeDataPack;
+    public CostumeDataStorage(Dictionary<int, CostumeData> pack) : base(pack)
+    {
+    }
 
     public Dictionary<int, CostumeData> CostumeDataPack
     {
-        get { return m_costumeDataPack; }
-    }
-
-    public CostumeDataStorage(Dictionary<int, CostumeData> pack)
-    {
-        m_costumeDataPack = pack;
+        get { return m_dataPack; }
     }
 }

@@ -35,17 +35,14 @@ public class GameData
     public int freeCoin;
 }
 
-public class GameDataStorage
+public class GameDataStorage : DataStorage<GameData>
 {
-    Dictionary<int, GameData> m_gameDataPack;
-
-    public GameDataStorage(Dictionary<int, GameData> pack)
+    public GameDataStorage(Dictionary<int, GameData> pack) : base(pack)
     {
-        m_gameDataPack = pack;
     }
 
     public GameData GetGameData(int id)
     {
-        return m_gameDataPack[id];
+        return m_dataPack[id];
     }
 }

@@ -16,19 +16,10 @@ public class LevelData
     public int bottleProb;              // 병이 섞일 확률(%)
 }
 
-public class LevelDataStorage
+public class LevelDataStorage : DataStorage<LevelData>
 {
-    Dictionary<int, LevelData> m_levelDataPack;
-    int m_lastLevel;
-
-    public LevelDataStorage(Dictionary<int, LevelData> pack)
+    public LevelDataStorage(Dictionary<int, LevelData> pack) : base(pack)
     {
-        m_levelDataPack = pack;
-        foreach (int level in pack.Keys)
-        {
-            if (level > m_lastLevel)
-                m_lastLevel = level;
-        }
     }
 
     /// <summary>
@@ -36,9 +27,6 @@ public class LevelDataStorage
     /// </summary>
     public LevelData GetLevelData(int level)
     {
-        LevelData data;
-        if (m_levelDataPack.TryGetValue(level, out data))
-            return data;
-        return m_levelDataPack[level > m_lastLevel ? m_lastLevel : 1];
+        return getDataOrLast(level);
     }
 }

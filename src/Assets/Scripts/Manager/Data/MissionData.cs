@@ -11,17 +11,14 @@ public class MissionData
     public string text;                 // 문자열 키 (목표 수치가 들어간 완성된 문장)
 }
 
-public class MissionDataStorage
+public class MissionDataStorage : DataStorage<MissionData>
 {
-    Dictionary<int, MissionData> m_missionDataPack;
-
-    public MissionDataStorage(Dictionary<int, MissionData> pack)
+    public MissionDataStorage(Dictionary<int, MissionData> pack) : base(pack)
     {
-        m_missionDataPack = pack;
     }
 
     public MissionData GetMissionData(int id)
     {
-        return m_missionDataPack[id];
+        return m_dataPack[id];
     }
 }

@@ -14,17 +14,14 @@ public class OutfitData
     public float cashPrice;             // 달러
 }
 
-public class OutfitDataStorage
+public class OutfitDataStorage : DataStorage<OutfitData>
 {
-    Dictionary<int, OutfitData> m_outfitDataPack;
+    public OutfitDataStorage(Dictionary<int, OutfitData> pack) : base(pack)
+    {
+    }
 
     public Dictionary<int, OutfitData> OutfitDataPack
     {
-        get { return m_outfitDataPack; }
-    }
-
-    public OutfitDataStorage(Dictionary<int, OutfitData> pack)
-    {
-        m_outfitDataPack = pack;
+        get { return m_dataPack; }
     }
 }

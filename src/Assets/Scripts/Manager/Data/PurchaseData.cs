@@ -9,17 +9,14 @@ public class PurchaseData
     public int value;                   // 지급 코인
 }
 
-public class PurchaseDataStorage
+public class PurchaseDataStorage : DataStorage<PurchaseData>
 {
-    Dictionary<int, PurchaseData> m_purchaseDataPack;
-
-    public PurchaseDataStorage(Dictionary<int, PurchaseData> pack)
+    public PurchaseDataStorage(Dictionary<int, PurchaseData> pack) : base(pack)
     {
-        m_purchaseDataPack = pack;
     }
 
     public PurchaseData GetPurchaseData(int id)
     {
-        return m_purchaseDataPack[id];
+        return m_dataPack[id];
     }
 }

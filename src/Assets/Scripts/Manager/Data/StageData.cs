@@ -8,19 +8,10 @@ public class StageData
     public int bossSpawnFishCount;      // 보스가 나오기까지 잡을 물고기 수
 }
 
-public class GameStageDataStorage
+public class GameStageDataStorage : DataStorage<StageData>
 {
-    Dictionary<int, StageData> m_stageDataPack;
-    int m_lastStage;
-
-    public GameStageDataStorage(Dictionary<int, StageData> pack)
+    public GameStageDataStorage(Dictionary<int, StageData> pack) : base(pack)
     {
-        m_stageDataPack = pack;
-        foreach (int stage in pack.Keys)
-        {
-            if (stage > m_lastStage)
-                m_lastStage = stage;
-        }
     }
 
     /// <summary>
@@ -28,9 +19,6 @@ public class GameStageDataStorage
     /// </summary>
     public StageData GetStageData(int stage)
     {
-        StageData data;
-        if (m_stageDataPack.TryGetValue(stage, out data))
-            return data;
-        return m_stageDataPack[stage > m_lastStage ? m_lastStage : 1];
+        return getDataOrLast(stage);
     }
 }

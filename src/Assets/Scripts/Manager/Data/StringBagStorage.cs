@@ -24,7 +24,6 @@ public class StringBagStorage
 
     Dictionary<string, string> m_fontNames;
     Dictionary<string, Dictionary<string, string>> m_strings;
-    Dictionary<string, Font> m_fontCache = new Dictionary<string, Font>();
 
     string m_language;
 
@@ -38,8 +37,8 @@ public class StringBagStorage
 
     public StringBagStorage(StringBag bag)
     {
-        m_fontNames = bag.fonts ?? new Dictionary<string, string>();
-        m_strings = bag.strings ?? new Dictionary<string, Dictionary<string, string>>();
+        m_fontNames = bag.fonts;
+        m_strings = bag.strings;
 
         // 저장된 언어가 없으면 기기 언어를 따른다.
         if (PlayerPrefs.HasKey(m_kLanguageKey))
@@ -66,43 +65,20 @@ public class StringBagStorage
     /// </summary>
     public string GetString(string key)
     {
-        if (string.IsNullOrEmpty(key))
-        {
-            return string.Empty;
-        }
-
         Dictionary<string, string> texts;
-        if (!m_strings.TryGetValue(key, out texts) || texts == null)
+        if (key == null || !m_strings.TryGetValue(key, out texts))
         {
             return key;
         }
-
-        string text;
-        if (texts.TryGetValue(m_language, out text) || texts.TryGetValue(kEnglish, out text))
-        {
-            return text;
-        }
-        return key;
+        return texts[m_language];
     }
 
     /// <summary>
-    /// 현재 언어의 폰트. 폰트는 이름별로 한 번만 읽는다.
+    /// 현재 언어의 폰트
     /// </summary>
     public Font GetFont(string key)
     {
-        string fontName;
-        if (!m_fontNames.TryGetValue(m_language, out fontName) && !m_fontNames.TryGetValue(kEnglish, out fontName))
-        {
-            return null;
-        }
-
-        Font font;
-        if (!m_fontCache.TryGetValue(fontName, out font) || font == null)
-        {
-            font = Resources.Load<Font>(m_kFontPath + fontName);
-            m_fontCache[fontName] = font;
-        }
-        return font;
+        return Resources.Load<Font>(m_kFontPath + m_fontNames[m_language]);
     }
 
     static string toCode(string code)
