@@ -48,6 +48,7 @@ public class StartTests : Play
         Assert.Equal("0", TextAt("PopUp UI/UINotice/Coin/LbCoin"));
         Assert.Equal("0", TextAt("PopUp UI/UINotice/ImgBest/TextScore"));
         Assert.True(ui.UiSorryMessage.gameObject.activeSelf);
+        Assert.False(GameObject.Find("UIEffect").transform.FindChild("ReadyGo").gameObject.activeSelf);
     }
 
     [Fact]

@@ -108,11 +108,11 @@ public class GameLoader : MonoBehaviour
     }
 
     /// <summary>
-    /// 화면은 열릴 때까지 꺼 둔다 (효과 화면은 켜 둔다)
+    /// 화면과 효과는 열릴 때까지 꺼 둔다 (효과를 담은 UIEffect 는 켜 둔다)
     /// </summary>
     void hideScreens()
     {
-        foreach (string panel in new string[] { "Main UI", "PopUp UI" })
+        foreach (string panel in new string[] { "Main UI", "PopUp UI", "UIEffect" })
         {
             foreach (Transform screen in GameObject.Find(panel).transform)
             {
