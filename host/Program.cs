@@ -25,7 +25,7 @@ public static class GameHost
     public static bool Paced;
 
     const int kPointCount = 10;
-    const float kPointRadius = 2f;
+    const float kPointRadius = 2.5f;
     const float kBallSide = 1.5f;
 
     /// <summary>A fresh engine with the first scene's starting objects, and the part of the scene the code
@@ -49,8 +49,8 @@ public static class GameHost
         GameObject point = GameObject.Find("GameWorld/Character/Point");
         for (int i = 0; i < kPointCount; i++)
         {
-            float angle = i * 2 * Mathf.PI / kPointCount;
-            Child(point, i.ToString(), new Vector3(Mathf.Cos(angle) * kPointRadius, Mathf.Sin(angle) * kPointRadius, 0)).AddComponent<CircleCollider2D>();
+            float angle = i * 2 * (float)Math.PI / kPointCount;
+            Child(point, i.ToString(), new Vector3((float)Math.Cos(angle) * kPointRadius, (float)Math.Sin(angle) * kPointRadius, 0)).AddComponent<CircleCollider2D>();
         }
         point.complete = true;
         // the ball the character dodges one-hand attacks with, at its side, with its trigger collider

@@ -35,7 +35,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             PlayerLoop.ScheduleDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) PlayerLoop.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object obj) { }
 
@@ -46,18 +45,10 @@ namespace UnityEngine
                     if (type.IsInstanceOfType(c) && !c.m_destroyed) return c;
             return null;
         }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
         public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object o = Cloner.Clone(original, null);
-            Transform t = o is GameObject ? ((GameObject)o).transform : (o is Component ? ((Component)o).transform : null);
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return o;
-        }
 
         /// <summary>Shallow copy of an asset (materials, textures, sprites).</summary>
         internal virtual Object CloneAsset() { Object o = (Object)MemberwiseClone(); return o; }
@@ -68,15 +59,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Class)]
     public class ExecuteInEditMode : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class HideInInspector : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
 
     /// <summary>Copies GameObject trees as Instantiate does: serialized fields copied, references inside the tree remapped.</summary>
     static class Cloner

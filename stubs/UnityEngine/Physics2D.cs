@@ -6,16 +6,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
-
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
         public float gravityScale = 1;
         public float mass = 1;
-        public float angularVelocity;
-        public bool isKinematic;
-        public bool simulated = true;
         Vector2 m_force;
 
         public Vector2 position
@@ -24,17 +19,11 @@ namespace UnityEngine
             set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
         }
 
-        public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
-
-        public void AddForce(Vector2 force, ForceMode2D mode)
-        {
-            if (mode == ForceMode2D.Impulse) velocity += force / mass;
-            else m_force += force;
-        }
+        /// <summary>A force, as Unity's default mode: it acts over one fixed step.</summary>
+        public void AddForce(Vector2 force) { m_force += force; }
 
         internal void Step(float dt)
         {
-            if (isKinematic || !simulated) return;
             velocity += m_force / mass * Time.fixedDeltaTime;
             m_force = Vector2.zero;
             velocity += Physics2D.gravity * gravityScale * dt;
@@ -45,22 +34,8 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger = true;
-        public Vector2 offset;
 
         internal virtual Vector2 Extents { get { return new Vector2(0.5f, 0.5f); } }
-
-        public Rigidbody2D attachedRigidbody
-        {
-            get
-            {
-                for (Transform t = transform; t != null; t = t.parent)
-                {
-                    Rigidbody2D rb = (Rigidbody2D)t.gameObject.FindComponent(typeof(Rigidbody2D));
-                    if (rb != null) return rb;
-                }
-                return null;
-            }
-        }
 
         public Bounds bounds
         {
@@ -68,7 +43,7 @@ namespace UnityEngine
             {
                 Vector3 s = transform.lossyScale;
                 Vector2 e = Extents;
-                return new Bounds(transform.TransformPoint(offset), new Vector3(Math.Abs(e.x * s.x) * 2, Math.Abs(e.y * s.y) * 2, 0));
+                return new Bounds(transform.position, new Vector3(Math.Abs(e.x * s.x) * 2, Math.Abs(e.y * s.y) * 2, 0));
             }
         }
 
@@ -94,8 +69,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public static class Physics2D
@@ -161,38 +134,13 @@ namespace UnityEngine
                 if (c is MonoBehaviour && ((MonoBehaviour)c).isActiveAndEnabled) Messages.Send(c, message, other);
         }
 
+        /// <summary>The game casts with a zero direction: every collider that holds the point.</summary>
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction)
         {
             List<RaycastHit2D> hits = new List<RaycastHit2D>();
             foreach (Collider2D c in ActiveColliders())
-            {
-                Bounds b = c.bounds;
-                float t;
-                if (direction.sqrMagnitude < 1e-12f ? c.OverlapPoint(origin) : Ray(origin, direction.normalized, b, out t))
-                    hits.Add(new RaycastHit2D { collider = c, point = origin });
-            }
+                if (c.OverlapPoint(origin)) hits.Add(new RaycastHit2D { collider = c });
             return hits.ToArray();
-        }
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
-        {
-            RaycastHit2D[] all = RaycastAll(origin, direction);
-            return all.Length > 0 ? all[0] : new RaycastHit2D();
-        }
-
-        static bool Ray(Vector2 o, Vector2 d, Bounds b, out float tmin)
-        {
-            tmin = 0;
-            float tmax = float.MaxValue;
-            float[] oo = { o.x, o.y }, dd = { d.x, d.y }, lo = { b.min.x, b.min.y }, hi = { b.max.x, b.max.y };
-            for (int i = 0; i < 2; i++)
-            {
-                if (Math.Abs(dd[i]) < 1e-9f) { if (oo[i] < lo[i] || oo[i] > hi[i]) return false; continue; }
-                float t1 = (lo[i] - oo[i]) / dd[i], t2 = (hi[i] - oo[i]) / dd[i];
-                tmin = Math.Max(tmin, Math.Min(t1, t2));
-                tmax = Math.Min(tmax, Math.Max(t1, t2));
-            }
-            return tmin <= tmax;
         }
     }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
     {
         public static void Log(object message) { Console.WriteLine(message); }
         public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
     }
@@ -32,8 +31,6 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static string version { get { return "1.0.0"; } }
         public static string productName { get { return "BigBear"; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return true; } }
 
         /// <summary>GAME_DATA_PATH, else ~/.local/share/&lt;product&gt;.</summary>
         public static string persistentDataPath
@@ -48,8 +45,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Stand-in only: the last address the game asked to open.</summary>
-        public static string lastOpenedURL { get { return s_lastUrl; } }
         public static void OpenURL(string url) { s_lastUrl = url; Debug.Log("OpenURL " + url); }
 
         /// <summary>Stand-in only: true once Quit was called; the host then stops.</summary>
@@ -68,11 +63,7 @@ namespace UnityEngine
     {
         public static int width { get { return 640; } }
         public static int height { get { return 1136; } }
-        public static float dpi { get { return 326; } }
-        public static int sleepTimeout { get; set; }
     }
-
-    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class PlayerPrefs
     {
@@ -98,15 +89,10 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void SetInt(string key, int value) { Set(key, "i:" + value); }
-        public static void SetFloat(string key, float value) { Set(key, "f:" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, "s:" + value); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { string v = Get(key, 'i'); return v == null ? defaultValue : int.Parse(v); }
-        public static float GetFloat(string key) { return GetFloat(key, 0); }
-        public static float GetFloat(string key, float defaultValue) { string v = Get(key, 'f'); return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture); }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { string v = Get(key, 's'); return v ?? defaultValue; }
 
@@ -121,11 +107,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     /// <summary>Reads the input state the host (or a test) sets before each frame, in screen pixels from the bottom left.</summary>
@@ -144,7 +127,7 @@ namespace UnityEngine
             s_held = pressed;
             s_mousePosition = position;
             s_pendingTouches.Clear();
-            s_pendingTouches.Add(new Touch { fingerId = 0, position = position, phase = phase, tapCount = 1 });
+            s_pendingTouches.Add(new Touch { position = position, phase = phase });
         }
 
         /// <summary>Stand-in only: a key pressed in the next frame (the Android back key is Escape).</summary>
@@ -172,13 +155,10 @@ namespace UnityEngine
 
         public static int touchCount { get { return s_touches.Length; } }
         public static Touch GetTouch(int index) { return s_touches[index]; }
-        public static Touch[] touches { get { return s_touches; } }
         public static bool GetMouseButton(int button) { return button == 0 && s_held; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && s_up; }
         public static Vector3 mousePosition { get { return s_mousePosition; } }
         public static bool GetKeyDown(KeyCode key) { return s_keys.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return s_keys.Contains(key); }
-        public static bool GetKey(KeyCode key) { return s_keys.Contains(key); }
     }
 }

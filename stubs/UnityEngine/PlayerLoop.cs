@@ -110,7 +110,7 @@ namespace UnityEngine
                     continue;
                 }
                 object y = top.Current;
-                if (y is IEnumerator && !(y is CustomYieldInstruction)) { c.m_stack.Push((IEnumerator)y); continue; }
+                if (y is IEnumerator) { c.m_stack.Push((IEnumerator)y); continue; }
                 c.m_wait = y;
                 c.m_frame = Time.frameCount;
                 c.m_yieldedAtEnd = s_inEndOfFrame;
@@ -127,7 +127,6 @@ namespace UnityEngine
             if (w is WaitForSeconds) return Time.time >= c.m_until;
             if (w is Coroutine) return ((Coroutine)w).m_done;
             if (w is WWW) return ((WWW)w).isDone;
-            if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
             return true;
         }
 
@@ -263,14 +262,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
     public static class Time
     {
         static float s_timeScale = 1;
@@ -278,8 +269,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static int frameCount { get; private set; }
         public static float fixedDeltaTime { get; set; }
         public static float timeScale { get { return s_timeScale; } set { s_timeScale = value < 0 ? 0 : value; } }

@@ -22,12 +22,9 @@ namespace UnityEngine
         }
 
         public float orthographicSize = 5;
-        public bool orthographic = true;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000;
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
-        public float aspect { get { return (float)pixelWidth / pixelHeight; } }
 
         float Unit { get { return pixelHeight / (2 * orthographicSize); } }
 
@@ -48,7 +45,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
         Material m_material;
 
         public Material material
@@ -56,17 +52,14 @@ namespace UnityEngine
             get { if (m_material == null) m_material = new Material { name = name }; return m_material; }
             set { m_material = value; }
         }
-        public Material sharedMaterial { get { return material; } set { m_material = value; } }
 
         public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
 
         public override Bounds bounds
         {
@@ -80,34 +73,21 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        public float time = 1;
-        public void Clear() { }
-    }
-
-    public class MeshRenderer : Renderer { }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
     public class Material : Object
     {
         Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
         Dictionary<string, float> m_floats = new Dictionary<string, float>();
-        public Shader shader;
-        public Texture mainTexture;
 
         public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; m_colors = new Dictionary<string, Color>(source.m_colors); m_floats = new Dictionary<string, float>(source.m_floats); }
+        public Material(Material source) { m_colors = new Dictionary<string, Color>(source.m_colors); m_floats = new Dictionary<string, float>(source.m_floats); }
 
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public void SetColor(string property, Color value) { m_colors[property] = value; }
         public Color GetColor(string property) { Color c; return m_colors.TryGetValue(property, out c) ? c : Color.white; }
         public void SetFloat(string property, float value) { m_floats[property] = value; }
         public float GetFloat(string property) { float f; return m_floats.TryGetValue(property, out f) ? f : 0; }
-        internal override Object CloneAsset() { return new Material(this) { name = name, mainTexture = mainTexture }; }
+        internal override Object CloneAsset() { return new Material(this) { name = name }; }
     }
 
     public class Sprite : Object
@@ -128,14 +108,12 @@ namespace UnityEngine
 
     public enum TextureFormat { Alpha8, RGB24, RGBA32, ARGB32 }
     public enum TextureWrapMode { Repeat, Clamp }
-    public enum FilterMode { Point, Bilinear, Trilinear }
 
     public class Texture : Object
     {
         public virtual int width { get; protected set; }
         public virtual int height { get; protected set; }
         public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; }
     }
 
     public class Texture2D : Texture
@@ -177,16 +155,9 @@ namespace UnityEngine
             return Color.Lerp(a, b, ty);
         }
 
-        public Color[] GetPixels() { return (Color[])m_pixels.Clone(); }
         public void SetPixels(Color[] colors) { Array.Copy(colors, m_pixels, Math.Min(colors.Length, m_pixels.Length)); }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
-
-        public bool Resize(int w, int h)
-        {
-            width = w; height = h; m_pixels = new Color[w * h];
-            return true;
-        }
 
         /// <summary>Nothing is rendered: reading the screen gives blank pixels.</summary>
         public void ReadPixels(Rect source, int destX, int destY)
@@ -374,9 +345,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float pitch = 1;
-        public float volume = 1;
-        public bool mute;
-        public bool playOnAwake;
         bool m_playing;
         float m_startTime;
 
@@ -393,23 +361,12 @@ namespace UnityEngine
         public void Play() { m_playing = clip != null; m_startTime = Time.unscaledTime; }
         public void Stop() { m_playing = false; }
         public void Pause() { m_playing = false; }
-        public void UnPause() { m_playing = clip != null; }
-        public void PlayOneShot(AudioClip c) { }
     }
-
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
     public class Canvas : Behaviour
     {
         public Camera worldCamera;
         public int sortingOrder;
-        public RenderMode renderMode;
     }
 
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
-    }
 }

@@ -21,11 +21,6 @@ namespace UnityEngine
         public byte[] bytes { get { return m_bytes; } }
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get { return true; } }
-    }
-
     public static class Resources
     {
         static Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
@@ -34,7 +29,6 @@ namespace UnityEngine
 
         internal static void Reset() { s_cache.Clear(); }
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
         public static Object Load(string path, Type type)
@@ -132,7 +126,6 @@ namespace UnityEngine
             return o;
         }
 
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
-        public static void UnloadAsset(Object o) { }
+        public static void UnloadUnusedAssets() { }
     }
 }

@@ -29,8 +29,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes { get { return m_bytes; } }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(m_bytes); } }
 
         /// <summary>The downloaded image; what is not an image gives a small blank texture, as Unity gives its "?" one.</summary>
         public Texture2D texture

@@ -26,7 +26,6 @@ namespace UnityEngine.EventSystems
                 if (s_current == null) s_current = new GameObject("EventSystem").AddComponent<EventSystem>();
                 return s_current;
             }
-            set { s_current = value; }
         }
     }
 }
@@ -37,8 +36,6 @@ namespace UnityEngine.Events
     {
         List<Action> m_listeners = new List<Action>();
         public void AddListener(Action a) { m_listeners.Add(a); }
-        public void RemoveListener(Action a) { m_listeners.Remove(a); }
-        public void RemoveAllListeners() { m_listeners.Clear(); }
         public void Invoke() { foreach (Action a in m_listeners.ToArray()) a(); }
     }
 
@@ -46,8 +43,6 @@ namespace UnityEngine.Events
     {
         List<Action<T0>> m_listeners = new List<Action<T0>>();
         public void AddListener(Action<T0> a) { m_listeners.Add(a); }
-        public void RemoveListener(Action<T0> a) { m_listeners.Remove(a); }
-        public void RemoveAllListeners() { m_listeners.Clear(); }
         public void Invoke(T0 v) { foreach (Action<T0> a in m_listeners.ToArray()) a(v); }
     }
 }
@@ -65,31 +60,21 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public Material material;
-        public bool raycastTarget = true;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
         public virtual void SetNativeSize() { }
     }
 
     public class MaskableGraphic : Graphic { }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
     public class Text : MaskableGraphic
     {
         public string text = "";
         public Font font;
-        public int fontSize = 14;
-        public TextAnchor alignment;
     }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
-        public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
-        public Type type;
-        public float fillAmount = 1;
-        public bool preserveAspect;
     }
 
     public class RawImage : MaskableGraphic
@@ -120,7 +105,6 @@ namespace UnityEngine.UI
             get { if (m_image == null) m_image = GetComponent<Image>(); return m_image; }
             set { m_image = value; }
         }
-        public Graphic targetGraphic { get { return image; } set { m_image = value as Image; } }
     }
 
     public class Button : Selectable
@@ -154,7 +138,6 @@ namespace UnityEngine.UI
             get { if (m_textComponent == null) m_textComponent = transform.Find("Text").GetComponent<Text>(); return m_textComponent; }
             set { m_textComponent = value; }
         }
-        public int characterLimit;
         public string text
         {
             get { return m_text; }
@@ -167,7 +150,6 @@ namespace UnityEngine.UI
     {
         public class ScrollRectEvent : UnityEngine.Events.UnityEvent<Vector2> { }
         public RectTransform content;
-        public bool horizontal = true, vertical = true;
         public float horizontalNormalizedPosition;
         public float verticalNormalizedPosition;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
@@ -183,13 +165,4 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Mask : UIBehaviour { }
-
-    public class GridLayoutGroup : UIBehaviour
-    {
-        public Vector2 cellSize = new Vector2(100, 100);
-        public Vector2 spacing;
-    }
-
-    public class CanvasScaler : UIBehaviour { }
 }

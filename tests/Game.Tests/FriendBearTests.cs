@@ -11,7 +11,7 @@ public class FriendBearTests : Play
     public void APickedPhotoBecomesTheBossFoughtAndItsDeathIsSharedOnTheResult()
     {
         Texture2D photo = new Texture2D(40, 30);
-        photo.SetPixel(3, 4, Color.red);
+        photo.SetPixel(3, 4, new Color(1, 0, 0, 1));
         string file = Path.Combine(Application.persistentDataPath, "photo.png");
         File.WriteAllBytes(file, photo.EncodeToPNG());
         Environment.SetEnvironmentVariable("GAME_PICK_IMAGE", file);
@@ -28,7 +28,7 @@ public class FriendBearTests : Play
             bear.OnClickLoadPhoto();
             RawImage face = GameObject.Find("PopUp UI/UIFriendBear/BearModelPanel/BearBearSet/MaskHead/PivotObject/RawImage").GetComponent<RawImage>();
             Assert.Equal(40, face.texture.width);
-            Assert.Equal(Color.red, ((Texture2D)face.texture).GetPixel(3, 4));
+            Assert.Equal(new Color(1, 0, 0, 1), ((Texture2D)face.texture).GetPixel(3, 4));
 
             Transform pivot = face.transform.parent;
             bear.OnDownButton(0);

@@ -21,7 +21,7 @@ public class TutorialTests : Play
         TutorialSlice slice = (TutorialSlice)TutorialManager.Instance.TutorialStage[TutorialState.kSlice];
         Until(() => slice.GetFishObjectHold);
         GameWorld world = GameManager.Instance.gameWorld;
-        EnemyBase fish = Object.FindObjectOfType<Salmon>();
+        EnemyBase fish = (Salmon)Object.FindObjectOfType(typeof(Salmon));
         Vector3 f = Pixel(fish.transform);
         GameHost.Swipe(f.x - 150, f.y, f.x + 150, f.y);
         Until(() => UserManager.Instance.ClearedTutorialPhase.Contains(TutorialState.kSlice));
