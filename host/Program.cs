@@ -41,7 +41,9 @@ public static class GameHost
         splash.pixelInset = new Rect(-splash.texture.width / 2f, -splash.texture.height / 2f, splash.texture.width, splash.texture.height);
         logo.AddComponent<PelbeLor.Library.SceneSplash>();
 
-        Inactive("IntroScene/opening").AddComponent<Opening>();
+        GameObject opening = Inactive("IntroScene/opening");
+        opening.AddComponent<GUITexture>().texture = Resources.Load<Texture2D>("opening");
+        opening.AddComponent<Opening>();
         Inactive("LoadingScene/LoadingSet").AddComponent<GameLoader>();
         Inactive("LoadingScene/Canvas");
 
