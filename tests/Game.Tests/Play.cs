@@ -55,10 +55,17 @@ public abstract class Play : IDisposable
         return UIManager.Instance;
     }
 
-    /// <summary>From the menu through the ready and boost screens into play, with the tutorials already done.</summary>
+    /// <summary>From a fresh start through the ready and boost screens into play.</summary>
     protected static GameWorld StartRun()
     {
-        UIManager ui = StartToMenu();
+        StartToMenu();
+        return PlayFromMenu();
+    }
+
+    /// <summary>From the menu (the apology taken) through the ready and boost screens into play, the tutorials done.</summary>
+    protected static GameWorld PlayFromMenu()
+    {
+        UIManager ui = UIManager.Instance;
         ui.UiSorryMessage.OnClickOk();
         Until(() => !GameObject.Find("PopUp UI").transform.FindChild("TouchDisabled").gameObject.activeSelf);
         UserManager.Instance.ClearedTutorialPhase.Add(TutorialState.kSlice);

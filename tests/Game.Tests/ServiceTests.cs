@@ -43,14 +43,7 @@ public class ServiceTests : Play
         Assert.True(DRABEROFaceBookManager.Instance.IsLogin);
         Assert.True(GameHost.Existing("Main UI/UIMenu/Bottom/BtFaceBook/BtLogOut") != null);
 
-        ui.UiSorryMessage.OnClickOk();
-        ui.uiMenu.OnClickStart();
-        Until(() => ui.UiReady.gameObject.activeSelf);
-        UserManager.Instance.ClearedTutorialPhase.Add(TutorialState.kSlice);
-        ui.UiReady.OnClickStart();
-        ui.UiBoost.OnClickStart();
-        GameWorld world = GameManager.Instance.gameWorld;
-        Until(() => world.IsGaming);
+        GameWorld world = PlayFromMenu();
         SliceFish(SpawnType.kRed);
         GameManager.Instance.FinishGame();
         Until(() => DRABEROFaceBookManager.Instance.ScoreList.Count == 1 && DRABEROFaceBookManager.Instance.GetScoreInfo(0).Score >= world.GetScore
@@ -102,14 +95,7 @@ public class ServiceTests : Play
         Assert.Equal(1, Social.shownAchievementsUI);
         ui.UIGameService.Close();
 
-        ui.UiSorryMessage.OnClickOk();
-        ui.uiMenu.OnClickStart();
-        Until(() => ui.UiReady.gameObject.activeSelf);
-        UserManager.Instance.ClearedTutorialPhase.Add(TutorialState.kSlice);
-        ui.UiReady.OnClickStart();
-        ui.UiBoost.OnClickStart();
-        GameWorld world = GameManager.Instance.gameWorld;
-        Until(() => world.IsGaming);
+        GameWorld world = PlayFromMenu();
         SliceFish(SpawnType.kFever);
         GameManager.Instance.FinishGame();
         Assert.Equal(world.GetScore, Social.reportedScores["bigbear_" + GameManager.kLeaderBoardId]);
