@@ -107,28 +107,29 @@ public class ServiceTests : Play
     {
         GameWorld world = StartRun();
         UIManager ui = UIManager.Instance;
-        int shown = GoogleMobileAds.Api.InterstitialAd.shownCount + AudienceNetwork.InterstitialAd.shownCount;
-        GameManager.Instance.FinishGame();
-        ui.uiResult.OnClickGoToMain();
-        Assert.Equal(shown, GoogleMobileAds.Api.InterstitialAd.shownCount + AudienceNetwork.InterstitialAd.shownCount);
-
-        ui.UiReady.OnClickStart();
-        ui.UiBoost.OnClickStart();
-        Until(() => world.IsGaming);
-        GameManager.Instance.FinishGame();
-        ui.uiResult.OnClickGoToMain();
-        Assert.Equal(shown + 1, GoogleMobileAds.Api.InterstitialAd.shownCount + AudienceNetwork.InterstitialAd.shownCount);
-
-        DRABEROAdManager.Instance.ActivateNoAds();
-        for (int run = 0; run < 2; run++)
+        System.Func<int> shown = () => GoogleMobileAds.Api.InterstitialAd.shownCount + AudienceNetwork.InterstitialAd.shownCount;
+        System.Action finishAndGoToMain = () =>
+        {
+            GameManager.Instance.FinishGame();
+            ui.uiResult.OnClickGoToMain();
+        };
+        System.Action playAgain = () =>
         {
             ui.UiReady.OnClickStart();
             ui.UiBoost.OnClickStart();
             Until(() => world.IsGaming);
-            GameManager.Instance.FinishGame();
-            ui.uiResult.OnClickGoToMain();
-        }
-        Assert.Equal(shown + 1, GoogleMobileAds.Api.InterstitialAd.shownCount + AudienceNetwork.InterstitialAd.shownCount);
+            finishAndGoToMain();
+        };
+        int before = shown();
+        finishAndGoToMain();
+        Assert.Equal(before, shown());
+        playAgain();
+        Assert.Equal(before + 1, shown());
+
+        DRABEROAdManager.Instance.ActivateNoAds();
+        playAgain();
+        playAgain();
+        Assert.Equal(before + 1, shown());
     }
 
     [Fact]
