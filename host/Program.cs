@@ -1,11 +1,13 @@
 // The start: plays the scene loader's part. It creates the first scene's starting objects, runs frames at 60 per
 // second of game time (paced to the wall clock, as some of the game's waits read it), and hands in the commands
-// read from standard input: wait S, tap X Y, swipe X1 Y1 X2 Y2, click PATH METHOD [ARG], screen, quit.
+// read from standard input: wait S, tap X Y, swipe X1 Y1 X2 Y2, key NAME, pause true|false, scroll PATH X,
+// click PATH METHOD [ARG], screen, quit.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -145,11 +147,36 @@ public static class GameHost
         Frame();
     }
 
-    /// <summary>What a wired button does: SendMessage to the active object at path (a path may hold spaces).</summary>
-    public static void Click(string path, string method, string arg)
+    /// <summary>A key down for one frame (the phone's back key is Escape).</summary>
+    public static void Key(KeyCode key)
+    {
+        Input.PressKey(key);
+        Frame();
+    }
+
+    /// <summary>The app goes to the background (true) or comes back (false), told to the active objects as the engine does.</summary>
+    public static void Pause(bool paused)
+    {
+        PlayerLoop.Broadcast("OnApplicationPause", paused);
+        Frame();
+    }
+
+    /// <summary>The scroll list at path dragged to horizontal position x (0 to 1); it tells its listeners.</summary>
+    public static void Scroll(string path, float x)
     {
         GameObject target = Existing(path);
-        if (target == null) throw new ArgumentException("no active object at " + path);
+        ScrollRect list = target == null ? null : target.GetComponents<ScrollRect>().FirstOrDefault();
+        if (list == null) throw new ArgumentException("no active scroll list at " + path);
+        list.horizontalNormalizedPosition = x;
+        Frame();
+    }
+
+    /// <summary>What a wired button does: SendMessage to the active object at path (a path may hold spaces), which a
+    /// button only reaches on the screens, under Main UI or PopUp UI.</summary>
+    public static void Click(string path, string method, string arg)
+    {
+        GameObject target = path.StartsWith("Main UI/") || path.StartsWith("PopUp UI/") ? Existing(path) : null;
+        if (target == null) throw new ArgumentException("no active screen object at " + path);
         if (arg == null) target.SendMessage(method);
         else target.SendMessage(method, arg);
         Frame();
@@ -182,11 +209,18 @@ public static class GameHost
             Click(path, w[k + 1], k + 2 < w.Length ? string.Join(" ", w, k + 2, w.Length - k - 2) : null);
             return;
         }
-        throw new ArgumentException("no active object at " + string.Join(" ", w, 1, w.Length - 1));
+        throw new ArgumentException("no active screen object at " + string.Join(" ", w, 1, w.Length - 1));
+    }
+
+    /// <summary>scroll PATH X: the words before the last make the path.</summary>
+    static void Scroll(string[] w)
+    {
+        Scroll(string.Join(" ", w, 1, w.Length - 2), F(w[w.Length - 1]));
     }
 
     /// <summary>One line for each active Text, Image, RawImage, SpriteRenderer or GUITexture: its path, then its text or
-    /// picture (a sprite in the world also with its screen pixel, to aim a swipe at).</summary>
+    /// picture (a sprite in the world also with its screen pixel, to aim a swipe at); and one for each playing sound:
+    /// its audio source's path, then its clip.</summary>
     public static string Screen()
     {
         StringBuilder sb = new StringBuilder();
@@ -206,6 +240,7 @@ public static class GameHost
             else if (c is RawImage && ((RawImage)c).enabled) shown = "[" + Name(((RawImage)c).texture) + "]";
             else if (c is SpriteRenderer && ((SpriteRenderer)c).enabled) shown = "[" + Name(((SpriteRenderer)c).sprite) + "] at " + Pixel(c.transform.position);
             else if (c is GUITexture && ((GUITexture)c).enabled) shown = "[" + Name(((GUITexture)c).texture) + "]";
+            else if (c is AudioSource && ((AudioSource)c).isPlaying) shown = "sound [" + Name(((AudioSource)c).clip) + "]";
             if (shown != null) sb.Append(path).Append(' ').Append(shown).Append('\n');
         }
         foreach (Transform child in t) Describe(child, path + "/" + child.name, sb);
@@ -251,6 +286,9 @@ public static class GameHost
                 case "wait": Wait(F(w[1])); break;
                 case "tap": Tap(F(w[1]), F(w[2])); break;
                 case "swipe": Swipe(F(w[1]), F(w[2]), F(w[3]), F(w[4])); break;
+                case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); break;
+                case "pause": Pause(bool.Parse(w[1])); break;
+                case "scroll": Scroll(w); break;
                 case "click": Click(w); break;
                 case "screen": output.Write(Screen()); output.WriteLine("--"); break;
                 case "quit": Application.Quit(); break;
@@ -258,7 +296,7 @@ public static class GameHost
             }
         }
         catch (IndexOutOfRangeException) { output.WriteLine("missing argument: " + line); }
-        catch (FormatException) { output.WriteLine("bad number: " + line); }
+        catch (FormatException) { output.WriteLine("bad value: " + line); }
         catch (ArgumentException e) { output.WriteLine(e.Message); }
     }
 
