@@ -91,6 +91,10 @@ public class BossTests : Play
         Assert.Equal(1, GameManager.Instance.BossModelId);
         Until(() => world.GetFishCount > 0 && world.IsSpawnTypeExists(SpawnType.kRed) || world.IsSpawnTypeExists(SpawnType.kPurple)
             || world.IsSpawnTypeExists(SpawnType.kBlue) || world.IsSpawnTypeExists(SpawnType.kYellow) || world.IsSpawnTypeExists(SpawnType.kGreen));
+
+        // after the win the run still ends when the time runs out
+        world.SetGameTime(0.5f);
+        Until(() => UIManager.Instance.uiPopUpContinue.gameObject.activeSelf, 20);
     }
 
     [Fact]

@@ -297,7 +297,6 @@ public class UIEffect : UIBase
         }
 
         m_resultStarAni[0].transform.parent.gameObject.SetActive(false);
-        gameObject.SetActive(false);
     }
 
     #region CoinEffect
