@@ -107,6 +107,7 @@ public class RunTests : Play
         Assert.False(BoostManager.Instance.GetBoostUse(BoostType.kShield));
         Frames(2f);
         Assert.True(world.IsGaming);
+        Assert.Null(GameHost.Existing("Main UI/UIEffect/ShieldEffect"));
 
         SliceFish(SpawnType.kBomb);
         Until(() => world.character.StateController.CurrentState == CharacterState.kLose);

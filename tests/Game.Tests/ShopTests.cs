@@ -146,6 +146,9 @@ public class ShopTests : Play
         Assert.Equal(3000 - costs[0] - costs[1] - costs[2], UserManager.Instance.GetCoin);
         Until(() => CostumeManager.Instance.GetOutfitlList[(int)OutfitType.Panda]);
         Assert.Equal(6, PlayerPrefs.GetInt("missionLevel"));
+
+        // the get-a-bear effect ends by itself and gives touch back
+        Until(() => !Active("Main UI/UIEffect/GetBearEffect") && !Active("PopUp UI/TouchDisabled"));
     }
 
     [Fact]
