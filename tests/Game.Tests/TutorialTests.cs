@@ -12,6 +12,7 @@ public class TutorialTests : Play
     public void FirstRunTeachesSlicingThenTheBossAndTheOptionsBringThemBack()
     {
         UIManager ui = StartToMenu();
+        UserBossManager.Instance.SetCurrentUserBoss(EditBossType.Sexy); // a friend bear saved: it is the first boss
         ui.uiMenu.OnClickStart();
         Until(() => ui.UiReady.gameObject.activeSelf);
         ui.UiReady.OnClickStart();
@@ -31,6 +32,7 @@ public class TutorialTests : Play
         world.SetFishCount = DataManager.Instance.gameStageDataStorage.GetStageData(1).bossSpawnFishCount - 1;
         SliceFish(SpawnType.kRed);
         Assert.Equal(TutorialState.kBoss, TutorialManager.Instance.CurrentTutorialState);
+        Assert.True(GameManager.Instance.IsCurrentUserBoss);
         TutorialBoss tutorial = (TutorialBoss)TutorialManager.Instance.TutorialStage[TutorialState.kBoss];
         Ball ball = world.character.GetBall;
         Until(() => ball.IsAct() && world.GetInputSystem.gameObject.activeSelf);
@@ -49,6 +51,9 @@ public class TutorialTests : Play
         Boss boss = world.GetBoss;
         Until(() => tutorial.GetTutorialBossState == TutorialBossState.kTryAttack && boss.StateController.CurrentState == BossState.kIdle);
         Vector3 b = Pixel(boss.GetHitObj.transform.GetChild(0));
+        GameHost.Swipe(b.x - 150, b.y, b.x + 150, b.y);
+        Frames(1.5f); // the friend bear outlasts one hit: a second once the guide lets go
+        Until(() => world.GetInputSystem.gameObject.activeSelf && boss.StateController.CurrentState == BossState.kIdle);
         GameHost.Swipe(b.x - 150, b.y, b.x + 150, b.y);
         Until(() => UserManager.Instance.ClearedTutorialPhase.Contains(TutorialState.kBoss));
 
