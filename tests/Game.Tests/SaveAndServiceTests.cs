@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Facebook.Unity;
 using PelbeLor.Library;
 using PelbeLor.Library.Unity;
 using UnityEngine;
@@ -39,7 +38,6 @@ public class SaveAndServiceTests : Play
     [Fact]
     public void FacebookKeepsTheBestPostedScore()
     {
-        FB.LogOut();
         DRABEROFaceBookManager facebook = TMonoSingleton<DRABEROFaceBookManager>.Create();
         bool loggedIn = false;
         facebook.Login(() => loggedIn = true);
@@ -53,7 +51,6 @@ public class SaveAndServiceTests : Play
         facebook.UpdateMyScore(800);
         Assert.Single(facebook.ScoreList);
         Assert.Equal(800, facebook.GetScoreInfo(0).Score);
-        FB.LogOut();
     }
 
     [Fact]

@@ -1,4 +1,3 @@
-using Facebook.Unity;
 using PelbeLor.Library;
 using UnityEngine;
 using Xunit;
@@ -37,7 +36,6 @@ public class ServiceTests : Play
     [Fact]
     public void FacebookLogsInPostsTheBestScoreRanksItShowsTheRivalAndInvites()
     {
-        FB.LogOut();
         UIManager ui = StartToMenu();
         ui.uiMenu.OnClickFaceBookLogin();
         Assert.True(DRABEROFaceBookManager.Instance.IsLogin);
@@ -83,9 +81,19 @@ public class ServiceTests : Play
     }
 
     [Fact]
-    public void GameServiceSignsInShowsAndGetsTheRunsReports()
+    public void GameServiceSignsInAtTheStartGetsTheRunsReportsAndAfterACancelWaitsForItsButtons()
     {
+        StartToMenu();
+        Assert.True(Social.localUser.authenticated);
+        GameWorld world = PlayFromMenu();
+        SliceFish(SpawnType.kFever);
+        GameManager.Instance.FinishGame();
+        Assert.Equal(world.GetScore, Social.reportedScores["bigbear_" + GameManager.kLeaderBoardId]);
+        Assert.Equal(1, UserManager.Instance.AchievementList[(int)AchievementType.kGoldSalmon]);
+
+        PlayerPrefs.SetInt("GameServiceLogin", 0);
         UIManager ui = StartToMenu();
+        Assert.False(Social.localUser.authenticated);
         ui.uiMenu.OnClickGameService();
         ui.UIGameService.OnClickLeaderBoard();
         Assert.True(Social.localUser.authenticated);
@@ -93,13 +101,6 @@ public class ServiceTests : Play
         ui.UIGameService.OnClickAchievement();
         Assert.Equal(1, Social.shownLeaderboardUI);
         Assert.Equal(1, Social.shownAchievementsUI);
-        ui.UIGameService.Close();
-
-        GameWorld world = PlayFromMenu();
-        SliceFish(SpawnType.kFever);
-        GameManager.Instance.FinishGame();
-        Assert.Equal(world.GetScore, Social.reportedScores["bigbear_" + GameManager.kLeaderBoardId]);
-        Assert.Equal(1, UserManager.Instance.AchievementList[(int)AchievementType.kGoldSalmon]);
     }
 
     [Fact]

@@ -1,9 +1,12 @@
 // Stand-in for the Facebook SDK's FB class: Init marks the SDK ready, login signs in one local user,
 // and API answers the game's graph queries ("/me", POST "/me/scores", GET "/app/scores", "/{id}/picture")
-// from the scores the game has posted in this run. App invites complete without error. No network.
+// from the scores the game has posted. App invites complete without error. No network.
+// As the SDK keeps the sign-in and the service the scores across starts, the signed-in user and the posted
+// scores are kept in one file, Facebook.json, in the game's data folder (GAME_DATA_PATH).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Text.Json;
 
 namespace Facebook.Unity
@@ -21,12 +24,44 @@ namespace Facebook.Unity
             public long Score;
         }
 
-        static readonly Dictionary<string, ScoreEntry> s_scores = new Dictionary<string, ScoreEntry>();
-        static readonly List<string> s_grantedPermissions = new List<string>();
+        /// <summary>What is kept across starts.</summary>
+        class Saved
+        {
+            public bool LoggedIn;
+            public List<string> GrantedPermissions = new List<string>();
+            public Dictionary<string, ScoreEntry> Scores = new Dictionary<string, ScoreEntry>();
+        }
+
+        static readonly JsonSerializerOptions s_saveOptions = new JsonSerializerOptions { IncludeFields = true };
+        static string s_file;
+        static Saved s_saved;
+
+        /// <summary>The kept state of the data folder in use, read again when the folder changes.</summary>
+        static Saved State
+        {
+            get
+            {
+                string file = Path.Combine(UnityEngine.Application.persistentDataPath, "Facebook.json");
+                if (file != s_file)
+                {
+                    s_file = file;
+                    s_saved = File.Exists(file) ? JsonSerializer.Deserialize<Saved>(File.ReadAllText(file), s_saveOptions) : new Saved();
+                }
+                return s_saved;
+            }
+        }
+
+        static void Save()
+        {
+            File.WriteAllText(s_file, JsonSerializer.Serialize(s_saved, s_saveOptions));
+        }
 
         public static bool IsInitialized { get; private set; }
 
-        public static bool IsLoggedIn { get; private set; }
+        public static bool IsLoggedIn
+        {
+            get { return State.LoggedIn; }
+        }
 
         public static string AppId
         {
@@ -54,8 +89,9 @@ namespace Facebook.Unity
 
         public static void LogOut()
         {
-            IsLoggedIn = false;
-            s_grantedPermissions.Clear();
+            State.LoggedIn = false;
+            State.GrantedPermissions.Clear();
+            Save();
         }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
@@ -95,20 +131,21 @@ namespace Facebook.Unity
             }
             else
             {
-                IsLoggedIn = true;
+                State.LoggedIn = true;
                 if (permissions != null)
                 {
                     foreach (string part in permissions.Split(','))
                     {
                         string permission = part.Trim();
-                        if (permission.Length > 0 && !s_grantedPermissions.Contains(permission))
-                            s_grantedPermissions.Add(permission);
+                        if (permission.Length > 0 && !State.GrantedPermissions.Contains(permission))
+                            State.GrantedPermissions.Add(permission);
                     }
                 }
+                Save();
 
                 Dictionary<string, object> answer = new Dictionary<string, object>();
                 answer["user_id"] = LocalUserId;
-                answer["granted_permissions"] = new List<string>(s_grantedPermissions);
+                answer["granted_permissions"] = new List<string>(State.GrantedPermissions);
                 result = Result.Succeeded(ToJson(answer));
             }
 
@@ -165,7 +202,8 @@ namespace Facebook.Unity
             entry.UserId = LocalUserId;
             entry.UserName = LocalUserName;
             entry.Score = score;
-            s_scores[LocalUserId] = entry;
+            State.Scores[LocalUserId] = entry;
+            Save();
 
             Dictionary<string, object> answer = new Dictionary<string, object>();
             answer["success"] = true;
@@ -175,7 +213,7 @@ namespace Facebook.Unity
         /// <summary>Every posted score, highest first, as {"data":[{"score":n,"user":{"id","name"}}]}.</summary>
         static Result AppScores(string queryString)
         {
-            List<ScoreEntry> entries = new List<ScoreEntry>(s_scores.Values);
+            List<ScoreEntry> entries = new List<ScoreEntry>(State.Scores.Values);
             entries.Sort(delegate (ScoreEntry a, ScoreEntry b)
             {
                 int byScore = b.Score.CompareTo(a.Score);

@@ -148,17 +148,11 @@ public class GameManager : TMonoSingleton<GameManager>
     }
 
     /// <summary>
-    /// 게임 서비스 로그인 후 최고 점수와 달성한 업적을 보낸다
+    /// 게임 서비스 로그인 후 최고 점수를 보낸다 (업적의 목표는 알 수 없어 잠금 해제는 하지 않는다)
     /// </summary>
     public void UpdateGameService()
     {
         DRABEROGameServiceManager.Instance.ReportScoreLeaderBoard(kLeaderBoardId, UserManager.Instance.GetBestScore);
-
-        foreach (AchievementType type in System.Enum.GetValues(typeof(AchievementType)))
-        {
-            if (UserManager.Instance.AchievementList[(int)type] > 0)
-                DRABEROGameServiceManager.Instance.UnLockAchievement(type.ToString());
-        }
     }
 
     void stopPlaying()

@@ -150,6 +150,8 @@ public class GameLoader : MonoBehaviour
             achievementList.Add(platformId(type.ToString()));
         List<DRABEROPlatformIdData> leaderBoardList = new List<DRABEROPlatformIdData>() { platformId(GameManager.kLeaderBoardId) };
         TMonoSingleton<DRABEROGameServiceManager>.Instance.GameServiceInitialize(achievementList, leaderBoardList);
+        if (!TMonoSingleton<DRABEROGameServiceManager>.Instance.IsLoginCancelUser)
+            TMonoSingleton<DRABEROGameServiceManager>.Instance.AuthenticateGameService();
 
         DRABEROPushNotificationManager pushManager = TMonoSingleton<DRABEROPushNotificationManager>.Instance;
         pushManager.OneSignalInitialize(m_kOneSignalId, m_kGoogleProjectNumber);
