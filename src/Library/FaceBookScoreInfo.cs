@@ -3,7 +3,7 @@
 /// </summary>
 public class FaceBookScoreInfo
 {
-    public string UserId { get; set; }
-    public string UserName { get; set; }
-    public int Score { get; set; }
+    public string UserId;
+    public string UserName;
+    public int Score;
 }

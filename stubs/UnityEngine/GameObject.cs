@@ -243,7 +243,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) { return PlayerLoop.StartCoroutine(this, routine); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_done = true; }
         public void StopCoroutine(IEnumerator routine) { PlayerLoop.StopCoroutine(this, routine); }
-        public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this); }
 
         public void Invoke(string methodName, float time) { PlayerLoop.AddInvoke(this, methodName, time, -1); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.AddInvoke(this, methodName, time, repeatRate); }

@@ -33,8 +33,6 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger = true;
-
         internal virtual Vector2 Extents { get { return new Vector2(0.5f, 0.5f); } }
 
         public Bounds bounds

@@ -116,7 +116,7 @@ namespace UnityEngine
     {
         static Touch[] s_touches = new Touch[0];
         static List<Touch> s_pendingTouches = new List<Touch>();
-        static bool s_held, s_lastHeld, s_down, s_up;
+        static bool s_held, s_lastHeld, s_down;
         static Vector3 s_mousePosition;
         static List<KeyCode> s_pendingKeys = new List<KeyCode>();
         static List<KeyCode> s_keys = new List<KeyCode>();
@@ -136,7 +136,6 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             s_down = s_held && !s_lastHeld;
-            s_up = !s_held && s_lastHeld;
             s_lastHeld = s_held;
             s_touches = s_pendingTouches.ToArray();
             s_pendingTouches.Clear();
@@ -148,7 +147,7 @@ namespace UnityEngine
         {
             s_touches = new Touch[0];
             s_pendingTouches.Clear();
-            s_held = s_lastHeld = s_down = s_up = false;
+            s_held = s_lastHeld = s_down = false;
             s_pendingKeys.Clear();
             s_keys.Clear();
         }
@@ -157,7 +156,6 @@ namespace UnityEngine
         public static Touch GetTouch(int index) { return s_touches[index]; }
         public static bool GetMouseButton(int button) { return button == 0 && s_held; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_down; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && s_up; }
         public static Vector3 mousePosition { get { return s_mousePosition; } }
         public static bool GetKeyDown(KeyCode key) { return s_keys.Contains(key); }
     }

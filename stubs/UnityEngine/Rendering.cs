@@ -75,19 +75,12 @@ namespace UnityEngine
     {
     }
 
+    /// <summary>Nothing is drawn: a shader's values are not kept.</summary>
     public class Material : Object
     {
-        Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
-        Dictionary<string, float> m_floats = new Dictionary<string, float>();
-
-        public Material() { }
-        public Material(Material source) { m_colors = new Dictionary<string, Color>(source.m_colors); m_floats = new Dictionary<string, float>(source.m_floats); }
-
-        public void SetColor(string property, Color value) { m_colors[property] = value; }
-        public Color GetColor(string property) { Color c; return m_colors.TryGetValue(property, out c) ? c : Color.white; }
-        public void SetFloat(string property, float value) { m_floats[property] = value; }
-        public float GetFloat(string property) { float f; return m_floats.TryGetValue(property, out f) ? f : 0; }
-        internal override Object CloneAsset() { return new Material(this) { name = name }; }
+        public void SetColor(string property, Color value) { }
+        public void SetFloat(string property, float value) { }
+        internal override Object CloneAsset() { return new Material { name = name }; }
     }
 
     public class Sprite : Object

@@ -51,7 +51,6 @@ namespace UnityEngine
 
         /// <summary>Stand-in only: what the game reported, for tests.</summary>
         public static readonly Dictionary<string, long> reportedScores = new Dictionary<string, long>();
-        public static readonly Dictionary<string, double> reportedProgress = new Dictionary<string, double>();
         public static int shownAchievementsUI, shownLeaderboardUI;
 
         public static ILocalUser localUser { get { return s_user; } }
@@ -61,13 +60,11 @@ namespace UnityEngine
         {
             s_user = new LocalUser();
             reportedScores.Clear();
-            reportedProgress.Clear();
             shownAchievementsUI = shownLeaderboardUI = 0;
         }
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            reportedProgress[achievementID] = progress;
             if (callback != null) callback(s_user.authenticated);
         }
 
@@ -93,9 +90,6 @@ namespace UnityEngine
 
     public class AndroidJavaObject : IDisposable
     {
-        /// <summary>Stand-in only: the last activity the game asked Android to start (the share intent).</summary>
-        public static AndroidJavaObject lastStartedActivity;
-
         public string className { get; private set; }
         public object[] args { get; private set; }
         public readonly List<object[]> calls = new List<object[]>();
@@ -113,7 +107,7 @@ namespace UnityEngine
         public void Call(string method, params object[] a)
         {
             calls.Add(Prepend(method, a));
-            if (method == "startActivity") { lastStartedActivity = (AndroidJavaObject)a[0]; Debug.Log("Android: startActivity " + lastStartedActivity.className); }
+            if (method == "startActivity") Debug.Log("Android: startActivity " + ((AndroidJavaObject)a[0]).className);
         }
 
         public T GetStatic<T>(string field)

@@ -32,13 +32,6 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.Events
 {
-    public class UnityEvent
-    {
-        List<Action> m_listeners = new List<Action>();
-        public void AddListener(Action a) { m_listeners.Add(a); }
-        public void Invoke() { foreach (Action a in m_listeners.ToArray()) a(); }
-    }
-
     public class UnityEvent<T0>
     {
         List<Action<T0>> m_listeners = new List<Action<T0>>();
@@ -109,8 +102,6 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : UnityEngine.Events.UnityEvent { }
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
     /// <summary>A click flips isOn and tells the listeners (the scene wires them).</summary>

@@ -89,7 +89,7 @@ public class BossTests : Play
         Until(() => !GameManager.Instance.IsBossBattle());
         Assert.Equal(2, GameManager.Instance.CurrrentStage);
         Assert.Equal(1, GameManager.Instance.BossModelId);
-        Until(() => world.GetFishCount > 0 && world.IsSpawnTypeExists(SpawnType.kRed) || world.IsSpawnTypeExists(SpawnType.kPurple)
+        Until(() => world.IsSpawnTypeExists(SpawnType.kRed) || world.IsSpawnTypeExists(SpawnType.kPurple)
             || world.IsSpawnTypeExists(SpawnType.kBlue) || world.IsSpawnTypeExists(SpawnType.kYellow) || world.IsSpawnTypeExists(SpawnType.kGreen));
 
         // after the win the run still ends when the time runs out

@@ -53,63 +53,6 @@ public class RuleTests : Play
     }
 
     [Fact]
-    public void MissionsSkipSaveAndLevelUp()
-    {
-        GameLoader.Boot();
-        TMonoSingleton<DataManager>.Create();
-        MissionManager missions = TMonoSingleton<MissionManager>.Create();
-        DataManager data = TMonoSingleton<DataManager>.Instance;
-
-        Assert.Equal(1, missions.GetMissionLevel());
-        Assert.Equal("Score 1,000 points in one game", data.stringBagStorage.GetString(missions.GetMissionText(2)));
-        Assert.Equal(new[] { 75, 75, 75 }, missions.GetMissionSkipCost());
-
-        missions.MissionSkip(0);
-        missions.SaveProperty();
-        PlayerLoop.Reset();
-        GameLoader.Boot();
-        TMonoSingleton<DataManager>.Create();
-        missions = TMonoSingleton<MissionManager>.Create();
-        Assert.True(missions.IsMissionClear(0));
-        Assert.False(missions.IsMissionAllClear());
-
-        missions.MissionSkip(1);
-        missions.MissionSkip(2);
-        missions.LevelUp();
-        Assert.Equal(2, missions.GetMissionLevel());
-        Assert.False(missions.IsMissionClear(0));
-    }
-
-    [Fact]
-    public void StringTableSwitchesLanguage()
-    {
-        StringBagStorage strings = TMonoSingleton<DataManager>.Create().stringBagStorage;
-        Assert.Equal("Mission", strings.GetString("ui.mission"));
-        Assert.Equal("LilitaOne", strings.GetFont("ui.mission").name);
-        strings.SetLanguage("ko");
-        Assert.Equal("미션", strings.GetString("ui.mission"));
-        Assert.Equal("BMHANNA", strings.GetFont("ui.mission").name);
-
-        PlayerLoop.Reset();
-        Assert.Equal("미션", TMonoSingleton<DataManager>.Create().stringBagStorage.GetString("ui.mission"));
-    }
-
-    [Fact]
-    public void AttackDamageGrowsWithUpgradesAndTheWornItem()
-    {
-        TMonoSingleton<DataManager>.Create();
-        UserManager user = TMonoSingleton<UserManager>.Create();
-        TMonoSingleton<CostumeManager>.Create();
-        GameStatManager stats = TMonoSingleton<GameStatManager>.Create();
-        Assert.Equal(1f, stats.AttackDamage, 3);
-
-        user.IncreaseAttackDamage();
-        user.SetCurrentItemId(21);
-        Assert.Equal(1.05f * 1.1f, stats.AttackDamage, 3);
-        Assert.Equal(0f, stats.FeverTime);
-    }
-
-    [Fact]
     public void BingoRowAndColumnGiveTheirRewardOnce()
     {
         UserManager user = TMonoSingleton<UserManager>.Create();

@@ -8,27 +8,9 @@ using Xunit;
 public class SaveAndServiceTests : Play
 {
     [Fact]
-    public void SaveDataSurvivesARestartAndCoinsNeverGoBelowZero()
-    {
-        UserManager user = TMonoSingleton<UserManager>.Create();
-        Assert.True(user.ChangeCoin(100));
-        Assert.False(user.ChangeCoin(-101));
-        user.AddGetItem(5);
-        user.ClearedTutorialPhase.Add(TutorialState.kSlice);
-        user.SaveClearedTutorialPhase();
-
-        PlayerLoop.Reset();
-        user = TMonoSingleton<UserManager>.Create();
-        Assert.Equal(100, user.GetCoin);
-        Assert.Contains(5, user.GetItemList);
-        Assert.Equal(0.5f, user.GetItemProbList[4]);
-        Assert.Equal(new List<TutorialState> { TutorialState.kSlice }, user.ClearedTutorialPhase);
-    }
-
-    [Fact]
     public void CorruptSaveRebuildsTheDefaults()
     {
-        ObscuredPrefs.SetString("UserProperty", "not a save");
+        ObscuredPrefs.SetString("UserProperty", System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("not a save")));
         UserManager user = TMonoSingleton<UserManager>.Create();
         Assert.Equal(0, user.GetCoin);
         Assert.Equal(new List<int> { 0 }, user.GetItemList);

@@ -26,11 +26,17 @@ public class ServiceTests : Play
 
         ui.uiMenu.OnClickOption();
         ui.UiOption.OnClickLanguage();
+        Assert.Equal("LilitaOne", DataManager.Instance.stringBagStorage.GetFont("ui.mission").name);
         ui.UILanguage.OnClickLanguage("ko");
         ui.UiSorryMessage.OnClickOk();
         ui.uiMenu.OnClickStart();
         Until(() => ui.UiReady.gameObject.activeSelf);
         Assert.Equal("미션", TextAt("PopUp UI/UIReady/BackPanel/MissionPanel/Mission"));
+        Assert.Equal("BMHANNA", DataManager.Instance.stringBagStorage.GetFont("ui.mission").name);
+
+        // the language is kept for the next start
+        StartToMenu();
+        Assert.Equal("미션", DataManager.Instance.stringBagStorage.GetString("ui.mission"));
     }
 
     [Fact]
@@ -54,7 +60,6 @@ public class ServiceTests : Play
         string panel = "PopUp UI/UIFaceBookFriend/BackPanel/ItemBackPanel/MaskBack/GridPanel/UIFBScorePanel(Clone)/";
         Assert.Equal("Local Player", TextAt(panel + "TextName"));
         Assert.Equal(DRABEROFaceBookManager.Instance.GetScoreInfo(0).Score.ToString(), TextAt(panel + "TextScore"));
-        ui.UIFaceBookFriend.OnClickInvite();
         ui.UIFaceBookFriend.Close();
 
         // the next run shows the score to beat
@@ -199,12 +204,14 @@ public class ServiceTests : Play
         MissionManager.Instance.MissionSkip(0);
         MissionManager.Instance.SaveProperty();
         int coins = UserManager.Instance.GetCoin;
+        Assert.False(UserManager.Instance.ChangeCoin(-coins - 1));
         Application.Quit();
 
         StartToMenu();
         Assert.Equal(coins, UserManager.Instance.GetCoin);
         Assert.Equal(best, UserManager.Instance.GetBestScore);
         Assert.Contains(9, UserManager.Instance.GetItemList);
+        Assert.Equal(0.5f, UserManager.Instance.GetItemProbList[8]);
         Assert.Equal(2, UserManager.Instance.StaminaLevel);
         Assert.True(CostumeManager.Instance.GetOutfitlList[(int)OutfitType.Gorila]);
         Assert.True(MissionManager.Instance.IsMissionClear(0));

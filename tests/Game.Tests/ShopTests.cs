@@ -56,10 +56,10 @@ public class ShopTests : Play
         ui.UiReady.OnClickGacha();
         Until(() => Active("PopUp UI/UIGacha/BtScreenTouch"));
         Assert.Equal(6, GachaManager.Instance.CurrentGachaId);
-        Assert.Contains(BingoManager.kRowRewardStart, UserManager.Instance.GetItemList);
+        Assert.Contains(37, UserManager.Instance.GetItemList);
         ui.UiGacha.OnClickScreen();
         Until(() => Active("PopUp UI/UIGacha/BtBack"));
-        Assert.Equal(CostumeManager.Instance.GetItemIconSprite(BingoManager.kRowRewardStart),
+        Assert.Equal(CostumeManager.Instance.GetItemIconSprite(37),
             GachaManager.Instance.AniController.transform.FindChild("gacha_item/item_icon00").GetComponent<SpriteRenderer>().sprite);
     }
 
@@ -75,6 +75,8 @@ public class ShopTests : Play
     public void ItemsAreEquippedWhenOwnedAndBoughtOnlyWhenPaid()
     {
         UIManager ui = ReadyScreen();
+        Assert.Equal(1f, GameStatManager.Instance.AttackDamage, 3);
+        UserManager.Instance.IncreaseAttackDamage();
         UserManager.Instance.AddGetItem(21);
         ui.UiReady.OnClickItem();
         Assert.True(ui.UiBingo.gameObject.activeSelf);
@@ -86,7 +88,8 @@ public class ShopTests : Play
         Assert.Equal(21, UserManager.Instance.GetCurrentItemId);
         Assert.Equal(CostumeManager.Instance.GetItemSprite(21),
             GameManager.Instance.gameWorld.transform.FindChild("Character/Character/cha_head00/item/cha_item00").GetComponent<SpriteRenderer>().sprite);
-        Assert.Equal(1.1f, GameStatManager.Instance.AttackDamage, 3);
+        Assert.Equal(1.05f * 1.1f, GameStatManager.Instance.AttackDamage, 3);
+        Assert.Equal(0f, GameStatManager.Instance.FeverTime);
 
         ui.UiReady.OnClickItem();
         GameHost.Click("PopUp UI/UIBingo/Board/Item07", "OnClickItem", null);
@@ -135,7 +138,9 @@ public class ShopTests : Play
         UIManager ui = ReadyScreen();
         ui.UiReady.OnClickMission();
         Assert.True(ui.UIMission.gameObject.activeSelf);
+        Assert.Equal("Defeat 1 boss in one game", TextAt("PopUp UI/UIMission/PanelBack/PanelBack/MissionBack/Mission3/Text"));
         int[] costs = MissionManager.Instance.GetMissionSkipCost();
+        Assert.Equal(new[] { 175, 175, 175 }, costs);
 
         for (int i = 0; i < 3; i++)
         {
@@ -146,6 +151,7 @@ public class ShopTests : Play
         Assert.Equal(3000 - costs[0] - costs[1] - costs[2], UserManager.Instance.GetCoin);
         Until(() => CostumeManager.Instance.GetOutfitlList[(int)OutfitType.Panda]);
         Assert.Equal(6, PlayerPrefs.GetInt("missionLevel"));
+        Assert.False(MissionManager.Instance.IsMissionClear(0));
 
         // the get-a-bear effect ends by itself and gives touch back
         Until(() => !Active("Main UI/UIEffect/GetBearEffect") && !Active("PopUp UI/TouchDisabled"));

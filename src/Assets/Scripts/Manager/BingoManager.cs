@@ -7,10 +7,10 @@ using PelbeLor.Library.Unity;
 /// </summary>
 public class BingoManager : TMonoSingleton<BingoManager>
 {
-    public const int kBoardSize = 6;
-    public const int kBoardItemMax = kBoardSize * kBoardSize;
-    public const int kRowRewardStart = kBoardItemMax + 1;
-    public const int kColumnRewardStart = kRowRewardStart + kBoardSize;
+    const int m_kBoardSize = 6;
+    const int m_kBoardItemMax = m_kBoardSize * m_kBoardSize;
+    const int m_kRowRewardStart = m_kBoardItemMax + 1;
+    const int m_kColumnRewardStart = m_kRowRewardStart + m_kBoardSize;
 
     List<int> m_newRewardList;
 
@@ -31,17 +31,17 @@ public class BingoManager : TMonoSingleton<BingoManager>
     {
         m_newRewardList.Clear();
 
-        if (itemId < 1 || itemId > kBoardItemMax)
+        if (itemId < 1 || itemId > m_kBoardItemMax)
             return;
 
-        int row = (itemId - 1) / kBoardSize;
-        int column = (itemId - 1) % kBoardSize;
+        int row = (itemId - 1) / m_kBoardSize;
+        int column = (itemId - 1) % m_kBoardSize;
 
-        if (isLineComplete(row * kBoardSize + 1, 1))
-            giveReward(kRowRewardStart + row);
+        if (isLineComplete(row * m_kBoardSize + 1, 1))
+            giveReward(m_kRowRewardStart + row);
 
-        if (isLineComplete(column + 1, kBoardSize))
-            giveReward(kColumnRewardStart + column);
+        if (isLineComplete(column + 1, m_kBoardSize))
+            giveReward(m_kColumnRewardStart + column);
     }
 
     /// <summary>
@@ -50,11 +50,11 @@ public class BingoManager : TMonoSingleton<BingoManager>
     public List<int> GetLineItems(int rewardId)
     {
         List<int> items = new List<int>();
-        bool isRow = rewardId < kColumnRewardStart;
-        int first = isRow ? (rewardId - kRowRewardStart) * kBoardSize + 1 : rewardId - kColumnRewardStart + 1;
-        int step = isRow ? 1 : kBoardSize;
+        bool isRow = rewardId < m_kColumnRewardStart;
+        int first = isRow ? (rewardId - m_kRowRewardStart) * m_kBoardSize + 1 : rewardId - m_kColumnRewardStart + 1;
+        int step = isRow ? 1 : m_kBoardSize;
 
-        for (int i = 0; i < kBoardSize; ++i)
+        for (int i = 0; i < m_kBoardSize; ++i)
             items.Add(first + i * step);
 
         return items;
@@ -62,7 +62,7 @@ public class BingoManager : TMonoSingleton<BingoManager>
 
     bool isLineComplete(int first, int step)
     {
-        for (int i = 0; i < kBoardSize; ++i)
+        for (int i = 0; i < m_kBoardSize; ++i)
         {
             if (!UserManager.Instance.GetItemList.Contains(first + i * step))
                 return false;

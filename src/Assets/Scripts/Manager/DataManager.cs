@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Text.Json;
 using System.Text.Json.Serialization;
@@ -63,15 +62,11 @@ public class DataManager : TMonoSingleton<DataManager>
     }
 
     /// <summary>
-    /// Resources/Data/name 의 json 을 읽는다. 테이블이 없으면 게임을 진행할 수 없다.
+    /// Resources/Data/name 의 json 을 읽는다
     /// </summary>
     static T loadTable<T>(string name)
     {
         TextAsset asset = Resources.Load<TextAsset>(m_kDataPath + name);
-        if (asset == null)
-        {
-            throw new InvalidOperationException("data table not found: Resources/" + m_kDataPath + name);
-        }
         return JsonSerializer.Deserialize<T>(asset.text, m_kJsonOptions);
     }
 }

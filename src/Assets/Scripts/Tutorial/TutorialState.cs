@@ -7,7 +7,6 @@ public enum TutorialState
     kSlice,
     kBoss,
     KSliceInGamePlay,
-    kEnd,
 }
 
 public enum TutorialBossState

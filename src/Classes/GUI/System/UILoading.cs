@@ -3,8 +3,4 @@
 /// </summary>
 public class UILoading : UIBase
 {
-    public override void Initialize()
-    {
-        base.Initialize();
-    }
 }

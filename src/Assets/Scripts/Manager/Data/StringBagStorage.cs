@@ -16,8 +16,8 @@ public class StringBag
 /// </summary>
 public class StringBagStorage
 {
-    public const string kEnglish = "en";
-    public const string kKorean = "ko";
+    const string m_kEnglish = "en";
+    const string m_kKorean = "ko";
 
     const string m_kLanguageKey = "Language";
     const string m_kFontPath = "Fonts/";
@@ -26,14 +26,6 @@ public class StringBagStorage
     Dictionary<string, Dictionary<string, string>> m_strings;
 
     string m_language;
-
-    /// <summary>
-    /// 현재 언어 코드 ("en" 또는 "ko")
-    /// </summary>
-    public string Language
-    {
-        get { return m_language; }
-    }
 
     public StringBagStorage(StringBag bag)
     {
@@ -47,7 +39,7 @@ public class StringBagStorage
         }
         else
         {
-            m_language = (Application.systemLanguage == SystemLanguage.Korean) ? kKorean : kEnglish;
+            m_language = (Application.systemLanguage == SystemLanguage.Korean) ? m_kKorean : m_kEnglish;
         }
     }
 
@@ -61,16 +53,11 @@ public class StringBagStorage
     }
 
     /// <summary>
-    /// 현재 언어의 텍스트. 없는 키는 키 그대로 돌려준다.
+    /// 현재 언어의 텍스트
     /// </summary>
     public string GetString(string key)
     {
-        Dictionary<string, string> texts;
-        if (key == null || !m_strings.TryGetValue(key, out texts))
-        {
-            return key;
-        }
-        return texts[m_language];
+        return m_strings[key][m_language];
     }
 
     /// <summary>
@@ -83,6 +70,6 @@ public class StringBagStorage
 
     static string toCode(string code)
     {
-        return (code == kKorean) ? kKorean : kEnglish;
+        return (code == m_kKorean) ? m_kKorean : m_kEnglish;
     }
 }

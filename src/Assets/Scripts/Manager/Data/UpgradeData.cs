@@ -12,17 +12,14 @@ public class UpgradeData
     public float attackDamage;          // 보스 공격력 배율
 }
 
-public class UpgradeDataStorage
+public class UpgradeDataStorage : DataStorage<UpgradeData>
 {
-    Dictionary<int, UpgradeData> m_upgradeDataPack;
-
-    public UpgradeDataStorage(Dictionary<int, UpgradeData> pack)
+    public UpgradeDataStorage(Dictionary<int, UpgradeData> pack) : base(pack)
     {
-        m_upgradeDataPack = pack;
     }
 
     public UpgradeData GetUpgradeData(int level)
     {
-        return m_upgradeDataPack[level];
+        return m_dataPack[level];
     }
 }

@@ -76,22 +76,22 @@ namespace PelbeLor.Library
     /// </summary>
     public class UpdateTimerDriver : MonoBehaviour
     {
-        static UpdateTimerDriver s_driver;
+        static UpdateTimerDriver m_driver;
 
         List<UpdateTimer> m_timers = new List<UpdateTimer>();
 
         internal static void Add(UpdateTimer timer)
         {
-            if (s_driver == null)
-                s_driver = new GameObject("UpdateTimer").AddComponent<UpdateTimerDriver>();
-            if (!s_driver.m_timers.Contains(timer))
-                s_driver.m_timers.Add(timer);
+            if (m_driver == null)
+                m_driver = new GameObject("UpdateTimer").AddComponent<UpdateTimerDriver>();
+            if (!m_driver.m_timers.Contains(timer))
+                m_driver.m_timers.Add(timer);
         }
 
         internal static void Remove(UpdateTimer timer)
         {
-            if (s_driver != null)
-                s_driver.m_timers.Remove(timer);
+            if (m_driver != null)
+                m_driver.m_timers.Remove(timer);
         }
 
         void Update()

@@ -6,19 +6,19 @@ public delegate void VoidCallback();
 
 public static class Utility
 {
-    static readonly DateTime kEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+    static readonly DateTime m_kEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
     /// <summary>
     /// UTC 초 단위
     /// </summary>
     public static int ConvertToUnixTimestamp(DateTime date)
     {
-        return (int)(date - kEpoch).TotalSeconds;
+        return (int)(date - m_kEpoch).TotalSeconds;
     }
 
     public static DateTime ConvertFromUnixTimestamp(int timestamp)
     {
-        return kEpoch.AddSeconds(timestamp);
+        return m_kEpoch.AddSeconds(timestamp);
     }
 
     public static string BytesToBase64String(byte[] bytes)
@@ -26,19 +26,9 @@ public static class Utility
         return Convert.ToBase64String(bytes);
     }
 
-    /// <summary>
-    /// 깨진 문자열이면 빈 배열
-    /// </summary>
     public static byte[] Base64StringToBytes(string str)
     {
-        try
-        {
-            return Convert.FromBase64String(str);
-        }
-        catch (FormatException)
-        {
-            return new byte[0];
-        }
+        return Convert.FromBase64String(str);
     }
 }
 
@@ -49,19 +39,17 @@ public static class RandomUtil<T>
     /// </summary>
     public static T GenerateProbResult(List<T> list)
     {
-        if (list == null || list.Count == 0)
-            return default(T);
         return list[UnityEngine.Random.Range(0, list.Count)];
     }
 }
 
 public static class BinaryUtil<T> where T : class
 {
-    static readonly JsonSerializerOptions kOptions = new JsonSerializerOptions { IncludeFields = true };
+    static readonly JsonSerializerOptions m_kOptions = new JsonSerializerOptions { IncludeFields = true };
 
     public static byte[] Serialize(T obj)
     {
-        return JsonSerializer.SerializeToUtf8Bytes(obj, kOptions);
+        return JsonSerializer.SerializeToUtf8Bytes(obj, m_kOptions);
     }
 
     /// <summary>
@@ -71,7 +59,7 @@ public static class BinaryUtil<T> where T : class
     {
         try
         {
-            return JsonSerializer.Deserialize<T>(bytes, kOptions);
+            return JsonSerializer.Deserialize<T>(bytes, m_kOptions);
         }
         catch (Exception)
         {
