@@ -13,8 +13,6 @@ namespace AudienceNetwork
     public enum AdSize
     {
         BANNER_HEIGHT_50,
-        BANNER_HEIGHT_90,
-        RECTANGLE_HEIGHT_250,
     }
 
     public class AdView : IDisposable
@@ -31,44 +29,24 @@ namespace AudienceNetwork
         public AdView(string placementId, AdSize size)
         {
             m_placementId = placementId;
-            Size = size;
         }
-
-        public AdSize Size { get; private set; }
-
-        /// <summary>The y position the banner was last shown at, or null when it is not shown.</summary>
-        public double? ShownAt { get; private set; }
-
-        /// <summary>The game object the ad was registered with.</summary>
-        public GameObject Owner { get; private set; }
 
         public void Register(GameObject owner)
         {
-            Owner = owner;
         }
 
         public void LoadAd()
         {
             if (m_disposed)
                 return;
-            if (string.IsNullOrEmpty(m_placementId))
-            {
-                m_loaded = false;
-                if (AdViewDidFailWithError != null)
-                    AdViewDidFailWithError("no placement id");
-                return;
-            }
-
-            m_loaded = true;
-            if (AdViewDidLoad != null)
-                AdViewDidLoad();
+            m_loaded = !string.IsNullOrEmpty(m_placementId);
+            AdLoader.Raise(m_loaded, AdViewDidLoad, AdViewDidFailWithError);
         }
 
         public bool Show(double y)
         {
             if (!m_loaded || m_disposed)
                 return false;
-            ShownAt = y;
             if (AdViewWillLogImpression != null)
                 AdViewWillLogImpression();
             return true;
@@ -78,16 +56,13 @@ namespace AudienceNetwork
         {
             m_disposed = true;
             m_loaded = false;
-            Owner = null;
-            ShownAt = null;
         }
     }
 
-    public class InterstitialAd : IDisposable
+    public class InterstitialAd
     {
         readonly string m_placementId;
         bool m_loaded;
-        bool m_disposed;
 
         public AdCallback InterstitialAdDidLoad;
         public AdCallback InterstitialAdWillLogImpression;
@@ -100,29 +75,14 @@ namespace AudienceNetwork
             m_placementId = placementId;
         }
 
-        /// <summary>The game object the ad was registered with.</summary>
-        public GameObject Owner { get; private set; }
-
         public void Register(GameObject owner)
         {
-            Owner = owner;
         }
 
         public void LoadAd()
         {
-            if (m_disposed)
-                return;
-            if (string.IsNullOrEmpty(m_placementId))
-            {
-                m_loaded = false;
-                if (InterstitialAdDidFailWithError != null)
-                    InterstitialAdDidFailWithError("no placement id");
-                return;
-            }
-
-            m_loaded = true;
-            if (InterstitialAdDidLoad != null)
-                InterstitialAdDidLoad();
+            m_loaded = !string.IsNullOrEmpty(m_placementId);
+            AdLoader.Raise(m_loaded, InterstitialAdDidLoad, InterstitialAdDidFailWithError);
         }
 
         /// <summary>Stand-in only: how many interstitials were shown.</summary>
@@ -131,7 +91,7 @@ namespace AudienceNetwork
         /// <summary>Shows a loaded ad, which the player closes at once; an interstitial shows once per load.</summary>
         public bool Show()
         {
-            if (!m_loaded || m_disposed)
+            if (!m_loaded)
                 return false;
             m_loaded = false;
             shownCount++;
@@ -142,12 +102,22 @@ namespace AudienceNetwork
                 interstitialAdDidClose();
             return true;
         }
+    }
 
-        public void Dispose()
+    static class AdLoader
+    {
+        /// <summary>Tells a loaded ad's did-load delegate, or a failed one's fail delegate.</summary>
+        internal static void Raise(bool loaded, AdCallback didLoad, AdErrorCallback didFail)
         {
-            m_disposed = true;
-            m_loaded = false;
-            Owner = null;
+            if (loaded)
+            {
+                if (didLoad != null)
+                    didLoad();
+            }
+            else if (didFail != null)
+            {
+                didFail("no placement id");
+            }
         }
     }
 }

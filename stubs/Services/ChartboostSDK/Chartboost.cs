@@ -49,33 +49,31 @@ namespace ChartboostSDK
 
         public static void showInterstitial(CBLocation location)
         {
-            Show("interstitial/" + location);
-            if (didDisplayInterstitial != null)
-                didDisplayInterstitial(location);
-            if (didCloseInterstitial != null)
-                didCloseInterstitial(location);
+            Show("interstitial/", location, didDisplayInterstitial, didCloseInterstitial);
         }
 
         public static void showMoreApps(CBLocation location)
         {
-            Show("moreapps/" + location);
-            if (didDisplayMoreApps != null)
-                didDisplayMoreApps(location);
-            if (didCloseMoreApps != null)
-                didCloseMoreApps(location);
+            Show("moreapps/", location, didDisplayMoreApps, didCloseMoreApps);
         }
 
         /// <summary>The rewarded video plays to its end; the game listens to no rewarded-video event.</summary>
         public static void showRewardedVideo(CBLocation location)
         {
-            Show("rewarded/" + location);
+            Show("rewarded/", location, null, null);
         }
 
-        static void Show(string key)
+        /// <summary>Shows the ad, raises its display event, then its close event, as if the player closed it.</summary>
+        static void Show(string kind, CBLocation location, Action<CBLocation> display, Action<CBLocation> close)
         {
+            string key = kind + location;
             UnityEngine.Debug.Log("Chartboost shows " + key + (s_cached.Contains(key) ? "" : " (not cached before)"));
             // After an ad is shown the next one is cached again.
             s_cached.Add(key);
+            if (display != null)
+                display(location);
+            if (close != null)
+                close(location);
         }
     }
 

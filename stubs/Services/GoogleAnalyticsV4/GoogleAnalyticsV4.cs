@@ -1,21 +1,10 @@
-// Stand-in for Google Analytics (GoogleAnalyticsV4): one shared instance whose LogEvent records each
-// event in Events and writes it to the log. Nothing is sent.
-using System.Collections.Generic;
+// Stand-in for Google Analytics (GoogleAnalyticsV4): one shared instance whose LogEvent writes each
+// event to the log. Nothing is sent.
 using UnityEngine;
 
 public class GoogleAnalyticsV4
 {
-    public class Event
-    {
-        public string Category;
-        public string Action;
-        public string Label;
-        public long Value;
-    }
-
     static GoogleAnalyticsV4 s_instance;
-
-    readonly List<Event> m_events = new List<Event>();
 
     public static GoogleAnalyticsV4 getInstance()
     {
@@ -24,20 +13,8 @@ public class GoogleAnalyticsV4
         return s_instance;
     }
 
-    /// <summary>The events logged so far, oldest first.</summary>
-    public IReadOnlyList<Event> Events
-    {
-        get { return m_events; }
-    }
-
     public void LogEvent(string eventCategory, string eventAction, string eventLabel, long value)
     {
-        Event logged = new Event();
-        logged.Category = eventCategory;
-        logged.Action = eventAction;
-        logged.Label = eventLabel;
-        logged.Value = value;
-        m_events.Add(logged);
         Debug.Log("Analytics event: " + eventCategory + " / " + eventAction + " / " + eventLabel + " / " + value);
     }
 }

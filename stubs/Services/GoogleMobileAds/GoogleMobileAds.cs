@@ -1,6 +1,6 @@
 // Stand-in for the Google Mobile Ads (AdMob) SDK: a banner or interstitial with an ad unit id loads at
-// once (AdLoaded), one without fails to load (AdFailedToLoad); a loaded banner shows and hides; a loaded
-// interstitial shows once and is closed at once (AdClosed). A banner stays up, so its AdClosed is
+// once (AdLoaded), one without fails to load (AdFailedToLoad); nothing is drawn, so showing or hiding a
+// banner does nothing; a loaded interstitial shows once and is closed at once (AdClosed). A banner stays up, so its AdClosed is
 // never raised. No network.
 using System;
 
@@ -8,22 +8,12 @@ namespace GoogleMobileAds.Api
 {
     public enum AdPosition
     {
-        Top,
         Bottom,
     }
 
     public class AdSize
     {
-        public static readonly AdSize Banner = new AdSize(320, 50);
-
-        public AdSize(int width, int height)
-        {
-            Width = width;
-            Height = height;
-        }
-
-        public int Width { get; private set; }
-        public int Height { get; private set; }
+        public static readonly AdSize Banner = new AdSize();
     }
 
     public class AdRequest
@@ -64,37 +54,19 @@ namespace GoogleMobileAds.Api
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
             m_adUnitId = adUnitId;
-            Size = adSize;
-            Position = position;
         }
-
-        public AdSize Size { get; private set; }
-        public AdPosition Position { get; private set; }
-        public bool IsLoaded { get; private set; }
-        public bool IsVisible { get; private set; }
 
         public void LoadAd(AdRequest request)
         {
-            IsLoaded = !string.IsNullOrEmpty(m_adUnitId);
-            if (IsLoaded)
-            {
-                if (AdLoaded != null)
-                    AdLoaded(this, EventArgs.Empty);
-            }
-            else if (AdFailedToLoad != null)
-            {
-                AdFailedToLoad(this, new AdFailedToLoadEventArgs("no ad unit id"));
-            }
+            AdLoader.Raise(this, !string.IsNullOrEmpty(m_adUnitId), AdLoaded, AdFailedToLoad);
         }
 
         public void Show()
         {
-            IsVisible = IsLoaded;
         }
 
         public void Hide()
         {
-            IsVisible = false;
         }
     }
 
@@ -116,15 +88,7 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request)
         {
             IsLoaded = !string.IsNullOrEmpty(m_adUnitId);
-            if (IsLoaded)
-            {
-                if (AdLoaded != null)
-                    AdLoaded(this, EventArgs.Empty);
-            }
-            else if (AdFailedToLoad != null)
-            {
-                AdFailedToLoad(this, new AdFailedToLoadEventArgs("no ad unit id"));
-            }
+            AdLoader.Raise(this, IsLoaded, AdLoaded, AdFailedToLoad);
         }
 
         /// <summary>Stand-in only: how many interstitials were shown.</summary>
@@ -140,6 +104,23 @@ namespace GoogleMobileAds.Api
             UnityEngine.Debug.Log("AdMob interstitial shown");
             if (AdClosed != null)
                 AdClosed(this, EventArgs.Empty);
+        }
+    }
+
+    static class AdLoader
+    {
+        /// <summary>Tells a loaded ad's AdLoaded listeners, or a failed one's AdFailedToLoad listeners.</summary>
+        internal static void Raise(object ad, bool loaded, EventHandler<EventArgs> onLoaded, EventHandler<AdFailedToLoadEventArgs> onFailed)
+        {
+            if (loaded)
+            {
+                if (onLoaded != null)
+                    onLoaded(ad, EventArgs.Empty);
+            }
+            else if (onFailed != null)
+            {
+                onFailed(ad, new AdFailedToLoadEventArgs("no ad unit id"));
+            }
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Google Play Games' multiplayer types: an invitation with its kind, and a turn-based match.
-// The game only compares an invitation's kind and prints a match.
+// The game only compares an invitation's kind and prints a match; none arrives here.
 namespace GooglePlayGames.BasicApi.Multiplayer
 {
     public class Invitation
@@ -8,12 +8,6 @@ namespace GooglePlayGames.BasicApi.Multiplayer
         {
             RealTime,
             TurnBased,
-        }
-
-        public Invitation(InvType invitationType, string invitationId)
-        {
-            InvitationType = invitationType;
-            InvitationId = invitationId;
         }
 
         public InvType InvitationType { get; private set; }
@@ -27,11 +21,6 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 
     public class TurnBasedMatch
     {
-        public TurnBasedMatch(string matchId)
-        {
-            MatchId = matchId;
-        }
-
         public string MatchId { get; private set; }
 
         public override string ToString()

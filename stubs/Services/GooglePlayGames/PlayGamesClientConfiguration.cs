@@ -1,5 +1,5 @@
-// Stand-in for Google Play Games' client configuration: a builder that keeps the invitation and
-// turn-based match delegates the game registers. Nothing here calls them: no invitation or match arrives.
+// Stand-in for Google Play Games' client configuration: a builder that takes the invitation and
+// turn-based match delegates the game registers. No invitation or match arrives, so they are not kept.
 using GooglePlayGames.BasicApi.Multiplayer;
 
 namespace GooglePlayGames.BasicApi
@@ -10,35 +10,25 @@ namespace GooglePlayGames.BasicApi
 
     public class PlayGamesClientConfiguration
     {
-        public InvitationReceivedDelegate InvitationDelegate { get; private set; }
-        public MatchDelegate MatchDelegate { get; private set; }
-
-        PlayGamesClientConfiguration(Builder builder)
+        PlayGamesClientConfiguration()
         {
-            InvitationDelegate = builder.InvitationDelegate;
-            MatchDelegate = builder.MatchDelegate;
         }
 
         public class Builder
         {
-            internal InvitationReceivedDelegate InvitationDelegate;
-            internal MatchDelegate MatchDelegate;
-
             public Builder WithInvitationDelegate(InvitationReceivedDelegate invitationDelegate)
             {
-                InvitationDelegate = invitationDelegate;
                 return this;
             }
 
             public Builder WithMatchDelegate(MatchDelegate matchDelegate)
             {
-                MatchDelegate = matchDelegate;
                 return this;
             }
 
             public PlayGamesClientConfiguration Build()
             {
-                return new PlayGamesClientConfiguration(this);
+                return new PlayGamesClientConfiguration();
             }
         }
     }

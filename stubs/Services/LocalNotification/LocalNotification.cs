@@ -1,5 +1,5 @@
-// Stand-in for the local-notification plugin: SendNotification records what is scheduled (id, delay,
-// title, message) in LocalNotification.Scheduled, replacing an earlier one with the same id, and
+// Stand-in for the local-notification plugin: SendNotification records what is scheduled (id and
+// title) in LocalNotification.Scheduled, replacing an earlier one with the same id, and
 // CancelNotification removes it. Nothing is ever shown.
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,9 +9,7 @@ public static class LocalNotification
     public class Notification
     {
         public int Id;
-        public long DelaySeconds;
         public string Title;
-        public string Message;
     }
 
     /// <summary>The notifications scheduled and not cancelled, in the order they were scheduled.</summary>
@@ -23,9 +21,7 @@ public static class LocalNotification
         CancelNotification(id);
         Notification notification = new Notification();
         notification.Id = id;
-        notification.DelaySeconds = delaySeconds;
         notification.Title = title;
-        notification.Message = message;
         Scheduled.Add(notification);
     }
 
