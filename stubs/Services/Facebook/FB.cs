@@ -89,8 +89,9 @@ namespace Facebook.Unity
 
         public static void LogOut()
         {
-            State.LoggedIn = false;
-            State.GrantedPermissions.Clear();
+            Saved state = State;
+            state.LoggedIn = false;
+            state.GrantedPermissions.Clear();
             Save();
         }
 
@@ -131,21 +132,22 @@ namespace Facebook.Unity
             }
             else
             {
-                State.LoggedIn = true;
+                Saved state = State;
+                state.LoggedIn = true;
                 if (permissions != null)
                 {
                     foreach (string part in permissions.Split(','))
                     {
                         string permission = part.Trim();
-                        if (permission.Length > 0 && !State.GrantedPermissions.Contains(permission))
-                            State.GrantedPermissions.Add(permission);
+                        if (permission.Length > 0 && !state.GrantedPermissions.Contains(permission))
+                            state.GrantedPermissions.Add(permission);
                     }
                 }
                 Save();
 
                 Dictionary<string, object> answer = new Dictionary<string, object>();
                 answer["user_id"] = LocalUserId;
-                answer["granted_permissions"] = new List<string>(State.GrantedPermissions);
+                answer["granted_permissions"] = new List<string>(state.GrantedPermissions);
                 result = Result.Succeeded(ToJson(answer));
             }
 

@@ -1,7 +1,7 @@
 // Stand-in for the Google Mobile Ads (AdMob) SDK: a banner or interstitial with an ad unit id loads at
 // once (AdLoaded), one without fails to load (AdFailedToLoad); nothing is drawn, so showing or hiding a
-// banner does nothing; a loaded interstitial shows once and is closed at once (AdClosed). A banner stays up, so its AdClosed is
-// never raised. No network.
+// banner does nothing; a loaded interstitial shows once and is closed at once (AdClosed). A banner stays
+// up, so its AdClosed is never raised. No network.
 using System;
 
 namespace GoogleMobileAds.Api
