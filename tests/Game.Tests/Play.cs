@@ -91,6 +91,13 @@ public abstract class Play : IDisposable
         return fish;
     }
 
+    /// <summary>The pooled player playing that sound, or null.</summary>
+    protected static SoundPlayer Playing(SoundType type)
+    {
+        SoundBox box = GameObject.Find("SoundBox").GetComponent<SoundBox>();
+        return box.GetComponentsInChildren<SoundPlayer>().FirstOrDefault(p => p.IsPlaying() && p.GetCurrentClip() == box.BmgClip[(int)type]);
+    }
+
     /// <summary>A root object by name, without the lookup creating it.</summary>
     protected static GameObject Root(string name)
     {

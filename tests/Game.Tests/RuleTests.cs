@@ -1,16 +1,9 @@
-using System.Linq;
 using PelbeLor.Library.Unity;
 using UnityEngine;
 using Xunit;
 
 public class RuleTests : Play
 {
-    static SoundPlayer Playing(SoundType type)
-    {
-        SoundBox box = GameObject.Find("SoundBox").GetComponent<SoundBox>();
-        return box.GetComponentsInChildren<SoundPlayer>().FirstOrDefault(p => p.IsPlaying() && p.GetCurrentClip() == box.BmgClip[(int)type]);
-    }
-
     [Fact]
     public void SoundPlaysOneBgmAtATimeAndEffectsThroughThePool()
     {

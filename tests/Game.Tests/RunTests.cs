@@ -195,9 +195,12 @@ public class RunTests : Play
         Assert.Equal(plays + 1, GameManager.Instance.GamePlayCount);
         Until(() => world.IsGaming);
 
+        world.Spawn(SpawnType.kBomb);
+        Assert.NotNull(Playing(SoundType.kFxBombBurning));
         UIManager.Instance.uiGame.OnClickPause();
         pause.OnClickStop();
         Assert.True(UIManager.Instance.UiReady.gameObject.activeSelf);
         Assert.False(world.gameObject.activeSelf);
+        Assert.Null(Playing(SoundType.kFxBombBurning));
     }
 }

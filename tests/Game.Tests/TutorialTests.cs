@@ -33,6 +33,18 @@ public class TutorialTests : Play
         SliceFish(SpawnType.kRed);
         Assert.Equal(TutorialState.kBoss, TutorialManager.Instance.CurrentTutorialState);
         Assert.True(GameManager.Instance.IsCurrentUserBoss);
+
+        // a stop in the boss tutorial hides its guides; the next game spawns fish, and its boss brings the tutorial back
+        Until(() => TutorialManager.Instance.BossOneHand.activeSelf);
+        ui.uiGame.OnClickPause();
+        ui.uiPopUpPause.OnClickStop();
+        Assert.False(TutorialManager.Instance.GuideFinger.activeSelf);
+        ui.UiReady.OnClickStart();
+        ui.UiBoost.OnClickStart();
+        Until(() => Object.FindObjectOfType(typeof(Salmon)) != null);
+        world.SetFishCount = DataManager.Instance.gameStageDataStorage.GetStageData(1).bossSpawnFishCount - 1;
+        SliceFish(SpawnType.kRed);
+        Assert.Equal(TutorialState.kBoss, TutorialManager.Instance.CurrentTutorialState);
         TutorialBoss tutorial = (TutorialBoss)TutorialManager.Instance.TutorialStage[TutorialState.kBoss];
         Ball ball = world.character.GetBall;
         Until(() => ball.IsAct() && world.GetInputSystem.gameObject.activeSelf);

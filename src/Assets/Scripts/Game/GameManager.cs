@@ -161,6 +161,8 @@ public class GameManager : TMonoSingleton<GameManager>
         m_isBossBattle = false;
         StopSpawn();
         BuffManager.Instance.RemoveBuffAll();
+        TutorialManager.Instance.Reset();
+        SoundManager.Instance.StopSound(SoundType.kFxBombBurning);
     }
     #endregion Game
 
