@@ -143,21 +143,6 @@ namespace PelbeLor.Library
 		{
 			if (!FB.IsLoggedIn)
 			{
-				FB.LogInWithPublishPermissions("publish_actions", 
-					delegate (ILoginResult result) 
-					{
-						if (result.Error != null)
-						{
-							Debug.Log("Login Fail : " + result.Error);
-							return;
-						} 
-						else 
-						{
-							onLoggedIn(resultCallBack);
-						}
-						
-					});
-				
 				FB.LogInWithReadPermissions("public_profile,email,user_friends", 
 					delegate (ILoginResult result) 
 					{
@@ -166,6 +151,21 @@ namespace PelbeLor.Library
 							Debug.Log("Login Fail : " + result.Error);
 							return;
 						}
+
+						FB.LogInWithPublishPermissions("publish_actions", 
+							delegate (ILoginResult publishResult) 
+							{
+								if (publishResult.Error != null)
+								{
+									Debug.Log("Login Fail : " + publishResult.Error);
+									return;
+								} 
+								else 
+								{
+									onLoggedIn(resultCallBack);
+								}
+								
+							});
 					});
 				
 			}
@@ -213,7 +213,7 @@ namespace PelbeLor.Library
 			if(Application.platform == RuntimePlatform.Android 
 				|| Application.platform == RuntimePlatform.IPhonePlayer)
 			{
-				FB.Mobile.AppInvite(new Uri(m_kAppLinkAndroidUri), new Uri(m_kInviteAppImageUri), callback);
+				FB.Mobile.AppInvite(new Uri(Application.platform == RuntimePlatform.IPhonePlayer ? m_kAppLinkIosUri : m_kAppLinkAndroidUri), new Uri(m_kInviteAppImageUri), callback);
 			}
 		}
 
@@ -353,6 +353,7 @@ namespace PelbeLor.Library
 			yield return www;
 			
 			callback(www.texture);
+			www.Dispose();
 		}
 		
 		/// <summary>
@@ -411,7 +412,7 @@ namespace PelbeLor.Library
 			
 			if (query != string.Empty)
 			{
-				url = string.Format("{0}?g{1}", url, query);
+				url = string.Format("{0}?{1}", url, query);
 			}
 			return url;
 		}

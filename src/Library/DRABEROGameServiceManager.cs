@@ -169,7 +169,7 @@ namespace PelbeLor.Library
 					isLock = success;
 				});
 				
-				if(!isLock || value == 100.0f)
+				if(isLock && value == 100.0f)
 					return true;
 				
 				return false;

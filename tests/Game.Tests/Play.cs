@@ -80,14 +80,15 @@ public abstract class Play : IDisposable
         return world;
     }
 
-    /// <summary>A fish of that kind held still at the screen centre, cut by a swipe through its middle, top to bottom.</summary>
-    protected static EnemyBase SliceFish(SpawnType type)
+    /// <summary>A fish of that kind held still at the screen centre, cut by a swipe through its middle (or off it by
+    /// offset pixels), top to bottom.</summary>
+    protected static EnemyBase SliceFish(SpawnType type, float offset = 0)
     {
         EnemyBase fish = GameManager.Instance.gameWorld.Spawn(type)[0];
         fish.transform.position = Vector3.zero;
         fish.GetRigidbody.velocity = Vector2.zero;
         fish.GetRigidbody.gravityScale = 0;
-        GameHost.Swipe(320, 800, 320, 336);
+        GameHost.Swipe(320 + offset, 800, 320 + offset, 336);
         return fish;
     }
 

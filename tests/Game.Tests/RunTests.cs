@@ -58,6 +58,11 @@ public class RunTests : Play
         Assert.Equal(1, world.GetFishCount);
         Assert.Equal(1, world.MissionCountDict[MissionType.kPerfect]);
         Assert.True(world.GetScore >= DataManager.Instance.gameDataStorage.GetGameData(1).SalmonPerfectScore);
+        Assert.Equal(1, world.SpecialFishCountDict[AchievementType.kConsecutivePerfect]);
+        // a cut off the middle is a normal one (other fish on the swipe may be cut too): only perfect cuts count as perfect
+        Assert.True(SliceFish(SpawnType.kRed, 45).GetSlached());
+        Assert.True(world.GetFishCount > world.MissionCountDict[MissionType.kPerfect]);
+        Assert.Equal(world.MissionCountDict[MissionType.kPerfect], world.SpecialFishCountDict[AchievementType.kConsecutivePerfect]);
         Frames(1f);
         Assert.True(world.GetTime < time);
 

@@ -153,6 +153,16 @@ public class EffectCreateBox : MonoBehaviour, IPreloadable
             plusEffect.Disable();
         }
 
+        foreach (BossCatchEffectGold goldEffect in m_bossGoldPlusPool.m_objectPoolList)
+        {
+            goldEffect.Disable();
+        }
+
+        foreach (DoubleTextEffect doubleText in m_doubleTextPool.m_objectPoolList)
+        {
+            doubleText.gameObject.SetActive(false);
+        }
+
         foreach (DeadBomb deadBomb in m_deadBombPool.m_objectPoolList)
         {
             deadBomb.gameObject.SetActive(false);

@@ -102,6 +102,11 @@ public class UserBossManager : PelbeLor.Library.Unity.TMonoSingleton<UserBossMan
     {
         if (m_userBossFaceDict.ContainsKey(id))
         {
+            foreach (Sprite halfFace in m_userBossHalfFaceDict[id])
+            {
+                Destroy(halfFace.texture);
+                Destroy(halfFace);
+            }
             m_userBossFaceDict.Remove(id);
             m_userBossHalfFaceDict.Remove(id);
 			m_useUserBossNameDict.Remove(id);

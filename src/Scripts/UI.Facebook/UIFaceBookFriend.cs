@@ -74,6 +74,11 @@ public class UIFaceBookFriend : UIBase
                     {
                         m_uiFBScoerPanelList[i].SetInitValues(scoreInfo.UserId, i + 1, scoreInfo.UserName, scoreInfo.Score, DRABEROFaceBookManager.Instance.FriendPictureDict[scoreInfo.UserId], isScore);
                     }
+                    //사진이 아직 없으면 사진 없이 출력한다
+                    else
+                    {
+                        m_uiFBScoerPanelList[i].SetInitValues(scoreInfo.UserId, i + 1, scoreInfo.UserName, scoreInfo.Score, null, isScore);
+                    }
                 }
 
                 if (m_uiFBScoerPanelList.Count > scoreList.Count)

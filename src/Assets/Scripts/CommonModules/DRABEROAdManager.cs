@@ -210,7 +210,7 @@ namespace PelbeLor.Library
 
             if (m_admobBannerView == null)
             {
-                LoadAdMobBanner();
+                LoadAdMobBanner(adPos);
 
                 return;
             }

@@ -122,7 +122,7 @@ public class UIEffect : UIBase
 
         m_countList = new Dictionary<int, GameObject>();
 
-        for (int i = 0; i < countAnimator.transform.childCount; ++i)
+        for (int i = 0; i <= countAnimator.transform.childCount; ++i)
         {
             Transform childTransform = countAnimator.transform.FindChild("count_" + i);
 
@@ -220,10 +220,10 @@ public class UIEffect : UIBase
 
         if (!m_countList.ContainsKey(time)) return;
 
-        for (int i = 1; i <= m_countList.Count; ++i)
+        foreach (KeyValuePair<int, GameObject> pair in m_countList)
         {
-            bool isSetActive = i == time;
-            m_countList[i].SetActive(isSetActive);
+            bool isSetActive = pair.Key == time;
+            pair.Value.SetActive(isSetActive);
         }
     }
 

@@ -165,13 +165,10 @@ public class UIReady : UIBase
 	{
 		SoundManager.Instance.PlaySound(SoundType.kFxButton);
 
-		// Start gacha-state movement.
-		GameManager.Instance.gameWorld.character.StateController.ChangeState( CharacterState.kGacha, false );
-
-
-
 		if( UserManager.Instance.ChangeCoin( -DataManager.Instance.gameDataStorage.GetGameData(1).blindGiftCoin ) )
 		{
+			// Start gacha-state movement.
+			GameManager.Instance.gameWorld.character.StateController.ChangeState( CharacterState.kGacha, false );
 			UIManager.Instance.uiNotice.UpdateCoin( endGachaCoinAni, 0.6f, true );
 			GachaManager.Instance.getGacha(0);
 		}else{

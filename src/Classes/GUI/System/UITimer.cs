@@ -61,10 +61,10 @@ public class UITimer : UIBase
 	public void InitTimer(float time)
 	{
 		m_maxStaminaValue = time;
+		InitIcon ();
 		UpdateRemainedTime (m_maxStaminaValue);
 		m_imgBar.color = new Color (1f, 1f, 1f, 1f);
 		m_imgClock.transform.rotation = Quaternion.Euler(new Vector3(0,0,0));
-		InitIcon ();
 	}
 	public void InitIcon()
 	{

@@ -45,6 +45,7 @@ public class Ball : MonoBehaviour
             }
             else
             {
+                CancelInvoke("clickedBall");
                 if (m_parent.IsClear)
                 {
                     GameManager.Instance.GetCurrentBoss().StateController.ChangeState(BossState.kAttackMiss);

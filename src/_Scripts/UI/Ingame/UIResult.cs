@@ -397,7 +397,7 @@ public class UIResult : UIBase
 		{
 			// 하루 코인
 			int getCoin;
-			if(TMonoSingleton<UserManager>.Instance.FreeCoinTime == 0)
+			if(TMonoSingleton<UserManager>.Instance.DailyFreeCoinTime == 0)
 				getCoin = TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData(1).dailyCoin;
 			else
 				getCoin = UnityEngine.Random.Range(kFreeCoinMin, kFreeCoinMax);
@@ -508,12 +508,12 @@ public class UIResult : UIBase
 		if(TMonoSingleton<GameManager>.Instance.GamePlayCount % 2 == 0)
 			TMonoSingleton<DRABEROAdManager>.Instance.ShowAdMobInterstisial(true);
 
-		// 캐릭터 상자 마구 흔들기
-		TMonoSingleton<GameManager>.Instance.gameWorld.character.StateController.ChangeState(CharacterState.kGacha);
-
 		// 코인을 빼고 상자 오픈하기
 		if(TMonoSingleton<UserManager>.Instance.ChangeCoin(-TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData(1).blindGiftCoin))
 		{
+			// 캐릭터 상자 마구 흔들기
+			TMonoSingleton<GameManager>.Instance.gameWorld.character.StateController.ChangeState(CharacterState.kGacha);
+
 			TMonoSingleton<UserManager>.Instance.UpdateBlindGiftCount();
 
 			// 코인 변경 ani
@@ -752,6 +752,8 @@ public class UIResult : UIBase
 
 		// Encode texture into PNG
 		byte[] bytes = tex.EncodeToPNG();
+		if(tex != TMonoSingleton<UserBossManager>.Instance.ShareTexture)
+			Destroy(tex);
 
 		// Android
 		string path = Application.persistentDataPath + "/MyImage" + DateTime.UtcNow.Ticks.ToString() + ".png";

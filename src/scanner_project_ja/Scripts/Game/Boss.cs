@@ -301,21 +301,21 @@ public class Boss : MonoBehaviour, IEffect
         int[] punch = DataManager.Instance.bossDataStorage.GetBossData(GameManager.Instance.GetBossID()).punch;
 
         // 合計値を取得
-        int total = 1;
+        int total = 0;
         for (int i = 0; i < punch.Length; ++i)
         {
             total += punch[i];
         }
 
         // 抽選値を出す
-        int roll = UnityEngine.Random.Range(0, total + 1) % total;
+        int roll = UnityEngine.Random.Range(0, total);
 
         // 次のラインと比較
         int hand = 0;
         for (int i = 0; i < punch.Length; ++i)
         {
             hand += punch[i];
-            if (roll <= hand)
+            if (roll < hand)
             {
                 m_currentHand = (BossHandState)Enum.Parse(typeof(BossHandState), i.ToString());
                 break;

@@ -577,7 +577,13 @@ public class UIFriendBear : UIBase
         Texture2D tex = new Texture2D(width, width, TextureFormat.ARGB32, false);
         tex.ReadPixels(new Rect(stepWidth, stepHeight, width, width), 0, 0);
 
+        if (m_tex != null)
+        {
+            Destroy(m_tex);
+        }
+
         m_tex = TMonoSingleton<UserBossManager>.Instance.ScaleTexture(tex, 256, 256);
+        Destroy(tex);
         m_currentFaceModelId = 100;
 
         m_tex.Apply();

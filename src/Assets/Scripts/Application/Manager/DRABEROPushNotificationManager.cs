@@ -63,7 +63,7 @@ namespace PelbeLor.Library
         {
             Unity.TMonoSingleton<SystemManager>.Instance.OnApplicationQuitCallback += delegate
             {
-                if(DateTime.Now <= time)
+                if(DateTime.UtcNow <= time.ToUniversalTime())
                     LocalNotificationSet(title, message, time);
             };
         }
@@ -92,7 +92,7 @@ namespace PelbeLor.Library
 
         public void LocalNotificationSet(string title, string message, DateTime time)
         {
-            TimeSpan timeDistance = time - DateTime.UtcNow;
+            TimeSpan timeDistance = time.ToUniversalTime() - DateTime.UtcNow;
 
             LocalNotification.SendNotification(m_pushCount, (long)timeDistance.TotalSeconds, title, message, new Color32(0xff, 0x44, 0x44, 255), true, true, true, "");
             ++m_pushCount;

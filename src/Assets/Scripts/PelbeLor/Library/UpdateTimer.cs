@@ -83,7 +83,10 @@ namespace PelbeLor.Library
         internal static void Add(UpdateTimer timer)
         {
             if (m_driver == null)
+            {
                 m_driver = new GameObject("UpdateTimer").AddComponent<UpdateTimerDriver>();
+                DontDestroyOnLoad(m_driver.gameObject);
+            }
             if (!m_driver.m_timers.Contains(timer))
                 m_driver.m_timers.Add(timer);
         }

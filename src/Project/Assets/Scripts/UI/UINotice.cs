@@ -117,6 +117,10 @@ public class UINotice : UIBase
             this.m_currentCoin = Convert.ToInt32(this.m_lbCoin.text);
             this.m_coinStep = (TMonoSingleton<UserManager>.Instance.GetCoin - m_currentCoin);
         }
+        else
+        {
+            this.m_coinUpdateTime = limitTime;
+        }
         TMonoSingleton<UIManager>.Instance.uiNotice.Open();
         StartCoroutine(CoinAni(AniEnd, limitTime));
     }
@@ -130,7 +134,7 @@ public class UINotice : UIBase
 
             if( m_coinUpdateTime < limitTime * 0.7f )
             {
-                this.m_lbCoin.text = (m_currentCoin + (int)(m_coinStep * m_coinUpdateTime * 2.5f)).ToString();
+                this.m_lbCoin.text = (m_currentCoin + (int)(m_coinStep * m_coinUpdateTime * 1.5f / limitTime)).ToString();
             } else
             {
                 this.m_lbCoin.text = TMonoSingleton<UserManager>.Instance.GetCoin.ToString();

@@ -43,6 +43,8 @@ public class Salmon : EnemyBase, IEffect
 
 			//이건 전체 미션
 			TMonoSingleton<GameManager>.Instance.gameWorld.MissionCountDict[MissionType.kPerfect]++;
+			//연속퍼펙트 수 업적에 반영
+			TMonoSingleton<GameManager>.Instance.gameWorld.SpecialFishCountDict[AchievementType.kConsecutivePerfect]++;
 		}
 		//보통 잘랐을 경우
 		else
@@ -62,8 +64,6 @@ public class Salmon : EnemyBase, IEffect
 		//물고기 수를 늘려줘 스코어에 반영한다.
 		TMonoSingleton<GameManager>.Instance.gameWorld.GetInputSystem.IncreaseContinuosComboCnt();
 		TMonoSingleton<GameManager>.Instance.gameWorld.IncreaseFishCount();
-		//연속퍼펙트 수 업적에 반영
-		TMonoSingleton<GameManager>.Instance.gameWorld.SpecialFishCountDict[AchievementType.kConsecutivePerfect]++;
 		//물고기 미션에 반영
 		string name = gameObject.name.Replace("(Clone)", string.Empty);
 		MissionType missionType = (MissionType)System.Enum.Parse(typeof(MissionType), name);

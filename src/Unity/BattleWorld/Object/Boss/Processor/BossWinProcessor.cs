@@ -20,7 +20,7 @@ public class BossWinProcessor : IStateProcessor {
         TMonoSingleton<SoundManager>.Instance.PlaySound(SoundType.kFxPlayerDefeat);
         TMonoSingleton<GameManager>.Instance.gameWorld.GetInputSystem.gameObject.SetActive(false);
 
-        m_winTime = TMonoSingleton<DataManager>.Instance.bossDataStorage.GetBossData(1).winTime;
+        m_winTime = TMonoSingleton<DataManager>.Instance.bossDataStorage.GetBossData(TMonoSingleton<GameManager>.Instance.GetBossID()).winTime;
         m_winTimeClear = false;
 
         m_animator.Play(m_kWinAnimationString);
