@@ -47,7 +47,7 @@ public class CostumeManager : TMonoSingleton<CostumeManager>, IPreloadable
         else
         {
             m_currentOutfitType = OutfitType.Invaild;
-            PlayerPrefs.SetInt(m_kCurrentOutfit, 0);
+            PlayerPrefs.SetInt(m_kCurrentOutfit, (int)OutfitType.Invaild);
 
             SetOutfitList(OutfitType.Invaild);
         }

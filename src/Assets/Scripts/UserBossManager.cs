@@ -123,7 +123,7 @@ public class UserBossManager : PelbeLor.Library.Unity.TMonoSingleton<UserBossMan
 	private void loadTexturesFromFile(int id){
 	
 		Sprite[] newSprite = new Sprite[2];
-		string path = Application.persistentDataPath + "/userBossFace"+m_userFileSaveTimeDict[id]+".png";
+		string path = Application.persistentDataPath + "/" + kFaceFileName + m_userFileSaveTimeDict[id]+".png";
 		Texture2D texture;
 		if (File.Exists (path))
         {

@@ -168,7 +168,7 @@ public class UIMission : UIBase
                             TMonoSingleton<UIManager>.Instance.uiEffect.GetBearEffect((OutfitType)(m_unlockLevel / 5));
                             TMonoSingleton<CostumeManager>.Instance.SetOutfitList((OutfitType)(m_unlockLevel / 5));
                         }
-                        if (preUserLevel == 30
+                        if (preUserLevel == MissionManager.kMaxLevel
                                 && !TMonoSingleton<CostumeManager>.Instance.GetOutfitlList[m_unlockLevel / 5]) 
                         {
                             // 29레밸에서는 곰이 등장하지 않는다. 30레벨에는 첫 도전곰 등장

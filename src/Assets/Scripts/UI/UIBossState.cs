@@ -75,9 +75,9 @@ public class UIBossState : UIBase
 
             m_rawImageUser.texture = UserBossManager.Instance.ReSizeFaceTexture;
 
-            m_imgUserBoss.sprite = UIManager.Instance.uiGame.GetUIBossState.UserBossImg[UserBossManager.Instance.CurrentUserBossModelId - 100];
+            m_imgUserBoss.sprite = UIManager.Instance.uiGame.GetUIBossState.UserBossImg[UserBossManager.Instance.CurrentUserBossModelId - UserBossManager.kBossStartIndex];
 
-            m_bossName.text = UserBossManager.Instance.GetUserBossName(100);
+            m_bossName.text = UserBossManager.Instance.GetUserBossName(UserBossManager.kBossStartIndex);
 
             m_rawImageUser.gameObject.SetActive(true);
             m_hurtEffect.SetActive(false);

@@ -28,10 +28,10 @@ public class UIReady : UIBase
 	{
 		m_popUp = new UIPopUp (gameObject,(int)PopUpType.kCloseSideButton,OnClickBack);
 
-		m_missionImg = new Image[3];
-		m_missionCheck = new Image[3];
+		m_missionImg = new Image[MissionManager.kMissionCount];
+		m_missionCheck = new Image[MissionManager.kMissionCount];
 
-		for (int i = 0; i < 3; ++i) {
+		for (int i = 0; i < MissionManager.kMissionCount; ++i) {
 			m_missionImg [i] = transform.FindChild ("BackPanel/MissionPanel/MissionImage" + i).GetComponent<Image> ();
 			m_missionCheck [i] = transform.FindChild ("BackPanel/MissionPanel/CheckIcon" + i).GetComponent<Image> ();
 		}
@@ -122,7 +122,7 @@ public class UIReady : UIBase
 			m_userBossName.font =DataManager.Instance.stringBagStorage.GetFont ("ui.mask.name." + index.ToString("00"));
 		}
 
-		for (int i = 0; i < 3; ++i) {
+		for (int i = 0; i < MissionManager.kMissionCount; ++i) {
 			m_missionImg [i].sprite = MissionManager.Instance.GetSprite (i);
 			if (MissionManager.Instance.IsMissionClear (i)) {
 				m_missionCheck [i].gameObject.SetActive (true);

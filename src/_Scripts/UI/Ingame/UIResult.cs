@@ -310,7 +310,7 @@ public class UIResult : UIBase
 			m_blinGiftdBack.SetActive(true);
 			m_AniDailyCoin.enabled = true;
 		}
-		else if(TMonoSingleton<UserManager>.Instance.AchievementList[8] >= 3 && m_isBestScore && TMonoSingleton<UserManager>.Instance.GetBestScore >= 1200)
+		else if(TMonoSingleton<UserManager>.Instance.AchievementList[(int)AchievementType.kConsecutivePerfect] >= 3 && m_isBestScore && TMonoSingleton<UserManager>.Instance.GetBestScore >= 1200)
 		{
 			// RateUs 버튼)도전과제 - 어려운 길 도전, 순위 갱신
 			m_btRateUs.SetActive(true);

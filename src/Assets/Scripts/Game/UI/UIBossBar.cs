@@ -52,7 +52,7 @@ public class UIBossBar : UIBase
         {
             m_imgBoss.sprite = TMonoSingleton<UIManager>.Instance.uiGame.GetUIBossState.BossImg[0];
             m_rawImageUser.texture = TMonoSingleton<UserBossManager>.Instance.ReSizeFaceTexture;
-            m_imgUserBoss.sprite = TMonoSingleton<UIManager>.Instance.uiGame.GetUIBossState.UserBossImg[TMonoSingleton<UserBossManager>.Instance.CurrentUserBossModelId-100];
+            m_imgUserBoss.sprite = TMonoSingleton<UIManager>.Instance.uiGame.GetUIBossState.UserBossImg[TMonoSingleton<UserBossManager>.Instance.CurrentUserBossModelId - UserBossManager.kBossStartIndex];
             m_rawImageUser.gameObject.SetActive(true);
         }
         else

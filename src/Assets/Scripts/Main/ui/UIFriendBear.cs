@@ -135,7 +135,7 @@ public class UIFriendBear : UIBase
         m_modelIconList = new List<Image>();
         m_modelScrollRect = transform.FindChild("IconPanel/PanelModel").GetComponent<ScrollRect>();
 
-        for (int i = 0; i <= 3; ++i)
+        for (int i = 0; i <= (int)EditBossType.None; ++i)
         {
             m_modelIconList.Add(m_modelScrollRect.transform.FindChild("ModelGrid/Image" + i).GetComponent<Image>());
         }
@@ -163,7 +163,7 @@ public class UIFriendBear : UIBase
 
     void initUserBossValues()
     {
-        if (TMonoSingleton<UserBossManager>.Instance.GetUserBossName(100).Equals(string.Empty))
+        if (TMonoSingleton<UserBossManager>.Instance.GetUserBossName(UserBossManager.kBossStartIndex).Equals(string.Empty))
         {
             m_inputUserNameField.text = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.custombear.name.type");
             m_inputUserNameField.textComponent.font = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.custombear.name.type");
@@ -181,7 +181,7 @@ public class UIFriendBear : UIBase
         {
             initImageValues();
             m_initText.gameObject.SetActive(false);
-            m_rawImage.texture = TMonoSingleton<UserBossManager>.Instance.GetUserBossFace(100);
+            m_rawImage.texture = TMonoSingleton<UserBossManager>.Instance.GetUserBossFace(UserBossManager.kBossStartIndex);
             m_rawImage.uvRect = new Rect(0, 0, 3, 3);
             m_rawImageRect.sizeDelta = new Vector2(m_rawImageRect.sizeDelta.x * 3, m_rawImageRect.sizeDelta.y * 3);
             m_rawImage.SetNativeSize();
@@ -189,7 +189,7 @@ public class UIFriendBear : UIBase
             m_isInitloadPhoto = true;
             m_isLoadUserPhoto = false;
 
-            m_inputUserNameField.text = TMonoSingleton<UserBossManager>.Instance.GetUserBossName(100);
+            m_inputUserNameField.text = TMonoSingleton<UserBossManager>.Instance.GetUserBossName(UserBossManager.kBossStartIndex);
 
             SetSaveButtonInteractable(false);
         }
@@ -200,7 +200,7 @@ public class UIFriendBear : UIBase
         m_rawImage.texture = faceTexture;
         initImageValues();
         m_rawImage.uvRect = new Rect(0, 0, 1, 1);
-        m_rawImageRect.sizeDelta = new Vector2(256, 256);
+        m_rawImageRect.sizeDelta = new Vector2(UserBossManager.kFacePictureSize, UserBossManager.kFacePictureSize);
         m_isInitloadPhoto = true;
         m_isLoadUserPhoto = true;
 
@@ -317,8 +317,8 @@ public class UIFriendBear : UIBase
         int value = m_isLoadUserPhoto ? 1 : 3;
         if (!isUp)
         {
-            if (m_userRawImagePivot.localScale.x * m_rawImageRect.sizeDelta.x < 230 * value ||
-                m_userRawImagePivot.localScale.y * m_rawImageRect.sizeDelta.y < 230 * value)
+            if (m_userRawImagePivot.localScale.x * m_rawImageRect.sizeDelta.x < UserBossManager.kModelFaceSpriteSize * value ||
+                m_userRawImagePivot.localScale.y * m_rawImageRect.sizeDelta.y < UserBossManager.kModelFaceSpriteSize * value)
                 return;
         }
 
@@ -360,7 +360,7 @@ public class UIFriendBear : UIBase
     {
         int modelId = Mathf.FloorToInt((vec2.x + m_stepPosX * 0.25f) / m_modelPosStepX);
 
-        if (modelId >= 0 && modelId <= 3)
+        if (modelId >= 0 && modelId <= (int)EditBossType.None)
         {
             if (modelId != m_currentModelId)
             {
@@ -401,7 +401,7 @@ public class UIFriendBear : UIBase
 
     private void setCurrentmodelInfo(int modelNumId)
     {
-        if (modelNumId >= 0 && modelNumId <= 3)
+        if (modelNumId >= 0 && modelNumId <= (int)EditBossType.None)
         {
             foreach (var iconData in m_modelIconList)
             {
@@ -443,7 +443,7 @@ public class UIFriendBear : UIBase
                 }
             }
 
-            if (modelNumId >= 3)
+            if (modelNumId >= (int)EditBossType.None)
             {
                 m_bossName.text = "None";
                 ActiveModels(false);
@@ -519,7 +519,7 @@ public class UIFriendBear : UIBase
 
     private void confirmSave()
     {
-        if (m_btSave.interactable && m_currentModelId != 3)
+        if (m_btSave.interactable && m_currentModelId != (int)EditBossType.None)
         {
             TMonoSingleton<UIManager>.Instance.UiPopUpMessage.Open(TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.costumbear.confirm"),
             TMonoSingleton<DataManager>.Instance.stringBagStorage.GetFont("ui.costumbear.confirm"), MessagePopUpType.OkAndCanCel, () =>
@@ -582,14 +582,14 @@ public class UIFriendBear : UIBase
             Destroy(m_tex);
         }
 
-        m_tex = TMonoSingleton<UserBossManager>.Instance.ScaleTexture(tex, 256, 256);
+        m_tex = TMonoSingleton<UserBossManager>.Instance.ScaleTexture(tex, UserBossManager.kFacePictureSize, UserBossManager.kFacePictureSize);
         Destroy(tex);
-        m_currentFaceModelId = 100;
+        m_currentFaceModelId = UserBossManager.kBossStartIndex;
 
         m_tex.Apply();
         byte[] bytes = m_tex.EncodeToPNG();
         string dateString = (DateTime.UtcNow).Ticks.ToString();
-        string path = Application.persistentDataPath + "/userBossFace" + dateString + ".png";
+        string path = Application.persistentDataPath + "/" + UserBossManager.kFaceFileName + dateString + ".png";
         File.WriteAllBytes(path, bytes);
         
         m_modelEyes.SetActive(true);

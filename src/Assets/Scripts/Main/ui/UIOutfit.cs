@@ -65,17 +65,17 @@ public class UIOutfit : UIBase
 		m_bearLockSet = transform.FindChild ("PanelBack/BearModelSet/LockBack").gameObject;
 
 		m_currentModelId = 0;
-		m_modelPosStepX = 1f / 9;
-		m_stepPosX = 1f / (9 - 1);
+		m_modelPosStepX = 1f / CostumeManager.kModelMax;
+		m_stepPosX = 1f / (CostumeManager.kModelMax - 1);
 		m_modelIconList = new List<Image>();
-		for (var i = 0; i < 9; ++i)
+		for (var i = 0; i < CostumeManager.kModelMax; ++i)
 		{
 			m_modelIconList.Add( m_modelPanelGrid.transform.FindChild("Image" + i).GetComponent<Image>() );
 		}
 	}
 
 	private void loadGetInfo(){
-		for (int i = 0; i < 9; i++) {
+		for (int i = 0; i < CostumeManager.kModelMax; i++) {
 			bool isGet = CostumeManager.Instance.GetOutfitlList [i];
 			m_modelIconList[i].material = isGet ? null:CostumeManager.Instance.GetGreyScaleMaterial();
 		}
@@ -103,12 +103,12 @@ public class UIOutfit : UIBase
 	private void OnScrollValueChanged(Vector2 vec2)
 	{
 		int modelPosId = Mathf.FloorToInt ((vec2.x+m_stepPosX*0.25f)/m_modelPosStepX);
-		if (modelPosId >= 0 && modelPosId <= 8 && modelPosId != m_currentModelId) {
+		if (modelPosId >= 0 && modelPosId <= CostumeManager.kModelMax - 1 && modelPosId != m_currentModelId) {
 			SoundManager.Instance.PlaySound (SoundType.kFxList_focus);
 			SetCurrentmodelInfo (modelPosId);
 		}
 
-		if (m_currentModelId != 0 && m_currentModelId != 8 && Mathf.Abs (vec2.x - m_preModelFocusPosX) < 0.00005f) {
+		if (m_currentModelId != 0 && m_currentModelId != CostumeManager.kModelMax - 1 && Mathf.Abs (vec2.x - m_preModelFocusPosX) < 0.00005f) {
 			fixCurrentScroll(m_currentModelId);
 		}
 		m_preModelFocusPosX = vec2.x;

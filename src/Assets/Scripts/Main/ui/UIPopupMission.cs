@@ -28,7 +28,7 @@ public class UIPopupMission : UIBase
 		m_missionText = new List<Text>();
 
 		m_missionLevelText = transform.FindChild ("Back/BackPanel/LevelImage/Text").GetComponent<Text>();
-		for (var i = 0; i < 3; i++) {
+		for (var i = 0; i < MissionManager.kMissionCount; i++) {
 			m_missionIcons.Add(transform.FindChild(string.Format("Back/BackPanel/MissionSet/DetailMissionSet{0}/Icon", i)).GetComponent<Image>());
 			m_missionChecks.Add(transform.FindChild(string.Format("Back/BackPanel/MissionSet/DetailMissionSet{0}/Check",i)).GetComponent<Image>());
 			m_missionText.Add(transform.FindChild (string.Format("Back/BackPanel/MissionSet/DetailMissionSet{0}/Text",i)).GetComponent<Text>());
@@ -40,7 +40,7 @@ public class UIPopupMission : UIBase
 
 	public override void Open()
 	{
-		if (MissionManager.Instance.GetMissionLevel () == 30 && MissionManager.Instance.IsMissionAllClear() == true)
+		if (MissionManager.Instance.GetMissionLevel () == MissionManager.kMaxLevel && MissionManager.Instance.IsMissionAllClear() == true)
 			return;
 		
 		base.Open ();
@@ -69,10 +69,10 @@ public class UIPopupMission : UIBase
 
 		m_missionLevelText.text = MissionManager.Instance.GetMissionLevel().ToString("00");
 
-		for(int i = 0 ;  i < 3 ; i++){
-			bool flag = MissionManager.Instance.GetClear (i);
-			m_missionChecks [i].gameObject.SetActive (flag);
-			m_missionText[i].color = flag ? new Color (230 / 255f, 117 / 255f, 15 / 255f) : new Color (194 / 255f, 142/ 255f, 0);
+		for(int i = 0 ;  i < MissionManager.kMissionCount ; i++){
+			bool isClear = MissionManager.Instance.GetClear (i);
+			m_missionChecks [i].gameObject.SetActive (isClear);
+			m_missionText[i].color = isClear ? new Color (230 / 255f, 117 / 255f, 15 / 255f) : new Color (194 / 255f, 142/ 255f, 0);
 			m_missionText [i].text = DataManager.Instance.stringBagStorage.GetString(MissionManager.Instance.GetMissionText () [i]);
 
 			m_missionText [i].font = DataManager.Instance.stringBagStorage.GetFont (MissionManager.Instance.GetMissionText () [i]);

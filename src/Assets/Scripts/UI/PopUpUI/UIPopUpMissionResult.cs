@@ -23,9 +23,9 @@ public class UIPopUpMissionResult : UIBase
 
 		m_missionLevelText = this.transform.FindChild("MissionPanel/LevelImage/Text").GetComponent<Text>();
 
-		m_missionImg = new Image[3];
-		m_missionCheck = new Image[3];
-		for(int i=0; i<3; i++)
+		m_missionImg = new Image[MissionManager.kMissionCount];
+		m_missionCheck = new Image[MissionManager.kMissionCount];
+		for(int i=0; i<MissionManager.kMissionCount; i++)
 		{
 			m_missionImg[i] = this.transform.FindChild(string.Format("MissionPanel/MissionImage{0}", i)).GetComponent<Image>();
 			m_missionCheck[i] = this.transform.FindChild(string.Format("MissionPanel/CheckIcon{0}", i)).GetComponent<Image>();
@@ -61,7 +61,7 @@ public class UIPopUpMissionResult : UIBase
 				CostumeManager.Instance.SetOutfitList((OutfitType)(m_unlockLevel / 5));
 			}
 
-			if(MissionLevel == 30 && CostumeManager.Instance.GetOutfitlList[(m_unlockLevel / 5)] == false)
+			if(MissionLevel == MissionManager.kMaxLevel && CostumeManager.Instance.GetOutfitlList[(m_unlockLevel / 5)] == false)
 			{
 				UIManager.Instance.uiEffect.GetBearEffect((OutfitType)(m_unlockLevel / 5));
 				CostumeManager.Instance.SetOutfitList((OutfitType)(m_unlockLevel / 5));
@@ -79,7 +79,7 @@ public class UIPopUpMissionResult : UIBase
 
         void updateValues()
         {
-            for (int i=0; i<3; i++)
+            for (int i=0; i<MissionManager.kMissionCount; i++)
             {
                 m_missionImg[i].sprite = MissionManager.Instance.GetSprite(i);
 
@@ -98,14 +98,12 @@ public class UIPopUpMissionResult : UIBase
 
 
            m_unlockLevel = 1;
-           OutfitType outfittype = OutfitType.Invaild;
            foreach (OutfitType type in System.Enum.GetValues(typeof(OutfitType)))
            {
                 m_unlockLevel = DataManager.Instance.OutfitDataStorage.OutfitDataPack[(int)type].unlockLevel;
-                outfittype = type;
 
                  // OutfitType.Invaild 일시
-                if (outfittype == 0)
+                if (type == OutfitType.Invaild)
                 {
 
                 }

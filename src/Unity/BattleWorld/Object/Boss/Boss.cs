@@ -159,7 +159,7 @@ public class Boss : MonoBehaviour, IEffect
         BossModelData bossModelData = DataManager.Instance.BossModelDataStorage.BossModelDataPack[id];
         m_bossModelId = bossModelData.Model;
 
-        if (m_bossModelId == 1000)
+        if (m_bossModelId == UserBossManager.kBossLogicDataId)
         {
             m_bossName = "Boss" + UserBossManager.Instance.CurrentUserBossModelId;
             m_bossFaceIcon = 0;
@@ -184,7 +184,7 @@ public class Boss : MonoBehaviour, IEffect
         m_bodySprite = m_bossImg.transform.FindChild("boss00_body00/AccBody/Item").GetComponent<SpriteRenderer>().sprite;
 
         // ユーザボスのとき、顔のSpriteを変更する.
-        if (m_bossModelId == 1000)
+        if (m_bossModelId == UserBossManager.kBossLogicDataId)
         {
             setUserBossFaceImg();
         }
@@ -211,7 +211,7 @@ public class Boss : MonoBehaviour, IEffect
     {
         m_scarList.Clear();
 
-        Sprite[] tempSprites = UserBossManager.Instance.GetUserBossHalfFace(100);
+        Sprite[] tempSprites = UserBossManager.Instance.GetUserBossHalfFace(UserBossManager.kBossStartIndex);
         SpriteRenderer[] tempSpriteRendereres = new SpriteRenderer[2];
 
         if (tempSprites != null)
