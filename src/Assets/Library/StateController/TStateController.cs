@@ -31,9 +31,7 @@ namespace PelbeLor.Library
 		/// </summary>
 		/// <param name="dt">Time.deltaTime 호출</param>
 		public void Update(float dt){
-			T invalidState = m_kInvalidState;
-
-            if (invalidState.Equals(m_currentState))
+            if (m_kInvalidState.Equals(m_currentState))
             {
                 return ;
             }
@@ -66,10 +64,8 @@ namespace PelbeLor.Library
 				return null;
 			}
 
-			T invalidState = m_kInvalidState;
-			
 			//Update에서 상태가 유효하지 않으면 실행하지 않아 End를 실행하면 null referance exception
-			if (!invalidState.Equals(m_currentState))
+			if (!m_kInvalidState.Equals(m_currentState))
 			{
 				if (!isForce && !m_processorMap[m_currentState].IsInterruptable())
 				{

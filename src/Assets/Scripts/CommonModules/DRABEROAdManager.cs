@@ -655,16 +655,12 @@ namespace PelbeLor.Library
 
         void onAdStartedEvent()
         {
-            var sysManager = SystemManager.Instance;
-
-            sysManager.Pause();
+            SystemManager.Instance.Pause();
         }
 
         void onAdEndedEvent()
         {
-            var sysManager = SystemManager.Instance;
-
-            sysManager.Resume();
+            SystemManager.Instance.Resume();
         }
         #endregion // Vungle
 

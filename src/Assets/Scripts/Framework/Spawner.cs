@@ -36,11 +36,9 @@ public class Spawner : MonoBehaviour, IPreloadable
             },
             x =>
             {
-                Salmon obj = (Salmon)x;
+                x.gameObject.SetActive(true);
 
-                obj.gameObject.SetActive(true);
-
-                obj.Initialize();
+                x.Initialize();
             }));
 
         yield return null;
@@ -57,11 +55,9 @@ public class Spawner : MonoBehaviour, IPreloadable
             },
             x =>
             {
-                Salmon obj = (Salmon)x;
+                x.gameObject.SetActive(true);
 
-                obj.gameObject.SetActive(true);
-
-                obj.Initialize();
+                x.Initialize();
             }));
 
 
@@ -79,11 +75,9 @@ public class Spawner : MonoBehaviour, IPreloadable
             },
             x =>
             {
-                Salmon obj = (Salmon)x;
+                x.gameObject.SetActive(true);
 
-                obj.gameObject.SetActive(true);
-
-                obj.Initialize();
+                x.Initialize();
             }));
 
         yield return null;
@@ -100,11 +94,9 @@ public class Spawner : MonoBehaviour, IPreloadable
             },
             x =>
             {
-                Salmon obj = (Salmon)x;
+                x.gameObject.SetActive(true);
 
-                obj.gameObject.SetActive(true);
-
-                obj.Initialize();
+                x.Initialize();
             }));
 
         yield return null;
@@ -121,11 +113,9 @@ public class Spawner : MonoBehaviour, IPreloadable
             },
             x =>
             {
-                Salmon obj = (Salmon)x;
+                x.gameObject.SetActive(true);
 
-                obj.gameObject.SetActive(true);
-
-                obj.Initialize();
+                x.Initialize();
             }));
 
         yield return null;
@@ -142,11 +132,9 @@ public class Spawner : MonoBehaviour, IPreloadable
             },
             x =>
             {
-                GoldSalmon obj = (GoldSalmon)x;
+                x.gameObject.SetActive(true);
 
-                obj.gameObject.SetActive(true);
-
-                obj.Initialize();
+                x.Initialize();
             }));
 
         yield return null;
@@ -163,11 +151,9 @@ public class Spawner : MonoBehaviour, IPreloadable
             },
             x =>
             {
-                Turtle obj = (Turtle)x;
+                x.gameObject.SetActive(true);
 
-                obj.gameObject.SetActive(true);
-
-                obj.Initialize();
+                x.Initialize();
             }));
 
         yield return null;
@@ -184,11 +170,9 @@ public class Spawner : MonoBehaviour, IPreloadable
             },
             x =>
             {
-                CatFish obj = (CatFish)x;
+                x.gameObject.SetActive(true);
 
-                obj.gameObject.SetActive(true);
-
-                obj.Initialize();
+                x.Initialize();
             }));
 
         yield return null;
@@ -205,11 +189,9 @@ public class Spawner : MonoBehaviour, IPreloadable
             },
             x =>
             {
-                Unagi obj = (Unagi)x;
+                x.gameObject.SetActive(true);
 
-                obj.gameObject.SetActive(true);
-
-                obj.Initialize();
+                x.Initialize();
             }));
 
         yield return null;
@@ -226,11 +208,9 @@ public class Spawner : MonoBehaviour, IPreloadable
             },
             x =>
             {
-                Bomb obj = (Bomb)x;
+                x.gameObject.SetActive(true);
 
-                obj.gameObject.SetActive(true);
-
-                obj.Initialize();
+                x.Initialize();
             }));
 
         yield return null;
@@ -247,11 +227,9 @@ public class Spawner : MonoBehaviour, IPreloadable
             },
             x =>
             {
-                Bottle obj = (Bottle)x;
+                x.gameObject.SetActive(true);
 
-                obj.gameObject.SetActive(true);
-
-                obj.Initialize();
+                x.Initialize();
             }));
 
         yield return null;

@@ -508,12 +508,12 @@ public class GameWorld : MonoBehaviour
         }
         else if (m_bossTimer <= bossData.bossBaseTime)
         {
-            value = (float)(bossData.addTime / 2f);
+            value = bossData.addTime / 2f;
             m_currentBossStarValue = 2;
         }
         else
         {
-            value = (float)(bossData.addTime / 3f);
+            value = bossData.addTime / 3f;
 
             m_currentBossStarValue = 1;
         }
@@ -587,10 +587,9 @@ public class GameWorld : MonoBehaviour
 
     public void GetBossBonus()
     {
-        int probNum = UnityEngine.Random.Range(0, 100);
-        if (probNum < m_bossGoldProb)
+        if (UnityEngine.Random.Range(0, 100) < m_bossGoldProb)
         {
-            int bonusGold = (int)Mathf.RoundToInt(UnityEngine.Random.Range(m_bossGoldMin, m_boosGoldMax) * 0.1f);
+            int bonusGold = Mathf.RoundToInt(UnityEngine.Random.Range(m_bossGoldMin, m_boosGoldMax) * 0.1f);
             UIManager.Instance.uiEffect.BossCoinEffect(GameManager.Instance.gameWorld.GetInputSystem.currentDirection, bonusGold);
             addBonusGold(bonusGold);
         }

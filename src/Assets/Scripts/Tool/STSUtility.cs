@@ -35,13 +35,12 @@ public class STSUtility : MonoBehaviour
     public static IEnumerator PlayAndWaitForAnimation(Animator animator, string playKey, Action endEvent = null)
     {
         yield return new WaitForEndOfFrame();
-        var currentState = animator.GetCurrentAnimatorStateInfo(0);
         while (!animator.GetCurrentAnimatorStateInfo(0).IsName(playKey))
         {
             yield return null;
         }
 
-        currentState = animator.GetCurrentAnimatorStateInfo(0);
+        var currentState = animator.GetCurrentAnimatorStateInfo(0);
         float updateTime = 0.0f;
         long startTime = DateTime.UtcNow.Ticks;
         while (updateTime <= currentState.length)

@@ -80,8 +80,7 @@ public class TutorialBoss : ITutorial
         count = count.transform.Find("Count").gameObject;
         count = count.transform.Find("fx_count").gameObject;
 
-        SpriteRenderer spriteRenderer = new SpriteRenderer();
-        spriteRenderer = count.transform.FindChild("count_bg").gameObject.GetComponent<SpriteRenderer>();
+        SpriteRenderer spriteRenderer = count.transform.FindChild("count_bg").gameObject.GetComponent<SpriteRenderer>();
         m_countRenderer.Add(spriteRenderer);
         spriteRenderer = count.transform.FindChild("count_1").gameObject.GetComponent<SpriteRenderer>();
         m_countRenderer.Add(spriteRenderer);

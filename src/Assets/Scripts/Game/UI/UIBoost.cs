@@ -277,9 +277,9 @@ public class UIBoost : UIBase
 
     public void OnClickStart()
     {
-        bool scoreBoostToggled = m_btScoreBoostOn.gameObject.activeSelf;
-        bool timeBoostToggled = m_btTimeBoostOn.gameObject.activeSelf;
-        bool shieldBoostToggled = m_btShieldBoostOn.gameObject.activeSelf;
+        bool scoreBoostToggled = m_btScoreBoostOn.activeSelf;
+        bool timeBoostToggled = m_btTimeBoostOn.activeSelf;
+        bool shieldBoostToggled = m_btShieldBoostOn.activeSelf;
 
         TMonoSingleton<SoundManager>.Instance.PlaySound(SoundType.kFxButton);
         int boostCoinSum = (scoreBoostToggled ? 1 : 0) * TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData(1).scoreUpCoin

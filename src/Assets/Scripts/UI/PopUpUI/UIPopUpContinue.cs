@@ -28,7 +28,7 @@ public class UIPopUpContinue : UIBase
 
     public override void Initialize()
     {
-        m_popUp = new UIPopUp(gameObject, 1, (System.Action)this.OnClickGoResult);
+        m_popUp = new UIPopUp(gameObject, 1, this.OnClickGoResult);
         m_GameData = TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData(1);
         m_continueCoinPrice = m_GameData.continueCoin;
         m_aniImgBear = transform.FindChild("ImgBear").GetComponent<Animator>();

@@ -14,7 +14,7 @@ public class UIPopUpExit : UIBase
 		m_isInit = false;
 
 		m_popUp = new UIPopUp(this.gameObject, (int)POPUP_TYPE.kTwoButton,
-			new System.Action(OnClickNo)
+			OnClickNo
 			);
 
 		Close();

@@ -15,7 +15,7 @@ public class UIPopUpPause : UIBase
 		m_isInit = false;
 
 		m_popUp = new UIPopUp(this.gameObject, (int)POPUP_TYPE.kOneButton, 
-			new System.Action(OnClickResume)
+			OnClickResume
 			);
 
 		Close();

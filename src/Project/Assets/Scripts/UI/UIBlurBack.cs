@@ -67,7 +67,7 @@ public class UIBlurBack : MonoBehaviour
         float tempTime = 0.0f;
         float tempDiv = 0.0f;
         float maxAlpa = 0.3922f;
-        m_touchDisable.gameObject.SetActive( true );
+        m_touchDisable.SetActive( true );
 
         Color color = new Color(1f, 1f, 1f, 0f);
         while ( tempTime < m_darkTime )
@@ -102,7 +102,7 @@ public class UIBlurBack : MonoBehaviour
             m_background.color = color;
             yield return new WaitForSeconds( 0.01f );
         }
-        m_touchDisable.gameObject.SetActive( false );
+        m_touchDisable.SetActive( false );
 
         if( m_darkOff != null )
         {

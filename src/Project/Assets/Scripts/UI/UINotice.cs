@@ -130,7 +130,7 @@ public class UINotice : UIBase
         this.m_coinStartTime = System.DateTime.UtcNow.Ticks; // tick
         while ((m_coinUpdateTime) < limitTime)
         {
-            m_coinUpdateTime = (float)(System.DateTime.UtcNow.Ticks - m_coinStartTime) * 0.0000001f;
+            m_coinUpdateTime = (System.DateTime.UtcNow.Ticks - m_coinStartTime) * 0.0000001f;
 
             if( m_coinUpdateTime < limitTime * 0.7f )
             {

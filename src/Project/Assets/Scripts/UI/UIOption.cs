@@ -76,12 +76,11 @@ public class UIOption : UIBase
     /// <param name="isOn">소리가 On이라면 true, Off라면 false</param>
     public void OnClickSound(bool isOn)
     {
-        var boolTrue = true;
         TMonoSingleton<SoundManager>.Instance.PlaySound(SoundType.kFxButton, false);
 
         TMonoSingleton<SoundManager>.Instance.SetFxActive(isOn);
 
-        this.m_btSoundOn.SetActive(TMonoSingleton<OptionManager>.Instance.FxEnable == boolTrue);
+        this.m_btSoundOn.SetActive(TMonoSingleton<OptionManager>.Instance.FxEnable);
         this.m_btSoundOff.SetActive(!TMonoSingleton<OptionManager>.Instance.FxEnable);
     }
 
@@ -91,12 +90,11 @@ public class UIOption : UIBase
     /// <param name="isOn">음악이 On이라면 true, Off라면 false</param>
     public void OnClickMusic(bool isOn)
     {
-        var boolTrue = true;
         TMonoSingleton<SoundManager>.Instance.PlaySound(SoundType.kFxButton, false);
 
         TMonoSingleton<SoundManager>.Instance.SetBgmActive(isOn);
 
-        this.m_btMusicOn.SetActive(TMonoSingleton<OptionManager>.Instance.BGMEnable == boolTrue);
+        this.m_btMusicOn.SetActive(TMonoSingleton<OptionManager>.Instance.BGMEnable);
         this.m_btMusicOff.SetActive(!TMonoSingleton<OptionManager>.Instance.BGMEnable);
     }
 
@@ -115,11 +113,10 @@ public class UIOption : UIBase
     /// </summary>
     private void initButtonUserValues()
     {
-        var boolTrue = true;
-        this.m_btSoundOn.SetActive(TMonoSingleton<OptionManager>.Instance.FxEnable == boolTrue);
+        this.m_btSoundOn.SetActive(TMonoSingleton<OptionManager>.Instance.FxEnable);
         this.m_btSoundOff.SetActive(!TMonoSingleton<OptionManager>.Instance.FxEnable);
 
-        this.m_btMusicOn.SetActive(TMonoSingleton<OptionManager>.Instance.BGMEnable == boolTrue);
+        this.m_btMusicOn.SetActive(TMonoSingleton<OptionManager>.Instance.BGMEnable);
         this.m_btMusicOff.SetActive(!TMonoSingleton<OptionManager>.Instance.BGMEnable);
     }
 }

@@ -19,14 +19,12 @@ public class Unagi : EnemyBase, IEffect
 
         PaticleSetActive(false);
 
-        var soundManager = TMonoSingleton<SoundManager>.Instance;
-        soundManager.PlaySound(SoundType.kFxFishTossSpecial, false);
+        TMonoSingleton<SoundManager>.Instance.PlaySound(SoundType.kFxFishTossSpecial, false);
     }
     
     public void DoEffect(Collider2D collider)
     {
-        var soundManager = TMonoSingleton<SoundManager>.Instance;        
-        soundManager.PlaySound(SoundType.kFxFishCutSpecial, false);
+        TMonoSingleton<SoundManager>.Instance.PlaySound(SoundType.kFxFishCutSpecial, false);
 
         var gameWorld = TMonoSingleton<GameManager>.Instance.gameWorld;
 
