@@ -420,11 +420,11 @@ namespace PelbeLor.Library
 		public static List<object> DeserializeScores(string response)
 		{
 			var dict = Json.Deserialize(response) as Dictionary<string, object>;
-			object scoresh;
+			object scores;
 			List<object> scoreList = new List<object>();
-			if (dict.TryGetValue("data", out scoresh))
+			if (dict.TryGetValue("data", out scores))
 			{
-				scoreList = (List<object>)scoresh;
+				scoreList = (List<object>)scores;
 				
 			}
 			return scoreList;

@@ -161,15 +161,15 @@ namespace PelbeLor.Library
 				{
 					value = 100f;
 				}
-				bool isLock = false;
+				bool isUnlocked = false;
 				
 				Social.ReportProgress(m_achievementDict[achievementId][Application.platform], value, success =>
 				                      {
 					Debug.Log(achievementId + " Unlock " + success);
-					isLock = success;
+					isUnlocked = success;
 				});
 				
-				if(isLock && value == 100.0f)
+				if(isUnlocked && value == 100.0f)
 					return true;
 				
 				return false;

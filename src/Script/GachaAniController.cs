@@ -7,7 +7,7 @@ public class GachaAniController : MonoBehaviour
     private const string m_kStrGachaIdle = "gacha03";
     private const string m_kStrTap = "gacha02";
     private const string m_kStrCharInsert = "GachaBearInsert";
-    private const string m_kStrAttackLeft = "cha_gacha_open";
+    private const string m_kStrCharGachaOpen = "cha_gacha_open";
 
     private Animator m_gachaAni;       
     private GameObject m_gachaFx;
@@ -61,7 +61,7 @@ public class GachaAniController : MonoBehaviour
                 m_itemSpirte.sprite = CostumeManager.Instance.GetItemIconSprite(GachaManager.Instance.CurrentGachaId);
                 m_gachaAni.Play(m_kStrGachaIdle);
                 m_gachaFx.SetActive(true);
-                m_characterAni.Play(m_kStrAttackLeft);
+                m_characterAni.Play(m_kStrCharGachaOpen);
                 SoundManager.Instance.PlaySound(SoundType.kFxPlayerSwipe, false);
                 break;
             case GachaState.kGetItem:

@@ -61,17 +61,17 @@ public class GachaManager : TMonoSingleton<GachaManager>
             }
 
             float selectedProb = Random.Range(0f, probSum);
-            float prevProb = 0;
-            int resultPlus = 0;
+            float cumulativeProb = 0;
+            int itemId = 0;
 
             foreach (float p in UserManager.Instance.GetItemProbList)
             {
-                prevProb += p;
-                ++resultPlus;
+                cumulativeProb += p;
+                ++itemId;
 
-                if (selectedProb <= prevProb)
+                if (selectedProb <= cumulativeProb)
                 {
-                    result = resultPlus;
+                    result = itemId;
                     break;
                 }
             }

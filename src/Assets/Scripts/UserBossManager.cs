@@ -19,7 +19,7 @@ public class UserBossManager : PelbeLor.Library.Unity.TMonoSingleton<UserBossMan
     private const string m_kUserBossNameKey = "userBossName";
 	private const string m_kUserBossSaveTimeKey = "userBossSaveTime";
 
-	private Dictionary<int, string> m_useUserBossNameDict;
+	private Dictionary<int, string> m_userBossNameDict;
 	private Dictionary<int, Sprite[]> m_userBossHalfFaceDict;
     private Dictionary<int, Texture2D> m_userBossFaceDict;
 	private Dictionary<int, string> m_userFileSaveTimeDict;
@@ -73,7 +73,7 @@ public class UserBossManager : PelbeLor.Library.Unity.TMonoSingleton<UserBossMan
     // Beaviour/function
     // ====================================
 	public override void Initialize () {
-		m_useUserBossNameDict = new Dictionary<int, string>();
+		m_userBossNameDict = new Dictionary<int, string>();
 		m_userFileSaveTimeDict = new Dictionary<int, string>();
 		m_userBossHalfFaceDict = new Dictionary<int, Sprite[]>();
 		m_userBossFaceDict = new Dictionary<int, Texture2D>();
@@ -86,7 +86,7 @@ public class UserBossManager : PelbeLor.Library.Unity.TMonoSingleton<UserBossMan
 
 		if(PlayerPrefs.HasKey(m_kUserBossNameKey+kBossStartIndex))
 		{
-			m_useUserBossNameDict.Add(kBossStartIndex,PlayerPrefs.GetString(m_kUserBossNameKey+kBossStartIndex));
+			m_userBossNameDict.Add(kBossStartIndex,PlayerPrefs.GetString(m_kUserBossNameKey+kBossStartIndex));
 			m_userFileSaveTimeDict.Add(kBossStartIndex,PlayerPrefs.GetString(m_kUserBossSaveTimeKey+kBossStartIndex));
 			loadTexturesFromFile(kBossStartIndex);
 		}
@@ -109,12 +109,12 @@ public class UserBossManager : PelbeLor.Library.Unity.TMonoSingleton<UserBossMan
             }
             m_userBossFaceDict.Remove(id);
             m_userBossHalfFaceDict.Remove(id);
-			m_useUserBossNameDict.Remove(id);
+			m_userBossNameDict.Remove(id);
 			m_userFileSaveTimeDict.Remove(id);
 		}
 		PlayerPrefs.SetString(m_kUserBossNameKey+id,name);
 		PlayerPrefs.SetString(m_kUserBossSaveTimeKey+id,time);
-		m_useUserBossNameDict.Add(id,name);
+		m_userBossNameDict.Add(id,name);
 		m_userFileSaveTimeDict.Add(id,time);
 		loadTexturesFromFile(id);
     }
@@ -204,9 +204,9 @@ public class UserBossManager : PelbeLor.Library.Unity.TMonoSingleton<UserBossMan
     }
     public string GetUserBossName(int id= kBossStartIndex)
     {
-        if (m_useUserBossNameDict.ContainsKey(id))
+        if (m_userBossNameDict.ContainsKey(id))
         {
-            return m_useUserBossNameDict[id];
+            return m_userBossNameDict[id];
         }
         else
         {
@@ -230,8 +230,6 @@ public class UserBossManager : PelbeLor.Library.Unity.TMonoSingleton<UserBossMan
     public Texture2D ScaleTexture(Texture2D source, int targetWidth, int targetHeight)
     {
         Texture2D result = new Texture2D(targetWidth, targetHeight, source.format, false);
-        float incX = (1.0f / targetWidth);
-        float incY = (1.0f / targetHeight);
         for (int i = 0; i < result.height; ++i)
         {
             for (int j = 0; j < result.width; ++j)

@@ -20,30 +20,30 @@ public class PhysicalData
        
         _rigidbody.gravityScale = this.GravityRate;
 
-        float angle              = Random.Range(0, 2) == 0 ? 1 : -1;
+        float direction              = Random.Range(0, 2) == 0 ? 1 : -1;
         float throwForceY   = Random.Range(14f, 16f);
 
-        float singlePrt     = -2f * throwForceY / Physics2D.gravity.y;
-        float singleForecX = (CameraSize.x * (angle < 0 ? -1 : 1) - _rigidbody.position.x) / singlePrt;
-        if ( Mathf.Abs(singleForecX) < 0.5f ) 
+        float flightTime     = -2f * throwForceY / Physics2D.gravity.y;
+        float edgeForceX = (CameraSize.x * (direction < 0 ? -1 : 1) - _rigidbody.position.x) / flightTime;
+        if ( Mathf.Abs(edgeForceX) < 0.5f ) 
         {
-            angle *= -1;
-            singleForecX = (CameraSize.x * (angle < 0 ? -1 : 1) - _rigidbody.position.x) / singlePrt; 
+            direction *= -1;
+            edgeForceX = (CameraSize.x * (direction < 0 ? -1 : 1) - _rigidbody.position.x) / flightTime; 
         }
 
-        float dirForecX = 0;
+        float forceX = 0;
         if ( Random.Range(0, 3) == 0 )
         {
-            dirForecX = Random.Range(singleForecX * 0.2f, singleForecX * 0.75f);
+            forceX = Random.Range(edgeForceX * 0.2f, edgeForceX * 0.75f);
         }
         else
         {
-            dirForecX = Random.Range(singleForecX * 0.75f, singleForecX);
+            forceX = Random.Range(edgeForceX * 0.75f, edgeForceX);
         }
-        _rigidbody.velocity = new Vector2(dirForecX, throwForceY) * this.ForceRate;
+        _rigidbody.velocity = new Vector2(forceX, throwForceY) * this.ForceRate;
 
         // 방향에 맞게 이미지 변경
-        float imageAngle = angle < 0 ? 0 : 180;
+        float imageAngle = direction < 0 ? 0 : 180;
         _rigidbody.transform.localRotation = Quaternion.Euler(new Vector3(0, imageAngle, 0));
     }
 }
@@ -169,14 +169,14 @@ public abstract class EnemyBase : MonoBehaviour, IEnemy, IObjectPool
         m_animator = GetComponent<Animator>();
         m_doEffectPaticle = transform.FindChild("Nomal").gameObject;
 
-        float gravityRate_FeverTime = 0.43f;
-        float gravityRate_NomalTime = 0.2f;
+        float slowForceRate = 0.43f;
+        float slowGravityRate = 0.2f;
 
         float forceRate = 1f;
 
         m_physicalData = new Dictionary<bool, PhysicalData>();
 
-        m_physicalData.Add(true, new PhysicalData(gravityRate_FeverTime, gravityRate_NomalTime));
+        m_physicalData.Add(true, new PhysicalData(slowForceRate, slowGravityRate));
         m_physicalData.Add(false, new PhysicalData(forceRate, forceRate));
 
         m_isSlashed = false;
@@ -201,8 +201,8 @@ public abstract class EnemyBase : MonoBehaviour, IEnemy, IObjectPool
         m_isInit = false;
         transform.position = InitCreatePos();
 
-        bool isFeverTime = GameManager.Instance.gameWorld.GetFishEffectTimer.IsSpecial(EffectState.kSlow);
-        SetPhysicalData(isFeverTime);
+        bool isSlow = GameManager.Instance.gameWorld.GetFishEffectTimer.IsSpecial(EffectState.kSlow);
+        SetPhysicalData(isSlow);
         m_isDrop = false;
         m_currentAngle = 0;
         m_isInit = true;

@@ -119,10 +119,10 @@ public class InputSystem : MonoBehaviour
 
     Vector3 getPosition( Touch _touch )
     {
-        RaycastHit2D[] Hit2Ds = Physics2D.RaycastAll(Camera.main.ScreenToWorldPoint(_touch.position), Vector2.zero);
-        for ( int i = 0; i < Hit2Ds.Length; ++i )
+        RaycastHit2D[] hits = Physics2D.RaycastAll(Camera.main.ScreenToWorldPoint(_touch.position), Vector2.zero);
+        for ( int i = 0; i < hits.Length; ++i )
         {
-            if ( Hit2Ds[i].collider.name.Equals("disable") )
+            if ( hits[i].collider.name.Equals("disable") )
             {
                 if( GameManager.Instance.IsBossBattle() )
                 {

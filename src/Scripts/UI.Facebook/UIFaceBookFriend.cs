@@ -83,8 +83,8 @@ public class UIFaceBookFriend : UIBase
 
                 if (m_uiFBScoerPanelList.Count > scoreList.Count)
                 {
-                    int unityObjectCount = m_uiFBScoerPanelList.Count - scoreList.Count;
-                    for (int i = 0; i < unityObjectCount; i++)
+                    int surplusPanelCount = m_uiFBScoerPanelList.Count - scoreList.Count;
+                    for (int i = 0; i < surplusPanelCount; i++)
                     {
                         UIFBScorePanel scorePanel = m_uiFBScoerPanelList[m_uiFBScoerPanelList.Count - 1];
                         m_uiFBScoerPanelList.Remove(scorePanel);

@@ -80,13 +80,13 @@ public class MissionManager : TMonoSingleton<MissionManager>
 
     public int[] GetMissionSkipCost()
     {
-        int[] arrayInt = new int[kMissionCount];
+        int[] skipCosts = new int[kMissionCount];
         int i = 0;
         foreach (MissionInfo info in m_missionInfo)
         {
             if (info != null)
             {
-                arrayInt[i] = info.GetMissionCost();
+                skipCosts[i] = info.GetMissionCost();
                 i++;
             }
             else
@@ -95,18 +95,18 @@ public class MissionManager : TMonoSingleton<MissionManager>
                 return null;
             }
         }
-        return arrayInt;
+        return skipCosts;
     }
 
     public string[] GetMissionText()
     {
-        string[] stringList = new string[kMissionCount];
+        string[] missionTexts = new string[kMissionCount];
         int i = 0;
         foreach (MissionInfo info in m_missionInfo)
         {
             if (info != null)
             {
-                stringList[i] = info.GetMissionText();
+                missionTexts[i] = info.GetMissionText();
                 i++;
             }
             else
@@ -115,7 +115,7 @@ public class MissionManager : TMonoSingleton<MissionManager>
                 return null;
             }
         }
-        return stringList;
+        return missionTexts;
     }
 
     public string GetMissionText(int index)
@@ -207,12 +207,12 @@ public class MissionManager : TMonoSingleton<MissionManager>
 	}
 
 	public bool CheckClearChange(){
-		bool returnValue = false;
+		bool isChanged = false;
 		for (int i = 0; i < kMissionCount; i++) {
 			if (m_missionInfo [i].GetMissionClear () != m_missionInfo[i].ClearCheck()) {
-				returnValue = true;
+				isChanged = true;
 			}
 		}
-		return returnValue;
+		return isChanged;
 	}
 }

@@ -113,17 +113,17 @@ public class UIBossState : UIBase
 
     public void UpdateBossHP(float bossHP)
     {
-        float hpP = bossHP <= 0 ? 0 : bossHP / m_bossHP;
+        float hpRatio = bossHP <= 0 ? 0 : bossHP / m_bossHP;
 
         if (bossHP != m_bossHP)
         {
             m_aniEffect.gameObject.SetActive(true);
         }
 
-        Vector3 scale = new Vector3(hpP, 1f, 1f);
+        Vector3 scale = new Vector3(hpRatio, 1f, 1f);
         m_bossHPBar.localScale = scale;
 
-        if (hpP <= 0.4f)
+        if (hpRatio <= 0.4f)
         {
             m_bossImg.sprite = BossCryImg[m_bossId];
 

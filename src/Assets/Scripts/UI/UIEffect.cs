@@ -180,11 +180,11 @@ public class UIEffect : UIBase
         m_effect[_state].SetActive(_isAct, _animatorString);
     }
 
-    public void SetEffectTransform(List<EffectState> m_activeEffectStateList)
+    public void SetEffectTransform(List<EffectState> activeEffectStateList)
     {
-        for (int i = 0; i < m_activeEffectStateList.Count; ++i)
+        for (int i = 0; i < activeEffectStateList.Count; ++i)
         {
-            m_effect[m_activeEffectStateList[i]].GetTransform().localPosition = m_fishEffectTextPositionList[m_activeEffectStateList.Count][i];
+            m_effect[activeEffectStateList[i]].GetTransform().localPosition = m_fishEffectTextPositionList[activeEffectStateList.Count][i];
         }
     }
 
@@ -320,9 +320,9 @@ public class UIEffect : UIBase
 
     public void SetCoinEffectDisable()
     {
-        foreach (Coin cion in m_coinPool.m_objectPoolList)
+        foreach (Coin coin in m_coinPool.m_objectPoolList)
         {
-            cion.Disable();
+            coin.Disable();
         }
         m_coinEffect.gameObject.SetActive(false);
     }

@@ -61,12 +61,12 @@ public class TextEffectComboBase : TextEffectBase
 		//number = 이미지 사이즈 조정하는곳
 		number.transform.localScale = scaleVec3;
 
-        Vector3 e = this.transform.position;
+        Vector3 numberPos = this.transform.position;
         //숫자 이미지 크기만큼 한자리를 더 옆으로 밀어준다.
-        e.x += m_imgHlafWidth + (_digit * NumSet[_digit].bounds.extents.x * 2F * scaleVec3.x);
+        numberPos.x += m_imgHlafWidth + (_digit * NumSet[_digit].bounds.extents.x * 2F * scaleVec3.x);
 
         //여기서 실제 아이템 Text InGame에서 뿌려지는곳 포지션을 조정해줌.
-        number.transform.position = e;
+        number.transform.position = numberPos;
 		//실제 텍스트 자식으로 2차원넘버.
 		realText.transform.SetParent(number.transform);
 

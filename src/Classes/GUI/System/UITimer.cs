@@ -72,9 +72,9 @@ public class UITimer : UIBase
 			m_imageClockSet[0] = ImgClockSet[0];
 			m_imageClockSet[1] = ImgClockSet[1];
 		} else {
-			int CurrentOutfitindex = (int)CostumeManager.Instance.CurrentOutfitType > (int)(OutfitType.GuitarMan)? 1 : -1;
-			m_imageClockSet[0] = UIManager.Instance.uiGame.GetUIBossState.BossImg[(int)CostumeManager.Instance.CurrentOutfitType + CurrentOutfitindex];
-			m_imageClockSet[1] = UIManager.Instance.uiGame.GetUIBossState.BossCryImg[(int)CostumeManager.Instance.CurrentOutfitType + CurrentOutfitindex];
+			int bossImgOffset = (int)CostumeManager.Instance.CurrentOutfitType > (int)(OutfitType.GuitarMan)? 1 : -1;
+			m_imageClockSet[0] = UIManager.Instance.uiGame.GetUIBossState.BossImg[(int)CostumeManager.Instance.CurrentOutfitType + bossImgOffset];
+			m_imageClockSet[1] = UIManager.Instance.uiGame.GetUIBossState.BossCryImg[(int)CostumeManager.Instance.CurrentOutfitType + bossImgOffset];
 		}
 	}
 
@@ -136,16 +136,16 @@ public class UITimer : UIBase
 
 	public void UpdateRemainedTime(float stamina)
 	{
-		int action;
+		int spriteIndex;
 		if (stamina >= 10.0f) {
-			action = 0;
+			spriteIndex = 0;
 		}
 		else {
-			action = 1;
+			spriteIndex = 1;
 		}
-		m_imgBar.sprite = ImgBarSet[action];
-		m_imgClock.sprite = m_imageClockSet[action];
-		bool isStaminaAni =  (action == 1);
+		m_imgBar.sprite = ImgBarSet[spriteIndex];
+		m_imgClock.sprite = m_imageClockSet[spriteIndex];
+		bool isStaminaAni =  (spriteIndex == 1);
 		m_clockAnimator.enabled = isStaminaAni;
 		m_barAnimator.enabled = isStaminaAni;
 

@@ -74,7 +74,7 @@ public class Character : MonoBehaviour,IEffect
         m_point = transform.FindChild("Point").GetComponent<Point>();
 
         //スプライトを変えれるようにするため
-        ammendImage = transform.FindChild("Character/cha_head00/item/cha_item00").GetComponent<SpriteRenderer>();
+        m_itemSpriteRenderer = transform.FindChild("Character/cha_head00/item/cha_item00").GetComponent<SpriteRenderer>();
 
         charSpriteRendererArray = new SpriteRenderer[12];
 
@@ -145,11 +145,11 @@ public class Character : MonoBehaviour,IEffect
 		m_characterImg.SetActive (_isAct);
 	}
 
-	private SpriteRenderer ammendImage;
+	private SpriteRenderer m_itemSpriteRenderer;
 
-	public void SetCharacterItem(Sprite sptire)
+	public void SetCharacterItem(Sprite sprite)
 	{
-		ammendImage.sprite = sptire;
+		m_itemSpriteRenderer.sprite = sprite;
 	}
 
     /// <summary>死んだ時のタイプの初期化</summary>

@@ -87,8 +87,8 @@ public class Point : MonoBehaviour
 			m_pointActiveList.Add(new ActivePoint(m_pointList[i], !_isAct, i));
 		}
 		
-		int redCount = _count + _redCount;
-		for (int i=_count; i<redCount; i++) {
+		int redEnd = _count + _redCount;
+		for (int i=_count; i<redEnd; i++) {
 			m_pointList[i].SetActive(_isAct);
 			m_pointList[i].GuideSetActive(_isAct == false);
 

@@ -46,8 +46,8 @@ public class UIResult : UIBase
 
 	// 개봉 버튼 애니메이션
 	private Animator m_AniBlindGift;
-	private GameObject m_blinGiftdBack;
-	private RectTransform m_rectBindGiftBack; //팝업이기에 (?) 커지지 않도록 원복해야함
+	private GameObject m_blindGiftBack;
+	private RectTransform m_rectBlindGift; //팝업이기에 (?) 커지지 않도록 원복해야함
 
 	// BindButton during time
 	private Animator m_AniDailyCoin;
@@ -107,7 +107,7 @@ public class UIResult : UIBase
 
 		// UI 표시
 		m_imgDailyFreeCoin = m_bandBtSet.FindChild("ImgDailyFreeCoin").gameObject;
-		m_blinGiftdBack = m_bandBtSet.FindChild("ImgPopUpBack").gameObject;
+		m_blindGiftBack = m_bandBtSet.FindChild("ImgPopUpBack").gameObject;
 		m_DailyFreeCoinTime = m_imgDailyFreeCoin.transform.FindChild("TimeText").GetComponent<Text>();
 		m_AniDailyCoin = m_btDailyFreeCoin.GetComponent<Animator>();
 
@@ -116,7 +116,7 @@ public class UIResult : UIBase
 
 		// Open 상자 애니메이션
 		m_AniBlindGift = m_btBlindGift.GetComponent<Animator>();
-		m_rectBindGiftBack = m_btBlindGift.GetComponent<RectTransform>();
+		m_rectBlindGift = m_btBlindGift.GetComponent<RectTransform>();
 
 		m_isBestScore = false;
 
@@ -162,7 +162,7 @@ public class UIResult : UIBase
 		m_AniBlindGift.enabled = false;
 		m_AniDailyCoin.enabled = false;
 		m_AniBtRateUs.enabled = false;
-		m_blinGiftdBack.SetActive(false);
+		m_blindGiftBack.SetActive(false);
 
 		// UI String
 		m_lbResultText.text = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString("ui.result");
@@ -221,7 +221,7 @@ public class UIResult : UIBase
 		m_btRateUs.SetActive(false);
 		m_btLogin.SetActive(false);
 
-		m_rectBindGiftBack.localScale = Vector3.one;
+		m_rectBlindGift.localScale = Vector3.one;
 	}
 
 	/// <summary>
@@ -307,7 +307,7 @@ public class UIResult : UIBase
 		// 오픈 버튼, 등급 버튼
 		if((TMonoSingleton<UserManager>.Instance.BlindGiftCount == 0 && TMonoSingleton<UserManager>.Instance.GetCoin >= TMonoSingleton<DataManager>.Instance.gameDataStorage.GetGameData(1).blindGiftCoin) || TMonoSingleton<UserManager>.Instance.DailyFreeCoinTime == 0)
 		{
-			m_blinGiftdBack.SetActive(true);
+			m_blindGiftBack.SetActive(true);
 			m_AniDailyCoin.enabled = true;
 		}
 		else if(TMonoSingleton<UserManager>.Instance.AchievementList[(int)AchievementType.kConsecutivePerfect] >= 3 && m_isBestScore && TMonoSingleton<UserManager>.Instance.GetBestScore >= 1200)
@@ -718,7 +718,7 @@ public class UIResult : UIBase
 	    string title = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString( "ui.share.title" );
 
 		Texture2D tex;
-	    string tempText;
+	    string shareText;
 
 		// 유저곰 클리어시
 		// 유저곰 화면 캡쳐
@@ -728,8 +728,8 @@ public class UIResult : UIBase
 			tex = TMonoSingleton<UserBossManager>.Instance.ShareTexture;
 
 			// MessageS
-			tempText = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString( "ui.share.photo" );
-			tempText = tempText.Replace( "[name]", m_userBossName.text );
+			shareText = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString( "ui.share.photo" );
+			shareText = shareText.Replace( "[name]", m_userBossName.text );
 		}
 		else
 		{
@@ -739,8 +739,8 @@ public class UIResult : UIBase
 			tex = new Texture2D(width, height, TextureFormat.RGB24, false );
 
 		    // Share Message
-		    tempText = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString( "ui.share.score" );
-		    tempText = tempText.Replace( "[bestScore]", m_lbBest.text.ToString() );
+		    shareText = TMonoSingleton<DataManager>.Instance.stringBagStorage.GetString( "ui.share.score" );
+		    shareText = shareText.Replace( "[bestScore]", m_lbBest.text );
 		    
 		    // Read screen contents into the texture
 		    tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
@@ -748,7 +748,7 @@ public class UIResult : UIBase
 		}
 
 	    // Share Message
-	    m_shareMessage = tempText.Replace( "[score]", m_lbScore.text.ToString() );
+	    m_shareMessage = shareText.Replace( "[score]", m_lbScore.text );
 
 		// Encode texture into PNG
 		byte[] bytes = tex.EncodeToPNG();

@@ -67,9 +67,9 @@ public class UIItemPanel : UIBase
             GameObject newItem = Instantiate(ItemIcon);
             newItem.transform.SetParent(m_ItemPanelGrid);
             newItem.transform.localScale = new Vector3(1f, 1f, 1f);
-            UIItemIcon uIitem = newItem.GetComponent<UIItemIcon>();
-            uIitem.Initialize(i);
-            m_itemIconList.Add(uIitem);
+            UIItemIcon itemIcon = newItem.GetComponent<UIItemIcon>();
+            itemIcon.Initialize(i);
+            m_itemIconList.Add(itemIcon);
         }
     }
 

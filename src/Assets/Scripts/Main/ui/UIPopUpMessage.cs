@@ -7,7 +7,7 @@ public class UIPopUpMessage : UIBase
 	private Text m_messageText;
 
 	private System.Action m_okEndFunc;
-	private System.Action m_CanCelEndFunn;
+	private System.Action m_cancelEndFunc;
 
 
 
@@ -34,7 +34,7 @@ public class UIPopUpMessage : UIBase
 
 
 		m_okEndFunc = okEndFunc;
-		m_CanCelEndFunn = cancelEndFunc;
+		m_cancelEndFunc = cancelEndFunc;
 
 		Open();
 	}
@@ -81,8 +81,8 @@ public class UIPopUpMessage : UIBase
 	public void OnClickCanCel()
 	{
 		Close();
-		if (m_CanCelEndFunn != null) {
-			m_CanCelEndFunn ();
+		if (m_cancelEndFunc != null) {
+			m_cancelEndFunc ();
 		}
 	}
 }

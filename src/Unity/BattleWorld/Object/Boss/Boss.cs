@@ -211,15 +211,15 @@ public class Boss : MonoBehaviour, IEffect
     {
         m_scarList.Clear();
 
-        Sprite[] tempSprites = UserBossManager.Instance.GetUserBossHalfFace(UserBossManager.kBossStartIndex);
-        SpriteRenderer[] tempSpriteRendereres = new SpriteRenderer[2];
+        Sprite[] halfFaceSprites = UserBossManager.Instance.GetUserBossHalfFace(UserBossManager.kBossStartIndex);
+        SpriteRenderer[] faceRenderers = new SpriteRenderer[2];
 
-        if (tempSprites != null)
+        if (halfFaceSprites != null)
         {
             for (int i = 0; i < 2; ++i)
             {
-                tempSpriteRendereres[i] = m_bossImg.transform.FindChild("Head/myboss_facedummy0" + i + "/faceSprite").GetComponent<SpriteRenderer>();
-                tempSpriteRendereres[i].sprite = tempSprites[i];
+                faceRenderers[i] = m_bossImg.transform.FindChild("Head/myboss_facedummy0" + i + "/faceSprite").GetComponent<SpriteRenderer>();
+                faceRenderers[i].sprite = halfFaceSprites[i];
             }
         }
         for (int i = 0; i < m_kScarMax; ++i)
@@ -317,7 +317,7 @@ public class Boss : MonoBehaviour, IEffect
             hand += punch[i];
             if (roll < hand)
             {
-                m_currentHand = (BossHandState)Enum.Parse(typeof(BossHandState), i.ToString());
+                m_currentHand = (BossHandState)i;
                 break;
             }
         }

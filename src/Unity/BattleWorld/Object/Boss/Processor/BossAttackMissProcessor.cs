@@ -17,10 +17,10 @@ public class BossAttackMissProcessor : IStateProcessor
     {
         m_parent = parent;
 
-        string _oneStr = "boss00_attackmiss_";
-        string _left = _oneStr + "left";
-        string _right = _oneStr + "right";
-        string _two = _oneStr + "twohand";
+        string _prefix = "boss00_attackmiss_";
+        string _left = _prefix + "left";
+        string _right = _prefix + "right";
+        string _two = _prefix + "twohand";
 
         m_animationString = new Dictionary<BossHandState, string>();
         m_animationString.Add(BossHandState.kLeft, _left);

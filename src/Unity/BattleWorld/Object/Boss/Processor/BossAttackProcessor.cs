@@ -16,10 +16,10 @@ public class BossAttackProcessor : IStateProcessor
     {
         m_parent = parent;
 
-        string _oneStr = "boss00_attack_";
-        string _left = _oneStr + "left";
-        string _right = _oneStr + "right";
-        string _two = _oneStr + "twohand";
+        string _prefix = "boss00_attack_";
+        string _left = _prefix + "left";
+        string _right = _prefix + "right";
+        string _two = _prefix + "twohand";
 
         m_animationString = new Dictionary<BossHandState, string>();
         m_animationString.Add(BossHandState.kLeft, _left);
