@@ -115,8 +115,10 @@ public class RunTests : Play
         Assert.Null(GameHost.Existing("Main UI/UIEffect/ShieldEffect"));
 
         SliceFish(SpawnType.kBomb);
-        Until(() => world.character.StateController.CurrentState == CharacterState.kLose);
-        Until(() => UIManager.Instance.uiPopUpContinue.gameObject.activeSelf);
+        Frames(1f); // a toss from before the explosion has sounded out: none is thrown until the continue
+        Until(() => { Assert.Null(Playing(SoundType.kFxFishToss)); return UIManager.Instance.uiPopUpContinue.gameObject.activeSelf; });
+        UIManager.Instance.uiPopUpContinue.OnClickContinueCoins();
+        Until(() => Playing(SoundType.kFxFishToss) != null);
     }
 
     [Fact]

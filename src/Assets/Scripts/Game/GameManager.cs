@@ -271,7 +271,7 @@ public class GameManager : TMonoSingleton<GameManager>
     void Update()
     {
         if (!m_isPlaying || m_isPause || m_isBossBattle || m_isSpawnStopped || !m_gameWorld.IsGaming
-            || TutorialManager.Instance.IsOnTutorial())
+            || m_gameWorld.character.GetDeadType != DeadType.kInvalid || TutorialManager.Instance.IsOnTutorial())
             return;
 
         m_spawnTimer -= Time.deltaTime;
